@@ -1,0 +1,13 @@
+using DG.Tweening;
+using UnityEngine;
+using Script.Main.Player;
+using Script.Main.Screen.TabMenuLeft;
+namespace Script.Main.Screen.TabMenuLeft.submit
+{
+    /// <summary>
+    /// Has no Click override, so pressing it does only what BaseSubmit does.
+    /// </summary>
+    public class DoiDoNhanh : BaseSubmit
+    {
+    }
+}

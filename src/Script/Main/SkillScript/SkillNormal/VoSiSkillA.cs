@@ -1,0 +1,19 @@
+using CameraController;
+using DG.Tweening;
+using Script.Evtavel;
+using Script.Main.Mobs;
+using UnityEngine;
+
+namespace Script.Main.SkillScript.SkillNormal
+{
+    public class VoSiSkillA : SkillBase
+    {
+        /// <summary>
+        /// Run is empty: no animation, no Token, no Finish.
+        /// </summary>
+        protected override void Run()
+        {
+            
+        }
+    }
+}

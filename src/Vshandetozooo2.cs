@@ -1,0 +1,50 @@
+using DG.Tweening;
+using UnityEngine;
+using DG.Tweening;
+
+
+public class Vshandetozooo2 : SkillParent
+{
+    protected override void Run()
+    {
+        
+       Kn1a();
+       
+    }
+    async void Kn1a()
+    {
+       
+
+         
+       
+        
+
+
+         
+      
+       
+    }
+    void OnCollisionEnter2D(Collision2D c)
+    {
+        // Every contact reports its object name to Collider, whatever its tag.
+        Collider(c.gameObject.name);
+        if (c.gameObject.CompareTag("Player"))
+        {
+            
+        }
+    }
+    void OnCollisionExit2D(Collision2D c)
+    {
+        if (c.gameObject.CompareTag("Player"))
+        {
+       
+        }
+    }
+    void OnCollisionStay2D(Collision2D c)
+    {
+        if (c.gameObject.CompareTag("Player"))
+        {
+          
+        }
+    }
+}
