@@ -172,7 +172,7 @@ public sealed class GameLink
                 return;
             case ("-1", "2"): await Login(payload!.AsArray()); return;
             case ("-1", "3"): await CreateCharacter(payload!.AsArray()); return;
-            case ("-1", "4"): await Play((string?)payload![1]?.ToString()); return;
+            case ("-1", "4"): await Play(payload![1]?.ToString()); return;
             case ("-1", "5"): // leaving the game for the login screen: nothing to answer
             case ("-1", "8"): // back from the character list to the login screen
                 return;
