@@ -1,3 +1,4 @@
+global using Cache = Script.Evtavel.Cache;
 using DG.Tweening;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -22,6 +23,8 @@ using UnityEngine;
 using UnityEngine.Tilemaps;
 using JetBrains.Annotations;
 using System.IO;
+
+namespace Script.Evtavel;
 
 /// <summary>
 /// Shared game data held in static fields for the lifetime of the app.

@@ -161,7 +161,7 @@ public static class CallUI
         if (CacheGameObject.NoticeUI)
         {
             CallUI.UI("noticeUI", true);
-            CacheGameObject.NoticeUI.UpdateText(msg, button1Data, namebtn1, button2data);
+            CacheGameObject.NoticeUI.UpdateText(msg, button1Data, namebtn1, button2data, null);
         }
     }
 
@@ -254,7 +254,7 @@ public static class CallUI
 
             if (GroupPlayers.Instance.HaveInGroup(my.id))
             {
-                GroupPlayers.Instance.UpdateShowBar(my.id);
+                GroupPlayers.Instance.UpdateShowBar(my.id, true);
             }
 
             GameObject objCreate;

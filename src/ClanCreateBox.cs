@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using Script.Main.BoxUI;
-using Script.Main.Utilities;
 using TMPro;
 using UnityEngine.UI;
 using UnityEngine;

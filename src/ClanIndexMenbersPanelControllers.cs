@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Script.Main.BoxUI;
-using Script.Main.Utilities;
 using UnityEngine.UI;
 using UnityEngine;
 using Newtonsoft.Json.Linq;

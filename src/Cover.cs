@@ -1,9 +1,12 @@
+global using Cover = Script.Evtavel.Cover;
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Script.Evtavel.JSON;
 using UnityEngine;
+
+namespace Script.Evtavel;
 
 public static class Cover
 {

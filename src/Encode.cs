@@ -1,7 +1,10 @@
+global using Encode = Script.Evtavel.Encode;
 using System.Security.Cryptography;
 using System.Text;
 using System.IO;
 
+
+namespace Script.Evtavel;
 
 public class Encode
 {

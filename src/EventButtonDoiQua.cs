@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using Script.Main.BoxUI.hanhtrang.BagItem;
-using Script.Main.Object;
 using TMPro;
 using UnityEngine;
 

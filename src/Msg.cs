@@ -1,9 +1,12 @@
+global using Msg = Script.Main.Message.Msg;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
+
+namespace Script.Main.Message;
 
 /// <summary>
 /// Lookup table for interface text: translation key to translated string, filled from server

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using Script.Evtavel;
 using Script.Main.BoxUI;
-using Script.Main.Map;
-using Script.Main.Señor;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -98,7 +98,7 @@ public class RenLuyenChildButtonUpController : MonoBehaviour
 
     void K(string k)
     {
-        CallUI.Notice(Msg.Sub(k), force: true);
+        CallUI.Notice(Msg.Sub(k), active: true);
     }
 
     RenLuyenChildController GetData()

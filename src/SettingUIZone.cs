@@ -6,7 +6,6 @@ using Script.Main.SettingUI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Msg = Script.Main.Message.Msg;
 
 /// <summary>
 /// One zone entry as received from the server.

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using DG.Tweening;
 using Newtonsoft.Json.Linq;
-using Script.Main.Icons;
-using Script.Main.Magic;
 using Script.Evtavel.JSON;
 using Script.Evtavel;
 using UnityEngine;

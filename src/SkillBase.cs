@@ -8,6 +8,7 @@ using Newtonsoft.Json.Linq;
 using Script.Evtavel;
 using Script.Main;
 using Script.Main.InputGameEvent;
+using Player = Script.Main.Player;
 using UnityEngine;
 
 
@@ -414,7 +415,7 @@ public abstract class SkillBase : MonoBehaviour
         return obj.transform.position;
     }
 
-    protected Vector2 LayViTri(GameObject obj = null)
+    protected Vector2 LayViTri(GameObject obj)
     {
         var re = (Vector2)GetPos(obj);
         return re;
@@ -641,7 +642,7 @@ public abstract class SkillBase : MonoBehaviour
         return await Delay(time);
     }
 
-    public void FlipX(bool right)
+    public void FlipX(bool right = true)
     {
         gameObject.GetComponent<SpriteRenderer>().flipX = right;
     }

@@ -6,7 +6,6 @@ using Newtonsoft.Json.Linq;
 using Script.Evtavel;
 using Script.Evtavel.JSON;
 using Script.Main.Player;
-using Script.MNSkills;
 using UnityEngine;
 
 /// <summary>
@@ -40,6 +39,27 @@ public abstract class SkillParent : SkillAnimation
     protected JObject Data = new JObject();
     protected sbyte Level;
     private List<AudioScript> _audioScripts = new List<AudioScript>();
+
+    // ten hanh dong cua nhan vat, dung chung cho cac ki nang
+    protected static class Action
+    {
+        public const string DungYen = "dungyen";
+        public const string ChuanBi = "a1";
+        public const string TanCong2 = "a2";
+        public const string TanCong4 = "a4";
+        public const string TanCong5 = "a5";
+    }
+
+    // ten trang bi, bundle va tag dung chung cho cac ki nang
+    protected static class Type
+    {
+        public const string Ao = "ao";
+        public const string Quan = "quan";
+        public const string TaQ = "taq";
+        public const string ThuyenBuom = "thuyenbuom";
+        public const string Player = "Player";
+    }
+
     public bool GetRealTime()
     {
         return RealTime;
@@ -83,6 +103,12 @@ public abstract class SkillParent : SkillAnimation
         }
         this.AddList(u);
         return true;
+    }
+
+    // goi mot lan khi SkillCollider.Play tao ki nang moi
+    public void Constructor(JObject t, bool run = true)
+    {
+        Tx0431948(t, run);
     }
 
     // load du lieu tu skillCaching

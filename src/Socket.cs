@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using Script.MethodEvent;
 using Script.Evtavel;
 using Script.Evtavel.JSON;
-using Guest;
 using Script.Main.Guest;
 using Script.Main;
 using Script.Main.DebugGame;

@@ -36,7 +36,7 @@ public class Vs_quay_vong_defaulkt : SkillParent
                  
                         // Re-enabled by the second callback passed to Move.Position.
                         skl.gameObject.SetActive(false);
-                         DongDat(cameraShakeTime: 0.5f, cameraShakeOffset: 0.2f);
+                         DongDat(time: 0.5f, value: 0.2f);
                         // Radius is innarReg + add = 2 on both axes, reached in 0.35 s.
                         Move.Position(skl.gameObject,new Vector2(p.x+(innarReg+add)*Mathf.Cos((float)angle), p.y+(outsRep+add)*Mathf.Sin((float)angle)),0.35f,Ease.InBounce,async ()=>{
                       

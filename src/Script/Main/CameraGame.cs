@@ -1,5 +1,6 @@
 using Cinemachine;
 using DG.Tweening;
+using Script.Evtavel;
 using Script.Main.InputGameEvent;
 using UnityEngine;
 using UnityEngine.U2D;

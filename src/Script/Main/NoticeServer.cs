@@ -1,5 +1,4 @@
 using System.Collections;
-using CameraController;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Script.Evtavel;

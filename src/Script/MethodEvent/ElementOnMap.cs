@@ -2,16 +2,12 @@ using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Script.CloneClass.Effect;
 using Script.Evtavel;
 using Script.Evtavel.JSON;
 using Script.Main;
-using Script.Main.Mob;
-using Script.Main.Npc;
 using Script.Main.Player;
 using Script.MethodExtension;
 using UnityEngine;
-using Script.CloneClass.Skill;
 using JsonConvert = Newtonsoft.Json.JsonConvert;
 using Math = System.Math;
 

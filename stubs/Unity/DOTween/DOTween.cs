@@ -92,6 +92,7 @@ namespace DG.Tweening
         public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { if (!t.started) t.isRelative = isRelative; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.ignoreTimeScale = isIndependentUpdate; return t; }
         public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
+        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
         public static T From<T>(this T t, bool isRelative = false) where T : Tweener { t.SetFrom(isRelative); return t; }
 
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
@@ -148,6 +149,9 @@ namespace DG.Tweening
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
             DOTween.V3(target, () => target.position, x => target.position = x, endValue, duration);
+
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveX(this Transform target, float endValue, float duration, bool snapping = false) =>
+            DOTween.V3(target, () => target.position, x => target.position = x, new Vector3(endValue, 0, 0), duration, 0);
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveY(this Transform target, float endValue, float duration, bool snapping = false) =>
             DOTween.V3(target, () => target.position, x => target.position = x, new Vector3(0, endValue, 0), duration, 1);

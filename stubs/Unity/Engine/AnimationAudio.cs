@@ -38,6 +38,7 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => _state;
 
         public void SetBool(string name, bool value) => _parameters[StringToHash(name)] = value;
+        public void SetBool(int id, bool value) => _parameters[id] = value;
         public void SetInteger(string name, int value) => _parameters[StringToHash(name)] = value;
         public void SetInteger(int id, int value) => _parameters[id] = value;
         public void SetFloat(string name, float value) => _parameters[StringToHash(name)] = value;

@@ -132,6 +132,27 @@ namespace UnityEngine.UI
         }
     }
 
+    [Serializable]
+    public class RectOffset
+    {
+        public int left, right, top, bottom;
+        public RectOffset() { }
+        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+    }
+
+    // Holds the grid settings; cells are not laid out here.
+    [RequireComponent(typeof(RectTransform))]
+    public class GridLayoutGroup : UIBehaviour
+    {
+        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
+
+        public RectOffset padding { get; set; } = new RectOffset();
+        public Vector2 cellSize { get; set; } = new Vector2(100, 100);
+        public Vector2 spacing { get; set; }
+        public Constraint constraint { get; set; }
+        public int constraintCount { get; set; } = 2;
+    }
+
     [RequireComponent(typeof(RectTransform))]
     public class ContentSizeFitter : UIBehaviour
     {

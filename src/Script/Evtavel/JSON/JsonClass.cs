@@ -254,7 +254,7 @@ namespace Script.Evtavel.JSON
         /// Values are loosely typed: after Json.NET deserialization nested objects arrive as
         /// JObject or JArray, and whole numbers as long.
         /// </summary>
-        public Dictionary<String, Object> nhiemvu;
+        public Dictionary<String, object> nhiemvu;
         public List<JArray> eff;
         public Dictionary<string, string> trangbi;
         public List<JArray> skill;
@@ -289,7 +289,7 @@ namespace Script.Evtavel.JSON
           
             this.info = new UsersInfoClass();
             this.tien = new UsersTienClas();
-            this.nhiemvu = new Dictionary<string, Object>();
+            this.nhiemvu = new Dictionary<string, object>();
             this.eff = new List<JArray>();
             this.trangbi = new Dictionary<string, string>();
             this.skill = new List<JArray>();

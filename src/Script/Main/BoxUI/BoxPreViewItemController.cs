@@ -1,4 +1,3 @@
-using Script.Data;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Script.Data;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,5 +1,4 @@
 using System.Dynamic;
-using Code.GameUI.KingColiseum;
 using DG.Tweening;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;

@@ -1,5 +1,4 @@
 using System;
-using Ctype;
 using DG.Tweening;
 using Newtonsoft.Json.Linq;
 using Script.Evtavel;

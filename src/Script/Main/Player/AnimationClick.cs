@@ -1,6 +1,5 @@
 using UnityEngine;
 using Script.Main.Screen;
-using Script.Main.Screen.PlayerInfo;
 namespace Script.Main.Player
 {
     /// <summary>

@@ -8,8 +8,6 @@ using Script.Main.Screen;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Cache = Script.Main.Cache;
-using Screen = Script.Evtavel.Screen;
 
 namespace Script.Main.Player
 {
@@ -155,7 +153,7 @@ namespace Script.Main.Player
 
             this.spriteMiniMap.gameObject.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
             // The local user gets its own colour first, whatever its type.
-            if (this.My.id == Script.Main.Cache.Id)
+            if (this.My.id == Cache.Id)
             {
                 this.spriteMiniMap.color = Cover.Color("#0D00FF");
             }
@@ -193,13 +191,13 @@ namespace Script.Main.Player
         {
             // The question mark shows only when the local user's current quest step exists and
             // points to this figure with a talk step.
-            if (Script.Main.Cache.My.My.info.nhiemvu.index <= Script.Main.Cache.NhiemVu.Count - 1)
+            if (Cache.My.My.info.nhiemvu.index <= Cache.NhiemVu.Count - 1)
             {
-                List<JObject> arrNvData = Script.Main.Cache.NhiemVu[Script.Main.Cache.My.My.info.nhiemvu.index]["data"]
+                List<JObject> arrNvData = Cache.NhiemVu[Cache.My.My.info.nhiemvu.index]["data"]
                     .ToObject<List<JObject>>();
-                if (arrNvData.Count - 1 >= Script.Main.Cache.My.My.info.nhiemvu.index2)
+                if (arrNvData.Count - 1 >= Cache.My.My.info.nhiemvu.index2)
                 {
-                    JObject nvc = arrNvData[Script.Main.Cache.My.My.info.nhiemvu.index2];
+                    JObject nvc = arrNvData[Cache.My.My.info.nhiemvu.index2];
                     string id = nvc["id"].ToString();
                     string type = nvc["type"].ToString();
                     if (id == this.My.id)
@@ -685,7 +683,7 @@ namespace Script.Main.Player
             this.namePlayer.color = myColor;
 
             // Health bars are shown only for mobs, and for those only through Update.
-            if (this.My.type == "player" || this.My.type == "npc" || this.My.id == Script.Main.Cache.Id ||
+            if (this.My.type == "player" || this.My.type == "npc" || this.My.id == Cache.Id ||
                 this.My.type == "pet" ||
                 this.My.type == "item")
             {
@@ -1004,12 +1002,12 @@ namespace Script.Main.Player
 
         void CheckVaCham()
         {
-            if (!Script.Main.Cache.My)
+            if (!Cache.My)
             {
                 return;
             }
 
-            Script.Main.Cache.My.myCollider.IsTouching(this.myCollider);
+            Cache.My.myCollider.IsTouching(this.myCollider);
         }
 
         public bool CheckChamDatz()
@@ -1146,7 +1144,7 @@ namespace Script.Main.Player
             // 280 that is 2.8 units above the figure.
             float yNhay = this.gameObject.transform.position.y + this.GetJump();
             // kiểm tra cao quá hay chưa
-            if (yNhay > Script.Main.Cache.MapSize.MaxY - 2f)
+            if (yNhay > Cache.MapSize.MaxY - 2f)
             {
                 return;
             }
@@ -1277,10 +1275,10 @@ namespace Script.Main.Player
             }
 
             // kiểm tra nếu rơi xuống đáy map
-            if (this.gameObject.transform.position.y < Script.Main.Cache.MapSize.MinY)
+            if (this.gameObject.transform.position.y < Cache.MapSize.MinY)
             {
                 Vector3 posFix = this.gameObject.transform.position;
-                posFix.y = Script.Main.Cache.MapSize.MaxY;
+                posFix.y = Cache.MapSize.MaxY;
                 this.gameObject.transform.position = posFix;
             }
         }
@@ -1614,8 +1612,8 @@ namespace Script.Main.Player
                 {
                     // Clicking the local user, or the figure already selected, does not change the
                     // selection.
-                    if (this.My.id != Script.Main.Cache.Id &&
-                        this.My.id != Script.Main.Cache.ClickId)
+                    if (this.My.id != Cache.Id &&
+                        this.My.id != Cache.ClickId)
 
                     {
                         MenuPlayerMmo.SetIdClick = this.My.id;

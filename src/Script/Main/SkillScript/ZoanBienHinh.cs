@@ -1,4 +1,3 @@
-using CameraController;
 using UnityEngine;
 
 namespace Script.Main.SkillScript

@@ -1,6 +1,7 @@
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using Script.Evtavel;
+using JSON = Script.Evtavel.JSON;
 using Script.Main.Screen;
 
 namespace Script.MethodEvent.Shop

@@ -1,5 +1,6 @@
 using Newtonsoft.Json.Linq;
 using Script.Evtavel;
+using JSON = Script.Evtavel.JSON;
 using System;
 using System.Collections.Generic;
 

@@ -74,7 +74,7 @@ namespace Script.Main.BoxUI.NangCap
                 var id = Cover.String(l[i]["id"]);
                 if (_list.Contains(id))
                 {
-                    obj.Select();
+                    obj.Select(true);
                 }
                 else
                 {

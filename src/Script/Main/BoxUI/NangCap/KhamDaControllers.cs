@@ -6,8 +6,6 @@ using Newtonsoft.Json.Linq;
 using Script.Main.BoxUI;
 using Script.Main.BoxUI.hanhtrang.BagItem;
 using Script.Main.BoxUI.NangCap;
-using Script.Main.TaiNguyen.Scripts.Main.MiniGame.MayMan;
-using Script.Main.TaiNguyen.Scripts.Main.MiniGame.TrungThu;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using Newtonsoft.Json.Linq;
 using Script.Main.BoxUI.hanhtrang.BagItem;
-using Script.Main.Part4.GameObjects;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -7,7 +7,6 @@ using Script.MethodEvent;
 using Script.MethodEvent.Bag;
 using Script.MethodEvent.Shop;
 using Script.Main.BoxUI.NangCap;
-using CacheGameObject;
 
 namespace Script.Main.BoxUI.Preview
 {
@@ -187,7 +186,7 @@ namespace Script.Main.BoxUI.Preview
                             // One button both adds and removes: InsertItemOrRemove decides from
                             // whether the item is already in the merge selection.
                             Msg.Sub("ghep_button"),
-                            new Action(() => { GhepVatPham.InsertItemOrRemove(Cover.String(_data["id"])); }),
+                            new Action(() => { CacheGameObject.GhepVatPham.InsertItemOrRemove(Cover.String(_data["id"])); }),
                         },
                     }
                 },
@@ -197,7 +196,7 @@ namespace Script.Main.BoxUI.Preview
                         new ArrayList
                         {
                             Msg.Sub("select"),
-                            new Action(() => { NangCapControllers.CheckItemRevice(Cover.String(_data["id"])); }),
+                            new Action(() => { CacheGameObject.NangCapControllers.CheckItemRevice(Cover.String(_data["id"])); }),
                         },
                     }
                 },
@@ -246,7 +245,7 @@ namespace Script.Main.BoxUI.Preview
                             // Unlike socketing and gem removal, upgrade removal has its own
                             // RemoveItem call and no null check.
                             Msg.Sub("select_out"),
-                            new Action(() => { NangCapControllers.RemoveItem(Cover.String(_data["id"])); })
+                            new Action(() => { CacheGameObject.NangCapControllers.RemoveItem(Cover.String(_data["id"])); })
                         },
                     }
                 },

@@ -1,6 +1,5 @@
 using Newtonsoft.Json.Linq;
 using Script.MethodEvent.Bag;
-using Script.ServerConnect;
 using System;
 using System.Collections;
 using System.Collections.Generic;

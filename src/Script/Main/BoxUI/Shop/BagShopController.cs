@@ -1,7 +1,5 @@
 using Newtonsoft.Json.Linq;
-using Script.Main.BoxUI.Dichchuyen.MapDetail;
 using Script.Main.BoxUI.hanhtrang.BagItem;
-using Script.Main.Game;
 using UnityEngine;
 
 namespace Script.Main.BoxUI.Shop

@@ -1,6 +1,5 @@
 using Newtonsoft.Json.Linq;
 using Script.Main.BoxUI.hanhtrang.BagItem;
-using Script.Main.Game;
 using Script.Main;
 using System.Collections.Generic;
 using System.Linq;

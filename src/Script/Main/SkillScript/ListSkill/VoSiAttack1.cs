@@ -1,4 +1,3 @@
-using CameraController;
 using DG.Tweening;
 using Script.Evtavel;
 using UnityEngine;

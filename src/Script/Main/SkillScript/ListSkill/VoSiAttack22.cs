@@ -1,4 +1,3 @@
-using CameraController;
 using DG.Tweening;
 using Script.Evtavel;
 using UnityEngine;
@@ -12,7 +11,7 @@ namespace Script.Main.SkillScript.ListSkill
             // Mirrors the scale when From faces left. The field itself flips, so this must run
             // once per skill.
             scaleX = FromRight() ? scaleX : -scaleX;
-            AddSkill("vosi_1", "vosi2", incloudme: true);
+            AddSkill("vosi_1", "vosi2", add: true);
             SetScale(scaleX, scaleY);
             H();
             CamDiChuyen();
@@ -49,7 +48,7 @@ namespace Script.Main.SkillScript.ListSkill
             await Delay(0.3f);
 
             DeleteSkill("vosi_1");
-            AddSkill("dctt", "vosi2", incloudme: true);
+            AddSkill("dctt", "vosi2", add: true);
 
             // To.X() is read before From steps back 4 units, so the dash ends where the target
             // stood at that moment.

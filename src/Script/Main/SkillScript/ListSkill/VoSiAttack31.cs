@@ -1,4 +1,3 @@
-using CameraController;
 using DG.Tweening;
 using Script.Evtavel;
 using UnityEngine;
@@ -26,7 +25,7 @@ namespace Script.Main.SkillScript.ListSkill
             // The field flips, so a second Run would undo the mirroring.
             _scaleX = FromRight() ? _scaleX : -_scaleX;
 
-            AddSkill("vosi_1", "vosi2", incloudme: true);
+            AddSkill("vosi_1", "vosi2", add: true);
 
             SetScale(_scaleX, _scaleY);
 

@@ -1,12 +1,6 @@
 using System;
-using CameraController;
 using DG.Tweening;
-using Respawn;
 using Script.Evtavel;
-using Script.Main.Mobs;
-using Script.Main.Resources;
-using UI;
-using UI.Spawn;
 using UnityEngine;
 using UnityEngine.Serialization;
 using Random = UnityEngine.Random;

@@ -1,7 +1,5 @@
-using CameraController;
 using DG.Tweening;
 using Script.Evtavel;
-using Script.Main.Mobs;
 using UnityEngine;
 
 namespace Script.Main.SkillScript.SkillNormal

@@ -1,7 +1,6 @@
 using System;
 using DG.Tweening;
 using Script.Evtavel;
-using Script.Evtavel.Models;
 using TMPro;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using DG.Tweening;
 using Newtonsoft.Json.Linq;
 using Script.Evtavel;
 using TMPro;
-using UI;
 using UnityEngine;
 
 namespace Script.Main.SkillScript.TextSkill

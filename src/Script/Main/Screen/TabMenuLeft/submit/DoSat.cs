@@ -1,7 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 using Script.Main.Screen.TabMenuLeft;
-using Script.Main.Screen.Mini.Pvp.Ui;
 using Script.Main.Player;
 namespace Script.Main.Screen.TabMenuLeft.submit
 {

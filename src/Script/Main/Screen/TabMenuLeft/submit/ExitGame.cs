@@ -67,7 +67,7 @@ namespace Script.Main.Screen.TabMenuLeft.submit
         {
             ThoatGame();
             RightUIGroup.Static.StopTween("");
-            Script.Main.Socket.Send("-1", new JArray() { 5 });
+            Socket.Send("-1", new JArray() { 5 });
             var gameObject = CallUI.FindObjectByName("loginUI");
             if (gameObject)
             {

@@ -45,7 +45,7 @@ namespace Script.Main.SkillScript.ListSkill.DauBep
             await Delay(.5f);
 
             Pos p = LayViTriTrangBi("ao");
-            Pos c = LayKichThuocKiNang();
+            Vector2 c = LayKichThuocKiNang();
             // Makes sure the effect faces left, whichever way the caster faces.
             if (!NhanVatDangQuayTrai())
             {
@@ -56,7 +56,7 @@ namespace Script.Main.SkillScript.ListSkill.DauBep
             p.x -= LayScaleX();
             CapNhatViTriKiNangTheoTrangBi(p);
 
-            State.SetBool("run");
+            State.SetBool("run", true);
             A("a8");
             // Call is not awaited, so the three throws overlap in flight, 0.1 s apart.
             Call(AddSkill("phiday","phiday", FromID(), ToID()), "1");
@@ -67,7 +67,7 @@ namespace Script.Main.SkillScript.ListSkill.DauBep
 
             A("a10");
             Call(AddSkill("phiday","phiday", FromID(), ToID()), "3");
-            State.SetBool("false");
+            State.SetBool("run", false);
 
             await Delay(.1f);
             A("a8");

@@ -56,7 +56,7 @@ namespace Script.Main.SkillScript.ListSkill.DauBep
             CapNhatViTriKiNangTheoTrangBi(p);
             
             
-            State.SetBool("run");
+            State.SetBool("run", true);
             A("a8");
             await Delay(.1f);
             A("a9");

@@ -1,11 +1,9 @@
 using System;
-using CameraController;
 using DG.Tweening;
 using Script;
 using Script.Evtavel;
 using Script.Main;
 using Script.Main.SkillScript.ListSkill.XaThu;
-using UI;
 using UnityEngine;
 namespace Script.Main.SkillScript.ListSkill.XaThu
 {

@@ -1,5 +1,4 @@
 using System;
-using CameraController;
 using DG.Tweening;
 using Script.Evtavel;
 using UnityEngine;

@@ -1,3 +1,4 @@
+using DG.Tweening;
 using Script.Main.SkillScript;
 using UnityEngine;
 
@@ -73,7 +74,7 @@ namespace Script.Main.SkillScript.ListSkill.kiemkhach
                 // Flight stops half a unit short of the target's centre, on the caster's side.
                 Move.XBySpeed(bullet.gameObject, vitri2.x + (vitri.x < vitri2.x ? .5f : -.5f), 10, Ease.Linear, () =>
                 {
-                    bullet.State.SetBool("run");
+                    bullet.State.SetBool("run", true);
                 });
                 // Control returns after the third throw without waiting for the projectiles to
                 // land.

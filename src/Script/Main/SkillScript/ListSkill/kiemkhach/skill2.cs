@@ -168,7 +168,7 @@ namespace Script.Main.SkillScript.ListSkill.kiemkhach
                 A("roi");
                 RoiTuDo();
                 // The tilt from QuayGoc(45) is reset before Finish.
-                From.QuayGoc();
+                From.QuayGoc(0);
                 Finish();
             }
         }

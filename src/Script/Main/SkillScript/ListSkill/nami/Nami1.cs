@@ -1,11 +1,7 @@
 using System;
-using CameraController;
 using DG.Tweening;
 using Script.Evtavel;
 using Script.Main.SkillScript.ListSkill.XaThu;
-using UI;
-using UI.Inventory;
-using UI.Spawn;
 using UnityEngine;
 
 namespace Script.Main.SkillScript.ListSkill.nami
