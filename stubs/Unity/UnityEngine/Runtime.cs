@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -38,7 +39,8 @@ namespace UnityEngine
         public static void LogException(Exception exception)
         {
             StandInLoop.Log(exception);
-            Console.WriteLine("Exception: " + exception);
+            var at = string.Join(" < ", (exception.StackTrace ?? "").Split('\n').Take(5).Select(l => l.Trim()));
+            Console.WriteLine($"Exception: {exception.GetType().Name}: {exception.Message} {at}");
         }
 
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }

@@ -1,0 +1,106 @@
+// The start, standing in for what the Unity player does for the game: points Cache.Home at the server given on the
+// command line (the address in the code stays as it is), builds the scene's objects, runs the frame loop until stopped
+// and prints what the loading screen says.
+//
+// Usage: Host --home http://127.0.0.1:5080/ [--data DIR] [--frames N]      (GAME_HOME may stand for --home)
+// There is no keyboard, mouse or screen here: lines typed on standard input stand for them (see Act), and what the
+// screens show is printed (see Watch).
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Script.Evtavel;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            string home = Environment.GetEnvironmentVariable("GAME_HOME");
+            string data = Path.Combine(Path.GetTempPath(), "game-standin");
+            long frames = long.MaxValue;
+            for (int i = 0; i < args.Length - 1; i++)
+            {
+                if (args[i] == "--home") home = args[i + 1];
+                if (args[i] == "--data") data = args[i + 1];
+                if (args[i] == "--frames") frames = long.Parse(args[i + 1]);
+            }
+            if (string.IsNullOrEmpty(home))
+            {
+                Console.Error.WriteLine("usage: Host --home http://127.0.0.1:PORT/ [--data DIR] [--frames N]");
+                return 2;
+            }
+            Start(home, data);
+            bool stop = false;
+            Console.CancelKeyPress += (_, e) => { e.Cancel = true; stop = true; };
+            var lines = new BlockingCollection<string>();
+            new Thread(() => { string l; while ((l = Console.ReadLine()) != null) lines.Add(l); }) { IsBackground = true }.Start();
+            var released = new List<KeyCode>();
+            for (long f = 0; f < frames && !stop && !Application.isQuitting; f++)
+            {
+                released.ForEach(StandInInput.Release);
+                released.Clear();
+                while (lines.TryTake(out var line)) Act(line.Trim(), released);
+                StandInLoop.RunFrame();
+                Watch();
+                Thread.Sleep(15);
+            }
+            return 0;
+        }
+
+        // "key Return" presses a key for one frame; "type NAME text" fills the input field on the object NAME;
+        // "click NAME" clicks the button on the object NAME.
+        private static void Act(string line, List<KeyCode> released)
+        {
+            var words = line.Split(' ', 3);
+            var target = words.Length > 1 ? FindAny(words[1]) : null;
+            if (words[0] == "key" && words.Length > 1 && Enum.TryParse(words[1], true, out KeyCode key))
+            {
+                StandInInput.Press(key);
+                released.Add(key);
+            }
+            else if (words[0] == "type" && target != null && target.GetComponent<TMP_InputField>() != null)
+                target.GetComponent<TMP_InputField>().text = words.Length > 2 ? words[2] : "";
+            else if (words[0] == "click" && target != null && target.GetComponent<Button>() != null)
+                target.GetComponent<Button>().onClick.Invoke();
+            else
+                Console.WriteLine("? key KEYCODE | type OBJECT TEXT | click OBJECT");
+        }
+
+        private static GameObject FindAny(string name) =>
+            Resources.FindObjectsOfTypeAll<Transform>().FirstOrDefault(t => t.name == name && t.gameObject.activeInHierarchy)?.gameObject;
+
+        private static readonly Dictionary<string, bool> Shown = new Dictionary<string, bool>();
+        private static string _loadingText;
+
+        // Prints the loading screen's text, and each scene object turned on or off.
+        private static void Watch()
+        {
+            var loading = CacheGameObject.LoadingUI?.GetComponentsInChildren<TMP_Text>(true).FirstOrDefault(t => t.name == "textLoading");
+            if (loading != null && loading.text != _loadingText) Console.WriteLine("[loading] " + (_loadingText = loading.text));
+            foreach (var go in Resources.FindObjectsOfTypeAll<Transform>().Where(t => t.parent == null).Select(t => t.gameObject))
+            {
+                if (Shown.TryGetValue(go.name, out var was) && was == go.activeSelf) continue;
+                if (Shown.ContainsKey(go.name) || go.activeSelf) Console.WriteLine($"[screen] {go.name} {(go.activeSelf ? "on" : "off")}");
+                Shown[go.name] = go.activeSelf;
+            }
+        }
+
+        /// <summary>Points the game at the server, sets its data folder, and builds the scene.</summary>
+        public static void Start(string home, string dataFolder)
+        {
+            Directory.CreateDirectory(dataFolder);
+            Application.persistentDataPath = dataFolder;
+            Cache.Home = home.EndsWith("/") ? home : home + "/";
+            Cache.Path = Cache.Home + "evtavel/";
+            StandInLoop.Install();
+            StandInScene.Build();
+        }
+    }
+}

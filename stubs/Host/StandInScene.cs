@@ -1,0 +1,169 @@
+// Stand-in for the game's scene, which is not in the repo and is not written: builds the objects the start path
+// looks up by name or tag, with the scripts Unity would find on them, and fills every serialized field the scene
+// would have filled with a blank object of its type (art is missing, so sprites, clips and fonts are blank).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Cinemachine;
+using Script;
+using Script.Evtavel.caching;
+using Script.Main;
+using Script.Main.BoxUI;
+using Script.Main.BoxUI.Preview;
+using Script.Main.Guest;
+using Script.Main.InputUI;
+using Script.Main.Loading;
+using Script.Main.MapGame;
+using Script.Main.Screen;
+using Script.Main.SettingUI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class StandInScene
+    {
+        // name, tag, active at start, scripts; children are "parent/child".
+        private static readonly (string path, string tag, bool active, Type[] scripts)[] Objects =
+        {
+            ("EventSystem", null, true, new[] { typeof(EventSystem) }),
+            ("Main Camera", "MainCamera", true, new[] { typeof(Camera), typeof(CameraGame) }),
+            ("LoadingUI", null, true, new[] { typeof(LoadingUI) }),
+            ("NoticeRun", null, true, new[] { typeof(NoticeBar) }),
+            ("noticeUI", null, false, new[] { typeof(NoticeUI) }),
+            ("Game", null, true, new[] { typeof(MapGameController), typeof(GroupLoop) }),
+            ("Map", "map", true, new[] { typeof(CullingMap) }),
+            ("LopNhanVat", "lopnhanvat", true, new Type[0]),
+            ("LopSkill", "lopskill", true, new Type[0]),
+            ("lopzone", null, true, new Type[0]),
+            ("BoxUI", null, false, new[] { typeof(BoxUiController) }),
+            ("preview", null, false, new[] { typeof(BoxPreViewItemController) }),
+            ("preview/ItemPreview", null, true, new[] { typeof(ItemPreViewController) }),
+            ("preview/skillPreview", null, true, new[] { typeof(SkillPreViewController) }),
+            ("menuUI", null, false, new[] { typeof(MenuBoxUI) }),
+            ("background_game", null, true, new[] { typeof(CameraBackground) }),
+            ("settingUI", null, false, new[] { typeof(SettingController) }),
+            ("inputUI", null, false, new[] { typeof(InputUIController) }),
+            ("loginUI", null, false, new[] { typeof(MainLoginController) }),
+            ("playerUI", null, false, new[] { typeof(MainLoginPlayerController) }),
+            ("newPlayerUI", null, false, new[] { typeof(TaoNhanVatMoi) }),
+            ("RegUI", null, false, new[] { typeof(DangKyTaiKhoan) }),
+            ("FontMain", null, true, new[] { typeof(FontMain) }),
+            ("Languages", null, false, new[] { typeof(LanguagesControllers) }),
+            ("InsertToCache", null, true, new[] { typeof(InsertToCacheGameObject) }),
+            ("Main", null, true, new[] { typeof(MainController) }),
+        };
+
+        private const int MaxDepth = 4;
+        private static readonly Dictionary<Type, Component> Shared = new Dictionary<Type, Component>();
+        private static readonly List<(GameObject go, bool active)> Made = new List<(GameObject, bool)>();
+        private static readonly Assembly GameAssembly = typeof(MainController).Assembly;
+
+        /// <summary>Builds the scene, then turns its objects on so Awake and OnEnable run as the scene loads.</summary>
+        public static void Build()
+        {
+            Shared.Clear();
+            Made.Clear();
+            var scripts = new List<Component>();
+            var byPath = new Dictionary<string, GameObject>();
+            foreach (var (path, tag, active, types) in Objects)
+            {
+                int cut = path.LastIndexOf('/');
+                var go = new GameObject(path.Substring(cut + 1));
+                go.SetActive(false);
+                if (cut >= 0) go.transform.SetParent(byPath[path.Substring(0, cut)].transform, false);
+                if (tag != null) go.tag = tag;
+                go.AddComponent<RectTransform>();
+                byPath[path] = go;
+                Made.Add((go, active));
+                foreach (var t in types)
+                {
+                    var c = go.AddComponent(t);
+                    Shared[t] = c;
+                    scripts.Add(c);
+                }
+            }
+            foreach (var c in scripts) Fill(c, 0);
+            foreach (var (go, active) in Made.ToList())
+                if (go.transform.parent != null) go.SetActive(active);
+            foreach (var (go, active) in Made.ToList())
+                if (go.transform.parent == null) go.SetActive(active);
+        }
+
+        // Every serialized field still empty gets what the scene would have held: a shared script of the game's
+        // own type, or a child object of its own, or a blank asset.
+        private static void Fill(Component owner, int depth)
+        {
+            for (var type = owner.GetType(); type != null && type.Assembly != typeof(GameObject).Assembly; type = type.BaseType)
+            {
+                foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsNotSerialized || f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+                    if (f.GetValue(owner) == null) f.SetValue(owner, Blank(f.FieldType, f.Name, owner, depth));
+                }
+            }
+        }
+
+        private static object Blank(Type type, string name, Component owner, int depth)
+        {
+            if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+            if (typeof(IList).IsAssignableFrom(type) && !type.IsAbstract)
+            {
+                // Lists of art were filled in the scene: one blank picture or clip stands for them.
+                var list = (IList)Activator.CreateInstance(type);
+                var item = type.IsGenericType ? type.GetGenericArguments()[0] : null;
+                if (item != null && typeof(UnityEngine.Object).IsAssignableFrom(item) && !typeof(Component).IsAssignableFrom(item) && item != typeof(GameObject))
+                    list.Add(Blank(item, name, owner, depth));
+                return list;
+            }
+            if (type == typeof(GameObject)) return Child(owner, name).gameObject;
+            if (type == typeof(Transform) || type == typeof(RectTransform)) return Child(owner, name).transform;
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                if (type.IsAbstract || depth >= MaxDepth) return null;
+                if (type.Assembly == GameAssembly && Shared.TryGetValue(type, out var shared)) return shared;
+                // The game's own panels stand hidden on objects of their own until the game opens them; parts of a
+                // panel are its children.
+                var holder = type.Assembly == GameAssembly ? Root(type.Name, false) : Child(owner, name);
+                var c = holder.gameObject.AddComponent(type);
+                if (type.Assembly == GameAssembly) Shared[type] = c;
+                if (c is CinemachineVirtualCamera) c.gameObject.AddComponent<CinemachineBasicMultiChannelPerlin>();
+                if (c is ScrollRect scroll) scroll.content = (RectTransform)Child(c, "content");
+                Fill(c, depth + 1);
+                return c;
+            }
+            if (typeof(UnityEngine.Object).IsAssignableFrom(type))
+            {
+                if (type.IsAbstract) return null;
+                var asset = (UnityEngine.Object)Activator.CreateInstance(type, true);
+                asset.name = name;
+                return asset;
+            }
+            if (type.IsClass && type.Assembly == GameAssembly && type.GetCustomAttribute<SerializableAttribute>() != null &&
+                type.GetConstructor(Type.EmptyTypes) != null)
+                return Activator.CreateInstance(type);
+            return null;
+        }
+
+        private static Transform Child(Component owner, string name)
+        {
+            var t = Root(name.TrimStart('_'));
+            t.SetParent(owner.transform, false);
+            t.gameObject.SetActive(true);
+            return t;
+        }
+
+        // Built inactive, so that no script wakes before the scene's fields are filled; Build turns it on.
+        private static Transform Root(string name, bool active = true)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            go.AddComponent<RectTransform>();
+            Made.Add((go, active));
+            return go.transform;
+        }
+    }
+}
