@@ -1,0 +1,72 @@
+// One run of the game for the tests: the server stand-in on a free loopback port, a fresh data folder, the scene
+// built by the host, and the frames run until the game reaches what a test waits for.
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    public sealed class GameSession
+    {
+        public static readonly GameSession Instance = new GameSession();
+        public readonly string Home;
+        private bool _started;
+
+        private GameSession()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string root = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(root, "stubs", "GameServer", "data"))) root = Path.GetDirectoryName(root);
+            string data = Path.Combine(root, "stubs", "GameServer", "data");
+            new Thread(() => GameServer.Program.Main(new[] { port.ToString(), "--data", data }).Wait()) { IsBackground = true }.Start();
+            Home = $"http://127.0.0.1:{port}/";
+        }
+
+        /// <summary>Runs frames, giving the sockets and web requests time to answer, until done() holds.</summary>
+        public static bool Until(Func<bool> done, int seconds = 20)
+        {
+            var end = DateTime.UtcNow.AddSeconds(seconds);
+            while (DateTime.UtcNow < end)
+            {
+                if (done()) return true;
+                StandInLoop.RunFrame();
+                Thread.Sleep(2);
+            }
+            return done();
+        }
+
+        public static GameObject Find(string name) =>
+            Resources.FindObjectsOfTypeAll<Transform>().FirstOrDefault(t => t.name == name)?.gameObject;
+
+        public static void Press(KeyCode key)
+        {
+            StandInInput.Press(key);
+            StandInLoop.RunFrame();
+            StandInInput.Release(key);
+            StandInLoop.RunFrame();
+        }
+
+        /// <summary>Starts the game once, as a first-time player would: the language panel, then the login screen.</summary>
+        public void StartToLogin()
+        {
+            if (_started) return;
+            _started = true;
+            string dataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            Host.Program.Start(Home, dataFolder);
+            Assert.True(Until(() => Find("Languages") != null && Find("Languages").activeSelf), "language panel not shown");
+            Press(KeyCode.DownArrow);
+            Press(KeyCode.Return);
+            Assert.True(Until(() => Find("loginUI").activeSelf, 60), "login screen not reached");
+        }
+    }
+}
