@@ -21,6 +21,7 @@ using Script.Main.SettingUI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using TMPro;
 
 namespace Host
 {
@@ -48,13 +49,29 @@ namespace Host
             ("settingUI", null, false, new[] { typeof(SettingController) }),
             ("inputUI", null, false, new[] { typeof(InputUIController) }),
             ("loginUI", null, false, new[] { typeof(MainLoginController) }),
+            ("loginUI/btnLogin", null, true, new[] { typeof(Button) }),
             ("playerUI", null, false, new[] { typeof(MainLoginPlayerController) }),
+            ("playerUI/listChar", null, true, new[] { typeof(ScrollRect) }),
+            ("playerUI/listChar/content", null, true, new Type[0]),
+            ("playerUI/listChar/content/demo", null, false, new Type[0]),
+            ("playerUI/listChar/content/demo/namePlayer", null, true, new[] { typeof(TextMeshProUGUI) }),
+            ("playerUI/listChar/content/demo/click", null, false, new Type[0]),
+            ("playerUI/playGame", null, true, new[] { typeof(Button) }),
+            ("playerUI/newPlayer", null, true, new[] { typeof(Button) }),
             ("newPlayerUI", null, false, new[] { typeof(TaoNhanVatMoi) }),
             ("RegUI", null, false, new[] { typeof(DangKyTaiKhoan) }),
             ("FontMain", null, true, new[] { typeof(FontMain) }),
             ("Languages", null, false, new[] { typeof(LanguagesControllers) }),
             ("InsertToCache", null, true, new[] { typeof(InsertToCacheGameObject) }),
             ("Main", null, true, new[] { typeof(MainController) }),
+        };
+
+        // The buttons' click handlers, as the scene wired them.
+        private static readonly (string path, Type script, string method)[] Clicks =
+        {
+            ("loginUI/btnLogin", typeof(MainLoginController), "ClickLogin"),
+            ("playerUI/playGame", typeof(MainLoginPlayerController), "BtnVaoGame"),
+            ("playerUI/newPlayer", typeof(MainLoginPlayerController), "BtnNewPlayer"),
         };
 
         private const int MaxDepth = 4;
@@ -86,7 +103,13 @@ namespace Host
                     scripts.Add(c);
                 }
             }
+            foreach (var scroll in scripts.OfType<ScrollRect>()) scroll.content = (RectTransform)scroll.transform.Find("content");
             foreach (var c in scripts) Fill(c, 0);
+            foreach (var (path, script, method) in Clicks)
+            {
+                var handler = Shared[script];
+                byPath[path].GetComponent<Button>().onClick.AddListener(() => script.GetMethod(method).Invoke(handler, null));
+            }
             foreach (var (go, active) in Made.ToList())
                 if (go.transform.parent != null) go.SetActive(active);
             foreach (var (go, active) in Made.ToList())
@@ -119,8 +142,10 @@ namespace Host
                     list.Add(Blank(item, name, owner, depth));
                 return list;
             }
-            if (type == typeof(GameObject)) return Child(owner, name).gameObject;
-            if (type == typeof(Transform) || type == typeof(RectTransform)) return Child(owner, name).transform;
+            var named = owner.transform.Find(name.TrimStart('_'));
+            if (type == typeof(GameObject)) return (named ?? Child(owner, name)).gameObject;
+            if (type == typeof(Transform) || type == typeof(RectTransform)) return named ?? Child(owner, name);
+            if (named != null && typeof(Component).IsAssignableFrom(type)) return named.GetComponent(type) ?? named.gameObject.AddComponent(type);
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract || depth >= MaxDepth) return null;

@@ -67,6 +67,8 @@ namespace Game.Tests
             Press(KeyCode.DownArrow);
             Press(KeyCode.Return);
             Assert.True(Until(() => Find("loginUI").activeSelf, 60), "login screen not reached");
+            // A person types for a while: by then the server's shared data (with the link's key) has arrived.
+            Assert.True(Until(() => Script.Evtavel.Cache.Map.Count > 0), "shared data not received");
         }
     }
 }

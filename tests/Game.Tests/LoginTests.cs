@@ -1,0 +1,46 @@
+using Script.Evtavel;
+using Script.Main.Guest;
+using Script.Main.Message;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class LoginTests
+    {
+        private static void Fill(string name, string text) =>
+            GameSession.Find("loginUI").transform.Find(name).GetComponent<TMP_InputField>().text = text;
+
+        [Fact]
+        public void AnEmptyNameIsRefusedByTheLoginCheck()
+        {
+            GameSession.Instance.StartToLogin();
+            PlayerPrefs.SetString("username", "before");
+            Fill("inputUsername", "");
+            Fill("inputPassword", "secret");
+            GameSession.Find("btnLogin").GetComponent<Button>().onClick.Invoke();
+            GameSession.Until(() => false, 1);
+
+            Assert.True(GameSession.Find("noticeUI").activeSelf);
+            Assert.Contains(GameSession.Find("noticeUI").GetComponentsInChildren<TMP_Text>(true), t => t.text == Msg.Sub("login_empty"));
+            Assert.Equal("before", PlayerPrefs.GetString("username"));
+        }
+
+        [Fact]
+        public void LoginShowsTheAccountsCharacters()
+        {
+            GameSession.Instance.StartToLogin();
+            Fill("inputUsername", "tester");
+            Fill("inputPassword", "secret");
+            GameSession.Find("btnLogin").GetComponent<Button>().onClick.Invoke();
+            Assert.True(GameSession.Until(() => GameSession.Find("playerUI").activeSelf), "character list not shown");
+
+            Assert.Equal("tester", PlayerPrefs.GetString("username"));
+            Assert.False(GameSession.Find("loginUI").activeSelf);
+            var row = GameSession.Find("listChar").transform.Find("content/0");
+            Assert.StartsWith("Tester01 lv.", row.Find("namePlayer").GetComponent<TMP_Text>().text);
+        }
+    }
+}
