@@ -16,6 +16,7 @@ using Script.Main.Guest;
 using Script.Main.InputUI;
 using Script.Main.Loading;
 using Script.Main.MapGame;
+using Script.Main.Player;
 using Script.Main.Screen;
 using Script.Main.SettingUI;
 using UnityEngine;
@@ -61,6 +62,7 @@ namespace Host
             ("newPlayerUI", null, false, new[] { typeof(TaoNhanVatMoi) }),
             ("RegUI", null, false, new[] { typeof(DangKyTaiKhoan) }),
             ("FontMain", null, true, new[] { typeof(FontMain) }),
+            ("Tipt", null, true, new[] { typeof(Tipt) }),
             ("Languages", null, false, new[] { typeof(LanguagesControllers) }),
             ("InsertToCache", null, true, new[] { typeof(InsertToCacheGameObject) }),
             ("Main", null, true, new[] { typeof(MainController) }),
@@ -72,6 +74,28 @@ namespace Host
             ("loginUI/btnLogin", typeof(MainLoginController), "ClickLogin"),
             ("playerUI/playGame", typeof(MainLoginPlayerController), "BtnVaoGame"),
             ("playerUI/newPlayer", typeof(MainLoginPlayerController), "BtnNewPlayer"),
+        };
+
+        // Prefabs the game loads from Resources by path: the repo has none, so the blank ones are dressed with their
+        // scripts. Their parts are their own, not shared with the scene.
+        private static readonly (string path, string part, Type[] scripts)[] Prefabs =
+        {
+            ("res/clone/spriteSheet", "", new[] { typeof(BoxCollider2D), typeof(SheetPlayer) }),
+            ("res/clone/spriteSheet", "body", new Type[0]),
+            ("res/clone/spriteSheet", "body/quan", new[] { typeof(SpriteRenderer), typeof(SheetPlayerObject) }),
+            ("res/clone/spriteSheet", "body/ao", new[] { typeof(SpriteRenderer), typeof(SheetPlayerObject) }),
+            ("res/clone/spriteSheet", "body/tay", new[] { typeof(SpriteRenderer), typeof(SheetPlayerObject) }),
+            ("res/clone/spriteSheet", "body/lung", new[] { typeof(SpriteRenderer), typeof(SheetPlayerObject) }),
+            ("res/clone/spriteSheet", "body/dau", new[] { typeof(SpriteRenderer), typeof(SheetPlayerObject) }),
+            ("res/clone/spriteSheet", "body/toc", new[] { typeof(SpriteRenderer), typeof(SheetPlayerObject) }),
+            ("res/clone/spriteSheet", "body/non", new[] { typeof(SpriteRenderer), typeof(SheetPlayerObject) }),
+            ("res/clone/spriteAnimation", "", new[] { typeof(PlayerAnimation) }),
+        };
+
+        // What the scene put where a field names an abstract engine type.
+        private static readonly Dictionary<Type, Type> Concrete = new Dictionary<Type, Type>
+        {
+            { typeof(Collider2D), typeof(BoxCollider2D) },
         };
 
         private const int MaxDepth = 4;
@@ -104,7 +128,21 @@ namespace Host
                 }
             }
             foreach (var scroll in scripts.OfType<ScrollRect>()) scroll.content = (RectTransform)scroll.transform.Find("content");
-            foreach (var c in scripts) Fill(c, 0);
+            foreach (var c in scripts) Fill(c, 0, false);
+            var parts = new List<Component>();
+            foreach (var (path, part, types) in Prefabs)
+            {
+                var prefab = Resources.Load<GameObject>(path);
+                if (part == "")
+                {
+                    prefab.SetActive(false);
+                    prefab.AddComponent<RectTransform>();
+                }
+                int cut = part.LastIndexOf('/');
+                var holder = part == "" ? prefab.transform : Child(cut < 0 ? prefab.transform : prefab.transform.Find(part.Substring(0, cut)), part.Substring(cut + 1));
+                parts.AddRange(types.Select(t => holder.gameObject.AddComponent(t)));
+            }
+            foreach (var c in parts) Fill(c, 0, true);
             foreach (var (path, script, method) in Clicks)
             {
                 var handler = Shared[script];
@@ -118,20 +156,21 @@ namespace Host
 
         // Every serialized field still empty gets what the scene would have held: a shared script of the game's
         // own type, or a child object of its own, or a blank asset.
-        private static void Fill(Component owner, int depth)
+        private static void Fill(Component owner, int depth, bool own)
         {
             for (var type = owner.GetType(); type != null && type.Assembly != typeof(GameObject).Assembly; type = type.BaseType)
             {
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsNotSerialized || f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
-                    if (f.GetValue(owner) == null) f.SetValue(owner, Blank(f.FieldType, f.Name, owner, depth));
+                    if (f.GetValue(owner) == null) f.SetValue(owner, Blank(f.FieldType, f.Name, owner, depth, own));
                 }
             }
         }
 
-        private static object Blank(Type type, string name, Component owner, int depth)
+        private static object Blank(Type type, string name, Component owner, int depth, bool own)
         {
+            if (Concrete.TryGetValue(type, out var concrete)) type = concrete;
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
             if (typeof(IList).IsAssignableFrom(type) && !type.IsAbstract)
             {
@@ -139,25 +178,28 @@ namespace Host
                 var list = (IList)Activator.CreateInstance(type);
                 var item = type.IsGenericType ? type.GetGenericArguments()[0] : null;
                 if (item != null && typeof(UnityEngine.Object).IsAssignableFrom(item) && !typeof(Component).IsAssignableFrom(item) && item != typeof(GameObject))
-                    list.Add(Blank(item, name, owner, depth));
+                    list.Add(Blank(item, name, owner, depth, own));
                 return list;
             }
-            var named = owner.transform.Find(name.TrimStart('_'));
+            var named = owner.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == name.TrimStart('_') && t != owner.transform);
             if (type == typeof(GameObject)) return (named ?? Child(owner, name)).gameObject;
             if (type == typeof(Transform) || type == typeof(RectTransform)) return named ?? Child(owner, name);
             if (named != null && typeof(Component).IsAssignableFrom(type)) return named.GetComponent(type) ?? named.gameObject.AddComponent(type);
+            // A prefab's part points back at the prefab's own pieces.
+            for (var up = owner.transform; own && up != null && typeof(Component).IsAssignableFrom(type); up = up.parent)
+                if (up.GetComponent(type) != null) return up.GetComponent(type);
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract || depth >= MaxDepth) return null;
-                if (type.Assembly == GameAssembly && Shared.TryGetValue(type, out var shared)) return shared;
+                if (!own && type.Assembly == GameAssembly && Shared.TryGetValue(type, out var shared)) return shared;
                 // The game's own panels stand hidden on objects of their own until the game opens them; parts of a
                 // panel are its children.
-                var holder = type.Assembly == GameAssembly ? Root(type.Name, false) : Child(owner, name);
+                var holder = type.Assembly == GameAssembly && !own ? Root(type.Name, false) : Child(owner, name);
                 var c = holder.gameObject.AddComponent(type);
-                if (type.Assembly == GameAssembly) Shared[type] = c;
+                if (type.Assembly == GameAssembly && !own) Shared[type] = c;
                 if (c is CinemachineVirtualCamera) c.gameObject.AddComponent<CinemachineBasicMultiChannelPerlin>();
                 if (c is ScrollRect scroll) scroll.content = (RectTransform)Child(c, "content");
-                Fill(c, depth + 1);
+                Fill(c, depth + 1, own);
                 return c;
             }
             if (typeof(UnityEngine.Object).IsAssignableFrom(type))
@@ -176,6 +218,7 @@ namespace Host
         private static Transform Child(Component owner, string name)
         {
             var t = Root(name.TrimStart('_'));
+            Made.RemoveAt(Made.Count - 1);
             t.SetParent(owner.transform, false);
             t.gameObject.SetActive(true);
             return t;

@@ -29,7 +29,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LoginShowsTheAccountsCharacters()
+        public void LoginThenPlayBringsTheChosenCharacterIntoTheMap()
         {
             GameSession.Instance.StartToLogin();
             Fill("inputUsername", "tester");
@@ -41,6 +41,14 @@ namespace Game.Tests
             Assert.False(GameSession.Find("loginUI").activeSelf);
             var row = GameSession.Find("listChar").transform.Find("content/0");
             Assert.StartsWith("Tester01 lv.", row.Find("namePlayer").GetComponent<TMP_Text>().text);
+
+            GameSession.Find("playGame").GetComponent<Button>().onClick.Invoke();
+            Assert.True(GameSession.Until(() => Cache.My != null && GameSession.Find("LoadingUI").activeSelf), "PLAY not answered");
+            Assert.True(GameSession.Until(() => !GameSession.Find("LoadingUI").activeSelf), "map not loaded");
+            Assert.Equal("Tester01", Cache.My.My.name);
+            Assert.True(Cache.My.gameObject.activeInHierarchy);
+            Assert.Same(CacheGameObject.LopNhanVat.transform, Cache.My.transform.parent);
+            Assert.False(GameSession.Find("playerUI").activeSelf);
         }
     }
 }
