@@ -111,6 +111,10 @@ public sealed class GameLink
 {
     static readonly JsonSerializerOptions Plain = new() { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
+    /// <summary>For the tests, which play the server's side: every frame the client sent, and the newest link.</summary>
+    public static readonly System.Collections.Concurrent.ConcurrentQueue<string> Received = new();
+    public static GameLink? Last;
+
     readonly WebSocket _ws;
     readonly GameData _data;
     readonly SemaphoreSlim _sendLock = new(1, 1);
@@ -120,6 +124,7 @@ public sealed class GameLink
     {
         _ws = ws;
         _data = data;
+        Last = this;
     }
 
     public async Task Run()
@@ -148,6 +153,7 @@ public sealed class GameLink
     async Task OnMessage(string message)
     {
         Console.WriteLine("[game] <- " + Short(message));
+        Received.Enqueue(message);
         if (message == "40")
         {
             // The handshake: "40" back (the client skips frames of two characters or fewer), then
@@ -275,7 +281,7 @@ public sealed class GameLink
 
     Task SendFrame(JsonArray frame) => SendRaw("42" + frame.ToJsonString(Plain));
 
-    async Task SendRaw(string text)
+    public async Task SendRaw(string text)
     {
         Console.WriteLine("[game] -> " + Short(text));
         await _sendLock.WaitAsync();

@@ -56,6 +56,28 @@ namespace Game.Tests
             StandInLoop.RunFrame();
         }
 
+        /// <summary>The server's side, played by a test: sends a frame ("42[...]") to the game over the link.</summary>
+        public static void ServerSends(string frame) => GameServer.GameLink.Last.SendRaw(frame).Wait();
+
+        /// <summary>The newest frame the game sent with that event name, or null.</summary>
+        public static string LastSent(string name) =>
+            GameServer.GameLink.Received.LastOrDefault(m => m.StartsWith("42[\"" + name + "\""));
+
+        /// <summary>Logs in and plays the account's first character, once, as LoginTests does step by step.</summary>
+        public void EnterMap()
+        {
+            StartToLogin();
+            if (Script.Evtavel.Cache.My != null) return;
+            var login = Find("loginUI").transform;
+            login.Find("inputUsername").GetComponent<TMPro.TMP_InputField>().text = "player";
+            login.Find("inputPassword").GetComponent<TMPro.TMP_InputField>().text = "secret";
+            Find("btnLogin").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(Until(() => Find("playerUI").activeSelf), "character list not shown");
+            Find("playGame").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(Until(() => Script.Evtavel.Cache.My != null && Find("LoadingUI").activeSelf));
+            Assert.True(Until(() => !Find("LoadingUI").activeSelf), "map not loaded");
+        }
+
         /// <summary>Starts the game once, as a first-time player would: the language panel, then the login screen.</summary>
         public void StartToLogin()
         {
