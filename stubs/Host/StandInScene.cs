@@ -65,6 +65,23 @@ namespace Host
             ("Tipt", null, true, new[] { typeof(Tipt) }),
             ("Languages", null, false, new[] { typeof(LanguagesControllers) }),
             ("InsertToCache", null, true, new[] { typeof(InsertToCacheGameObject) }),
+
+            // objects for the jobs: account and world
+
+            // objects for the jobs: movement and fight
+
+            // objects for the jobs: chat, messages, friends, party
+
+            // objects for the jobs: bag, chest
+
+            // objects for the jobs: market, shop, upgrade, top-up
+
+            // objects for the jobs: clan, quests, events, wheel, dice
+
+            // objects for the jobs: training, skills, rankings, pets, settings, notices, leaving
+
+            // objects for the jobs: shared pieces and panels
+
             ("Main", null, true, new[] { typeof(MainController) }),
         };
 
@@ -74,6 +91,22 @@ namespace Host
             ("loginUI/btnLogin", typeof(MainLoginController), "ClickLogin"),
             ("playerUI/playGame", typeof(MainLoginPlayerController), "BtnVaoGame"),
             ("playerUI/newPlayer", typeof(MainLoginPlayerController), "BtnNewPlayer"),
+
+            // clicks for the jobs: account and world
+
+            // clicks for the jobs: movement and fight
+
+            // clicks for the jobs: chat, messages, friends, party
+
+            // clicks for the jobs: bag, chest
+
+            // clicks for the jobs: market, shop, upgrade, top-up
+
+            // clicks for the jobs: clan, quests, events, wheel, dice
+
+            // clicks for the jobs: training, skills, rankings, pets, settings, notices, leaving
+
+            // clicks for the jobs: shared pieces and panels
         };
 
         // Prefabs the game loads from Resources by path: the repo has none, so the blank ones are dressed with their
