@@ -126,6 +126,7 @@ namespace Script.Main.BoxUI.NangCap
                             {
                                 listU.Add("0");
                             }
+                            dataClone["lo"] = JArray.FromObject(listU);
                             item.View(dataClone, "duclo_bora");
                             itemNangCap = id;
                         }
