@@ -59,7 +59,7 @@ public class TaiXiuGameControllers : MiniGameDefine
 
     /// <summary>
     /// Adds one history marker and keeps at most 15, dropping the oldest first. Sums below 11 clone
-    /// nutTai, others clone nutXiu.
+    /// nutXiu, others clone nutTai.
     /// </summary>
     private void SetResult(int result)
     {
@@ -70,13 +70,13 @@ public class TaiXiuGameControllers : MiniGameDefine
         }
         if (result < 11)
         {
-            GameObject a = Instantiate(nutTai, nutXiu.transform.parent);
+            GameObject a = Instantiate(nutXiu, nutXiu.transform.parent);
             a.SetActive(true);
             _listLichSu.Add(a);
         }
         else
         {
-            GameObject a = Instantiate(nutXiu, nutTai.transform.parent);
+            GameObject a = Instantiate(nutTai, nutTai.transform.parent);
             a.SetActive(true);
             _listLichSu.Add(a);
         }

@@ -126,22 +126,22 @@ namespace Host
             ("boxLuckyUI/prefab", null, true, new[] { typeof(Script.Main.BoxUI.hanhtrang.BagItem.BoxItemShow) }),
             ("boxLuckyUI/mo1", null, true, new[] { typeof(Button) }),
             ("boxLuckyUI/mo10", null, true, new[] { typeof(Button) }),
-            ("miniGameUI", null, false, new[] { typeof(MenuBoxChooseGame) }),
-            ("miniGameUI/taixiu", null, true, new[] { typeof(Button) }),
-            ("miniGameUI/parent", null, true, new Type[0]),
-            ("miniGameUI/parent/taixiu", null, false, new[] { typeof(TaiXiuGameControllers) }),
-            ("miniGameUI/parent/taixiu/diceAnimation", null, false, new[] { typeof(Animator), typeof(DiceAnimation) }),
-            ("miniGameUI/parent/taixiu/draDia", null, false, new[] { typeof(Script.Main.MiniGame.TaiXiu.DRAG.DraDia) }),
-            ("miniGameUI/parent/taixiu/nutTai", null, false, new Type[0]),
-            ("miniGameUI/parent/taixiu/nutTai/dot", null, true, new Type[0]),
-            ("miniGameUI/parent/taixiu/nutXiu", null, false, new Type[0]),
-            ("miniGameUI/parent/taixiu/nutXiu/dot", null, true, new Type[0]),
-            ("miniGameUI/parent/taixiu/taiWin", null, false, new[] { typeof(Image), typeof(TxLightWin) }),
-            ("miniGameUI/parent/taixiu/xiuWin", null, false, new[] { typeof(Image), typeof(TxLightWin) }),
-            ("miniGameUI/parent/taixiu/menuLichsu", null, false, new Type[0]),
-            ("miniGameUI/parent/taixiu/menuLichsu/taiXiuHistory", null, false, new[] { typeof(TaiXiuHistory) }),
-            ("miniGameUI/parent/taixiu/btnDatCuoc", null, true, new[] { typeof(Button) }),
-            ("miniGameUI/parent/taixiu/btnLichSu", null, true, new[] { typeof(Button) }),
+            ("parent", null, true, new Type[0]),
+            ("parent/boxOpengame", null, false, new[] { typeof(MenuBoxChooseGame) }),
+            ("parent/boxOpengame/taixiu", null, true, new[] { typeof(Button) }),
+            ("parent/taixiu", null, false, new[] { typeof(TaiXiuGameControllers) }),
+            ("parent/taixiu/diceAnimation", null, false, new[] { typeof(Animator), typeof(DiceAnimation) }),
+            ("parent/taixiu/draDia", null, false, new[] { typeof(Script.Main.MiniGame.TaiXiu.DRAG.DraDia) }),
+            ("parent/taixiu/nutTai", null, false, new Type[0]),
+            ("parent/taixiu/nutTai/dot", null, true, new Type[0]),
+            ("parent/taixiu/nutXiu", null, false, new Type[0]),
+            ("parent/taixiu/nutXiu/dot", null, true, new Type[0]),
+            ("parent/taixiu/taiWin", null, false, new[] { typeof(Image), typeof(TxLightWin) }),
+            ("parent/taixiu/xiuWin", null, false, new[] { typeof(Image), typeof(TxLightWin) }),
+            ("parent/taixiu/menuLichsu", null, false, new Type[0]),
+            ("parent/taixiu/menuLichsu/taiXiuHistory", null, false, new[] { typeof(TaiXiuHistory) }),
+            ("parent/taixiu/btnDatCuoc", null, true, new[] { typeof(Button) }),
+            ("parent/taixiu/btnLichSu", null, true, new[] { typeof(Button) }),
 
             // objects for the jobs: training, skills, rankings, pets, settings, notices, leaving
 
@@ -174,9 +174,9 @@ namespace Host
             ("LuckyWheelUI/btnWheel", typeof(LuckyWheelScriptControllers), "ButtonWheel"),
             ("boxLuckyUI/mo1", typeof(RuongLuckyScript), "CallButton1"),
             ("boxLuckyUI/mo10", typeof(RuongLuckyScript), "Call10"),
-            ("miniGameUI/taixiu", typeof(MenuBoxChooseGame), "ClickGameObject"),
-            ("miniGameUI/parent/taixiu/btnDatCuoc", typeof(TaiXiuGameControllers), "DatCuocNgay"),
-            ("miniGameUI/parent/taixiu/btnLichSu", typeof(TaiXiuGameControllers), "GetLichSu"),
+            ("parent/boxOpengame/taixiu", typeof(MenuBoxChooseGame), "ClickGameObject"),
+            ("parent/taixiu/btnDatCuoc", typeof(TaiXiuGameControllers), "DatCuocNgay"),
+            ("parent/taixiu/btnLichSu", typeof(TaiXiuGameControllers), "GetLichSu"),
 
             // clicks for the jobs: training, skills, rankings, pets, settings, notices, leaving
 
@@ -288,7 +288,9 @@ namespace Host
                     list.Add(Blank(item, name, owner, depth, own));
                 return list;
             }
-            var named = owner.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == name.TrimStart('_') && t != owner.transform);
+            // A field may also name the object the owner sits in (a menu that lists its siblings).
+            var named = owner.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == name.TrimStart('_') && t != owner.transform) ??
+                (owner.transform.parent != null && owner.transform.parent.name == name.TrimStart('_') ? owner.transform.parent : null);
             if (type == typeof(GameObject)) return (named ?? Child(owner, name)).gameObject;
             if (type == typeof(Transform) || type == typeof(RectTransform)) return named ?? Child(owner, name);
             if (named != null && typeof(Component).IsAssignableFrom(type)) return named.GetComponent(type) ?? named.gameObject.AddComponent(type);
