@@ -68,7 +68,10 @@ namespace Host
             else if (words[0] == "type" && target != null && target.GetComponent<TMP_InputField>() != null)
                 target.GetComponent<TMP_InputField>().text = words.Length > 2 ? words[2] : "";
             else if (words[0] == "click" && target != null && target.GetComponent<Button>() != null)
+            {
+                target.GetComponent<Button>().Select(); // a click selects the button first, as in the engine
                 target.GetComponent<Button>().onClick.Invoke();
+            }
             else
                 Console.WriteLine("? key KEYCODE | type OBJECT TEXT | click OBJECT");
         }
