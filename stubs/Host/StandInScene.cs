@@ -215,6 +215,71 @@ namespace Host
             ("inputUI/inputList/napthe/momo", null, false, new[] { typeof(BoxPayMoMo) }),
 
             // objects for the jobs: clan, quests, events, wheel, dice
+            ("BoxUI/body", null, true, new Type[0]),
+            ("BoxUI/body/clanpanel", null, false, new Type[0]),
+            ("BoxUI/body/clanpanel/clanindex", null, false, new[] { typeof(ClanIndexPanelControllers) }),
+            ("BoxUI/body/clanpanel/clanindex/formEditNotice", null, false, new[] { typeof(EditClanNoticeControllers) }),
+            ("BoxUI/body/clanpanel/clanindex/formEditNotice/btnNotice", null, true, new[] { typeof(Button) }),
+            ("BoxUI/body/clanpanel/clanmen", null, false, new[] { typeof(ClanIndexMenbersPanelControllers) }),
+            ("BoxUI/body/clanpanel/clanmen/demo", null, true, new[] { typeof(ClanIndexMenberChild) }),
+            ("BoxUI/body/clanpanel/clanmen/demo/sprite", null, true, new[] { typeof(ShowSpriteUI) }),
+            ("BoxUI/body/clanpanel/clanmen_xin", null, false, new[] { typeof(ClanIndexMenberXinControllers) }),
+            ("BoxUI/body/clanpanel/clanmen_xin/demo", null, true, new[] { typeof(ClanIndexMenberXinChild) }),
+            ("BoxUI/body/clanpanel/clanmen_xin/demo/sprite", null, true, new[] { typeof(ShowSpriteUI) }),
+            ("BoxUI/body/clanpanel/clantiemnang", null, false, new[] { typeof(ClanTiemNangControllers) }),
+            ("BoxUI/body/clanpanel/clantiemnang/demo", null, true, new[] { typeof(ClanTiemNangChild) }),
+            ("BoxUI/body/clanpanel/clancreate", null, false, new[] { typeof(ClanCreateBox) }),
+            ("BoxUI/body/clanpanel/clancreate/demo", null, true, new[] { typeof(ClanIconChildControllers) }),
+            ("BoxUI/body/clanpanel/clancreate/btnCreateClan", null, true, new[] { typeof(Button) }),
+            ("BoxUI/body/clanpanel/clanlist", null, false, new[] { typeof(ClanListClanControllers) }),
+            ("BoxUI/body/clanpanel/clanlist/prefab", null, true, new[] { typeof(ClanListClanChildControllers) }),
+            ("BoxUI/body/clanpanel/clanlist/btnSearchClan", null, true, new[] { typeof(Button) }),
+            ("BoxUI/body/nhiemvu", null, false, new Type[0]),
+            ("BoxUI/body/nhiemvu/quest", null, false, new[] { typeof(QuestControllers) }),
+            ("menuUI/list", null, true, new[] { typeof(ScrollRect) }),
+            ("menuUI/list/content", null, true, new Type[0]),
+            ("menuUI/list/content/demo", null, true, new[] { typeof(MenuBoxChildrenUI) }),
+            ("EventUI", null, false, new[] { typeof(EventMainControllers) }),
+            ("EventUI/buttonEvent", null, true, new[] { typeof(ButtonEventPanelClass) }),
+            ("EventUI/buttonEventMainLeftClone", null, true, new[] { typeof(ButtonEventMainLeft) }),
+            ("EventUI/rows", null, true, new Type[0]),
+            ("EventUI/rows/eventButtonDoiQua", null, true, new[] { typeof(EventButtonDoiQua) }),
+            ("EventUI/rows/eventButtonDoiQua/boxItemShow", null, true, new[] { typeof(Script.Main.BoxUI.hanhtrang.BagItem.BoxItemShow) }),
+            ("EventUI/rows/EventDoiQuaFollowX", null, true, new[] { typeof(EventButtonDoiQua) }),
+            ("EventUI/rows/EventDoiQuaFollowX/boxItemShow", null, true, new[] { typeof(Script.Main.BoxUI.hanhtrang.BagItem.BoxItemShow) }),
+            ("LuckyWheelUI", null, false, new[] { typeof(LuckyWheelScriptControllers) }),
+            ("LuckyWheelUI/imagesLucky", null, true, new Type[0]),
+            ("LuckyWheelUI/imagesLucky/slot0", null, true, new[] { typeof(Script.Main.BoxUI.hanhtrang.BagItem.BoxItemShow) }),
+            ("LuckyWheelUI/imagesLucky/slot1", null, true, new[] { typeof(Script.Main.BoxUI.hanhtrang.BagItem.BoxItemShow) }),
+            ("LuckyWheelUI/imagesLucky/slot2", null, true, new[] { typeof(Script.Main.BoxUI.hanhtrang.BagItem.BoxItemShow) }),
+            ("LuckyWheelUI/imagesLucky/slot3", null, true, new[] { typeof(Script.Main.BoxUI.hanhtrang.BagItem.BoxItemShow) }),
+            ("LuckyWheelUI/imagesLucky/slot4", null, true, new[] { typeof(Script.Main.BoxUI.hanhtrang.BagItem.BoxItemShow) }),
+            ("LuckyWheelUI/imagesLucky/slot5", null, true, new[] { typeof(Script.Main.BoxUI.hanhtrang.BagItem.BoxItemShow) }),
+            ("LuckyWheelUI/list", null, true, new Type[0]),
+            ("LuckyWheelUI/list/luckWheelPanelChild", null, true, new[] { typeof(LuckWheelPanelChild) }),
+            ("LuckyWheelUI/btnWheel", null, true, new[] { typeof(Button) }),
+            ("boxLuckyUI", null, false, new[] { typeof(RuongLuckyScript) }),
+            ("boxLuckyUI/content", null, true, new[] { typeof(ScrollRect) }),
+            ("boxLuckyUI/content/content", null, true, new Type[0]),
+            ("boxLuckyUI/prefab", null, true, new[] { typeof(Script.Main.BoxUI.hanhtrang.BagItem.BoxItemShow) }),
+            ("boxLuckyUI/mo1", null, true, new[] { typeof(Button) }),
+            ("boxLuckyUI/mo10", null, true, new[] { typeof(Button) }),
+            ("parent", null, true, new Type[0]),
+            ("parent/boxOpengame", null, false, new[] { typeof(MenuBoxChooseGame) }),
+            ("parent/boxOpengame/taixiu", null, true, new[] { typeof(Button) }),
+            ("parent/taixiu", null, false, new[] { typeof(TaiXiuGameControllers) }),
+            ("parent/taixiu/diceAnimation", null, false, new[] { typeof(Animator), typeof(DiceAnimation) }),
+            ("parent/taixiu/draDia", null, false, new[] { typeof(Script.Main.MiniGame.TaiXiu.DRAG.DraDia) }),
+            ("parent/taixiu/nutTai", null, false, new Type[0]),
+            ("parent/taixiu/nutTai/dot", null, true, new Type[0]),
+            ("parent/taixiu/nutXiu", null, false, new Type[0]),
+            ("parent/taixiu/nutXiu/dot", null, true, new Type[0]),
+            ("parent/taixiu/taiWin", null, false, new[] { typeof(Image), typeof(TxLightWin) }),
+            ("parent/taixiu/xiuWin", null, false, new[] { typeof(Image), typeof(TxLightWin) }),
+            ("parent/taixiu/menuLichsu", null, false, new Type[0]),
+            ("parent/taixiu/menuLichsu/taiXiuHistory", null, false, new[] { typeof(TaiXiuHistory) }),
+            ("parent/taixiu/btnDatCuoc", null, true, new[] { typeof(Button) }),
+            ("parent/taixiu/btnLichSu", null, true, new[] { typeof(Button) }),
 
             // objects for the jobs: training, skills, rankings, pets, settings, notices, leaving
 
@@ -248,6 +313,15 @@ namespace Host
             ("inputUI/inputList/napthe/submitMoMo", typeof(NapTheInput), "SubmitMoMo"),
 
             // clicks for the jobs: clan, quests, events, wheel, dice
+            ("BoxUI/body/clanpanel/clanindex/formEditNotice/btnNotice", typeof(EditClanNoticeControllers), "UpdateNotice"),
+            ("BoxUI/body/clanpanel/clancreate/btnCreateClan", typeof(ClanCreateBox), "SubmitCreate"),
+            ("BoxUI/body/clanpanel/clanlist/btnSearchClan", typeof(ClanListClanControllers), "Submit"),
+            ("LuckyWheelUI/btnWheel", typeof(LuckyWheelScriptControllers), "ButtonWheel"),
+            ("boxLuckyUI/mo1", typeof(RuongLuckyScript), "CallButton1"),
+            ("boxLuckyUI/mo10", typeof(RuongLuckyScript), "Call10"),
+            ("parent/boxOpengame/taixiu", typeof(MenuBoxChooseGame), "ClickGameObject"),
+            ("parent/taixiu/btnDatCuoc", typeof(TaiXiuGameControllers), "DatCuocNgay"),
+            ("parent/taixiu/btnLichSu", typeof(TaiXiuGameControllers), "GetLichSu"),
 
             // clicks for the jobs: training, skills, rankings, pets, settings, notices, leaving
 
@@ -291,17 +365,21 @@ namespace Host
             foreach (var (path, tag, active, types) in Objects)
             {
                 int cut = path.LastIndexOf('/');
-                var go = new GameObject(path.Substring(cut + 1));
-                go.SetActive(false);
-                if (cut >= 0) go.transform.SetParent(byPath[path.Substring(0, cut)].transform, false);
-                if (tag != null) go.tag = tag;
-                go.AddComponent<RectTransform>();
-                byPath[path] = go;
-                Made.Add((go, active));
-                foreach (var t in types)
+                // Two groups of jobs may name the same object: it is made once and holds the scripts of both.
+                if (!byPath.TryGetValue(path, out var go))
+                {
+                    go = new GameObject(path.Substring(cut + 1));
+                    go.SetActive(false);
+                    if (cut >= 0) go.transform.SetParent(byPath[path.Substring(0, cut)].transform, false);
+                    if (tag != null) go.tag = tag;
+                    go.AddComponent<RectTransform>();
+                    byPath[path] = go;
+                    Made.Add((go, active));
+                }
+                foreach (var t in types.Where(t => go.GetComponent(t) == null))
                 {
                     var c = go.AddComponent(t);
-                    Shared[t] = c;
+                    Shared.TryAdd(t, c);
                     scripts.Add(c);
                 }
             }
@@ -359,8 +437,10 @@ namespace Host
                     list.Add(Blank(item, name, owner, depth, own));
                 return list;
             }
-            // A template field "demoX" may hold the child the scene named "X" (the name its panel keeps when clearing).
-            var named = owner.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => (t.name == name.TrimStart('_') || "demo" + t.name == name) && t != owner.transform);
+            // A template field "demoX" may hold the child the scene named "X" (the name its panel keeps when clearing);
+            // a field may also name the object the owner sits in (a menu that lists its siblings).
+            var named = owner.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => (t.name == name.TrimStart('_') || "demo" + t.name == name) && t != owner.transform) ??
+                (owner.transform.parent != null && owner.transform.parent.name == name.TrimStart('_') ? owner.transform.parent : null);
             if (type == typeof(GameObject)) return (named ?? Child(owner, name)).gameObject;
             if (type == typeof(Transform) || type == typeof(RectTransform)) return named ?? Child(owner, name);
             if (named != null && typeof(Component).IsAssignableFrom(type)) return named.GetComponent(type) ?? named.gameObject.AddComponent(type);
