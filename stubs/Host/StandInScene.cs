@@ -131,6 +131,9 @@ namespace Host
             { typeof(Collider2D), typeof(BoxCollider2D) },
         };
 
+        // Stand-ins of outside parts whose serialized fields the scene filled too.
+        private static readonly Type[] Wired = { typeof(Joystick), typeof(CinemachineConfiner2D) };
+
         private const int MaxDepth = 4;
         private static readonly Dictionary<Type, Component> Shared = new Dictionary<Type, Component>();
         private static readonly List<(GameObject go, bool active)> Made = new List<(GameObject, bool)>();
@@ -191,7 +194,7 @@ namespace Host
         // own type, or a child object of its own, or a blank asset.
         private static void Fill(Component owner, int depth, bool own)
         {
-            for (var type = owner.GetType(); type != null && type.Assembly != typeof(GameObject).Assembly; type = type.BaseType)
+            for (var type = owner.GetType(); type != null && (type.Assembly != typeof(GameObject).Assembly || Wired.Contains(type)); type = type.BaseType)
             {
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
