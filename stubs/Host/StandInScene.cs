@@ -69,6 +69,7 @@ namespace Host
             // objects for the jobs: account and world
 
             // objects for the jobs: movement and fight
+            ("Main Camera/moveJoystick", null, true, new[] { typeof(FixedJoystick) }),
 
             // objects for the jobs: chat, messages, friends, party
 

@@ -1,5 +1,6 @@
 using Script.Evtavel;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests
@@ -20,6 +21,18 @@ namespace Game.Tests
             StandInInput.Press(KeyCode.RightArrow);
             Assert.True(GameSession.Until(() => GameSession.LastSent("-8") == "42[\"-8\",\"1,2,1,1\"]", 3), GameSession.LastSent("-8"));
             StandInInput.Release(KeyCode.RightArrow);
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-8") == "42[\"-8\",\"1,1,1,1\"]", 3), GameSession.LastSent("-8"));
+        }
+
+        [Fact]
+        public void DraggingTheJoystickRightSendsTheKeysDownThenUpOnRelease()
+        {
+            InMap();
+            var joystick = GameSession.Find("moveJoystick").GetComponent<FixedJoystick>();
+            ((RectTransform)joystick.transform.Find("background")).sizeDelta = new Vector2(200, 200);
+            joystick.OnPointerDown(new PointerEventData(EventSystem.current) { position = new Vector2(80, 0) });
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-8") == "42[\"-8\",\"1,2,1,1\"]", 3), GameSession.LastSent("-8"));
+            joystick.OnPointerUp(new PointerEventData(EventSystem.current));
             Assert.True(GameSession.Until(() => GameSession.LastSent("-8") == "42[\"-8\",\"1,1,1,1\"]", 3), GameSession.LastSent("-8"));
         }
     }
