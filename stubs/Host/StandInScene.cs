@@ -70,6 +70,14 @@ namespace Host
 
             // objects for the jobs: movement and fight
             ("Main Camera/moveJoystick", null, true, new[] { typeof(FixedJoystick) }),
+            ("centerSkill", null, true, new[] { typeof(CenterMenuAllSkill) }),
+            ("centerSkill/0", null, true, new[] { typeof(IconSkillController), typeof(Button) }),
+            ("centerSkill/0/click", null, false, new Type[0]),
+            ("centerSkill/0/block", null, false, new[] { typeof(Image) }),
+            ("centerSkill/0/avatar", null, false, new[] { typeof(Image) }),
+            ("centerSkill/0/pctext", null, true, new Type[0]),
+            ("centerSkill/0/pctext/number", null, true, new[] { typeof(TextMeshProUGUI) }),
+            ("autoAttack", null, true, new[] { typeof(MenuAutoAttackController), typeof(Button) }),
 
             // objects for the jobs: chat, messages, friends, party
 
@@ -96,6 +104,8 @@ namespace Host
             // clicks for the jobs: account and world
 
             // clicks for the jobs: movement and fight
+            ("centerSkill/0", typeof(IconSkillController), "ClickEvent"),
+            ("autoAttack", typeof(MenuAutoAttackController), "Click"),
 
             // clicks for the jobs: chat, messages, friends, party
 

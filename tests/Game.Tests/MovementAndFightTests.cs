@@ -1,6 +1,8 @@
 using Script.Evtavel;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using TMPro;
 using Xunit;
 
 namespace Game.Tests
@@ -13,6 +15,8 @@ namespace Game.Tests
             GameSession.Instance.EnterMap();
             GameSession.Press(KeyCode.Escape);
         }
+
+        private static int Sent(string name) => System.Linq.Enumerable.Count(GameServer.GameLink.Received, m => m.StartsWith("42[\"" + name + "\""));
 
         [Fact]
         public void HoldingRightArrowSendsTheKeysDownThenUp()
@@ -34,6 +38,38 @@ namespace Game.Tests
             Assert.True(GameSession.Until(() => GameSession.LastSent("-8") == "42[\"-8\",\"1,2,1,1\"]", 3), GameSession.LastSent("-8"));
             joystick.OnPointerUp(new PointerEventData(EventSystem.current));
             Assert.True(GameSession.Until(() => GameSession.LastSent("-8") == "42[\"-8\",\"1,1,1,1\"]", 3), GameSession.LastSent("-8"));
+        }
+
+        [Fact]
+        public void ClickingTheSkillIconSendsItsUseAndTheServersCooldownShowsOnTheIcon()
+        {
+            InMap();
+            var icon = GameSession.Find("centerSkill").transform.Find("0");
+            Assert.True(GameSession.Until(() => Cache.My.My.skill[0][2].ToObject<long>() <= Function.DateNow(), 5), "skill still cooling down");
+            int before = Sent("-4");
+            icon.GetComponent<Button>().onClick.Invoke();
+            Assert.True(GameSession.Until(() => Sent("-4") > before, 3), "no -4 sent");
+            Assert.Equal("42[\"-4\",[2,[\"s1\",\"right\",\"\"]]]", GameSession.LastSent("-4"));
+
+            GameSession.ServerSends("42[\"-15\",[\"s1\"," + (Function.DateNow() + 1500) + ",0,45]]");
+            var text = icon.Find("text").GetComponent<TextMeshProUGUI>();
+            Assert.True(GameSession.Until(() => text.gameObject.activeSelf && icon.Find("block").gameObject.activeSelf, 3), "cooldown not shown");
+            Assert.InRange(double.Parse(text.text), 0, 1.5);
+            Assert.Equal(45, Cache.My.My.info.chiso["mp"]);
+        }
+
+        [Fact]
+        public void ClickingAutoTurnsAutoPlayOnAndAnArrowKeyTurnsItOff()
+        {
+            InMap();
+            var animator = GameSession.Find("autoAttack").transform.Find("animator1").GetComponent<Animator>();
+            GameSession.Find("autoAttack").GetComponent<Button>().onClick.Invoke();
+            GameSession.Until(() => false, 1);
+            Assert.True(MenuAutoAttackController.AutoAttack);
+            Assert.True(animator.GetBool("play"));
+            GameSession.Press(KeyCode.LeftArrow);
+            Assert.False(MenuAutoAttackController.AutoAttack);
+            Assert.False(animator.GetBool("play"));
         }
     }
 }

@@ -6,7 +6,7 @@ namespace Script.Main.InputGameEvent
     /// Hotbar keys for the slots the server keeps in oskill: 1–9 (top row or keypad) are slots 0–8
     /// and the keypad's /, * and - are slots 9–11, as the slot labels show.
     /// </summary>
-    public class HotKeyInputServer : MonoBehaviour
+    public class HotKeyInputServer : PlayModeAutoForPlayer
     {
         private static readonly KeyCode[] KeySlot =
         {
@@ -21,9 +21,10 @@ namespace Script.Main.InputGameEvent
             KeyCode.Keypad7, KeyCode.Keypad8, KeyCode.Keypad9
         };
 
-        // goi moi khung hinh khi co nhan vat; lan bam dau chon o, bam lai o dang chon thi dung
+        // goi moi khung hinh khi co nhan vat: che do tu danh, roi phim tat; lan bam dau chon o, bam lai o dang chon thi dung
         protected void HotKeyInPutServer()
         {
+            CallBackThem();
             if (!Cache.CheckKeyDown("skill"))
             {
                 return;
