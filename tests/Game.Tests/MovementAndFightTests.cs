@@ -9,10 +9,11 @@ namespace Game.Tests
 {
     public class MovementAndFightTests
     {
-        // In the map with the events panel, which opens on entering, closed as a player would.
+        // In the map with the events panel, which opens on entering, and any notice left open, closed as a player would.
         private static void InMap()
         {
             GameSession.Instance.EnterMap();
+            if (GameSession.Find("noticeUI").activeSelf) GameSession.Press(KeyCode.Return);
             GameSession.Press(KeyCode.Escape);
         }
 

@@ -21,6 +21,7 @@ namespace UnityEngine
 
         /// <summary>Seconds each frame advances Time by.</summary>
         public static float FrameTime = 1f / 60f;
+        private static readonly System.Diagnostics.Stopwatch Clock = System.Diagnostics.Stopwatch.StartNew();
         /// <summary>Every exception a script threw inside the loop (logged, as Unity does, and kept for tests).</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
         /// <summary>Work that runs once a frame after Update, as the tween engine and the socket queue need.</summary>
@@ -70,6 +71,10 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.unscaledTime += FrameTime;
             Time.realtimeSinceStartup += FrameTime;
+            // Frames are paced so that game time never runs ahead of the wall clock, as on a player at its frame rate
+            // (the game logs out a client whose game time runs ahead: GroupLoop.Dect).
+            double ahead = Time.unscaledTime - Clock.Elapsed.TotalSeconds;
+            if (ahead > 0) Thread.Sleep(TimeSpan.FromSeconds(ahead));
         }
 
         /// <summary>Destroys every object and forgets all scripts, as a fresh scene does (for tests and the host).</summary>
