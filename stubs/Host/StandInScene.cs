@@ -72,6 +72,15 @@ namespace Host
             // objects for the jobs: account and world
 
             // objects for the jobs: movement and fight
+            ("Main Camera/moveJoystick", null, true, new[] { typeof(FixedJoystick) }),
+            ("centerSkill", null, true, new[] { typeof(CenterMenuAllSkill) }),
+            ("centerSkill/0", null, true, new[] { typeof(IconSkillController), typeof(Button) }),
+            ("centerSkill/0/click", null, false, new Type[0]),
+            ("centerSkill/0/block", null, false, new[] { typeof(Image) }),
+            ("centerSkill/0/avatar", null, false, new[] { typeof(Image) }),
+            ("centerSkill/0/pctext", null, true, new Type[0]),
+            ("centerSkill/0/pctext/number", null, true, new[] { typeof(TextMeshProUGUI) }),
+            ("autoAttack", null, true, new[] { typeof(MenuAutoAttackController), typeof(Button) }),
 
             // objects for the jobs: chat, messages, friends, party
 
@@ -298,6 +307,8 @@ namespace Host
             // clicks for the jobs: account and world
 
             // clicks for the jobs: movement and fight
+            ("centerSkill/0", typeof(IconSkillController), "ClickEvent"),
+            ("autoAttack", typeof(MenuAutoAttackController), "Click"),
 
             // clicks for the jobs: chat, messages, friends, party
 
@@ -349,6 +360,9 @@ namespace Host
         {
             { typeof(Collider2D), typeof(BoxCollider2D) },
         };
+
+        // Stand-ins of outside parts whose serialized fields the scene filled too.
+        private static readonly Type[] Wired = { typeof(Joystick), typeof(CinemachineConfiner2D) };
 
         private const int MaxDepth = 4;
         private static readonly Dictionary<Type, Component> Shared = new Dictionary<Type, Component>();
@@ -414,7 +428,7 @@ namespace Host
         // own type, or a child object of its own, or a blank asset.
         private static void Fill(Component owner, int depth, bool own)
         {
-            for (var type = owner.GetType(); type != null && type.Assembly != typeof(GameObject).Assembly; type = type.BaseType)
+            for (var type = owner.GetType(); type != null && (type.Assembly != typeof(GameObject).Assembly || Wired.Contains(type)); type = type.BaseType)
             {
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
