@@ -63,6 +63,14 @@ namespace Game.Tests
         public static string LastSent(string name) =>
             GameServer.GameLink.Received.LastOrDefault(m => m.StartsWith("42[\"" + name + "\""));
 
+        /// <summary>Closes what other tests left open, as a player would (Return on a notice, Escape on a panel),
+        /// until moving is allowed again.</summary>
+        public static void ClosePanels()
+        {
+            for (int i = 0; i < 8 && !Script.Evtavel.Cache.CheckKeyDown("move"); i++)
+                Press(Find("noticeUI").activeSelf ? KeyCode.Return : KeyCode.Escape);
+        }
+
         /// <summary>Logs in and plays the account's first character, once, as LoginTests does step by step.</summary>
         public void EnterMap()
         {

@@ -13,8 +13,8 @@ namespace Game.Tests
         private static void InMap()
         {
             GameSession.Instance.EnterMap();
-            if (GameSession.Find("noticeUI").activeSelf) GameSession.Press(KeyCode.Return);
             GameSession.Press(KeyCode.Escape);
+            GameSession.ClosePanels();
         }
 
         private static int Sent(string name) => System.Linq.Enumerable.Count(GameServer.GameLink.Received, m => m.StartsWith("42[\"" + name + "\""));
