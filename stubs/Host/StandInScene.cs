@@ -81,6 +81,12 @@ namespace Host
             // objects for the jobs: training, skills, rankings, pets, settings, notices, leaving
 
             // objects for the jobs: shared pieces and panels
+            ("menuUI/list", null, true, new[] { typeof(ScrollRect) }),
+            ("menuUI/list/content", null, true, new Type[0]),
+            ("menuUI/list/content/demo", null, true, new[] { typeof(MenuBoxChildrenUI) }),
+            ("LeftMenuAllSkill", null, true, new[] { typeof(LeftMenuAllSkill) }),
+            ("LeftMenuAllSkill/0", null, true, new[] { typeof(IconSkillController) }),
+            ("LeftMenuAllSkill/0/avatar", null, true, new[] { typeof(Image) }),
 
             ("Main", null, true, new[] { typeof(MainController) }),
         };
