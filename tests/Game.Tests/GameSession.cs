@@ -63,12 +63,15 @@ namespace Game.Tests
         public static string LastSent(string name) =>
             GameServer.GameLink.Received.LastOrDefault(m => m.StartsWith("42[\"" + name + "\""));
 
-        /// <summary>Closes what other tests left open, as a player would (Return on a notice, Escape on a panel),
-        /// until moving is allowed again.</summary>
+        /// <summary>Closes what other tests left open, as a player would (the box's close button, Return on a notice,
+        /// Escape on a panel), until moving is allowed again.</summary>
         public static void ClosePanels()
         {
+            if (CallUI.UI("BoxUI")) CallUI.CloseBox();
             for (int i = 0; i < 8 && !Script.Evtavel.Cache.CheckKeyDown("move"); i++)
                 Press(Find("noticeUI").activeSelf ? KeyCode.Return : KeyCode.Escape);
+            Assert.True(Script.Evtavel.Cache.CheckKeyDown("move"),
+                "still open: " + string.Join(",", Script.Evtavel.Cache.UI.Where(u => u.Value).Select(u => u.Key)));
         }
 
         /// <summary>Logs in and plays the account's first character, once, as LoginTests does step by step.</summary>

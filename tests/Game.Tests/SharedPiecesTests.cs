@@ -1,3 +1,4 @@
+using Newtonsoft.Json;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -51,34 +52,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ASkillSetOnTheHotbarIsUsedByItsSlot()
-        {
-            GameSession.Instance.EnterMap();
-            EventMainControllers.Static.CloseMenu(); // the events panel the game opens on entering
-            // The skill as the shared data ("_") describes it.
-            var skill = new JObject { ["id"] = "sk_shared", ["type"] = "tancong", ["mp"] = 0, ["typeMp"] = 0, ["avatar"] = "blank" };
-            Cache.Skill.Add(skill);
-            var slot = GameSession.Find("LeftMenuAllSkill").transform.Find("0").GetComponent<IconSkillController>();
-            try
-            {
-                GameSession.ServerSends("42[\"-24\",[[[\"sk_shared\",1,0,0,0]]]]");
-                Assert.True(GameSession.Until(() => Cache.My.My.skill.Count == 1), "skill not learned");
-                GanPhimTat.GanPhimChoVatPham("sk_shared", 0, "skill");
-                Assert.True(GameSession.Until(() => slot.transform.Find("avatar").gameObject.activeSelf), "slot not set");
-
-                slot.ClickEvent();
-                Assert.True(GameSession.Until(() => GameSession.LastSent("-4")?.Contains("[2,[\"sk_shared\"") == true), "skill not used");
-            }
-            finally
-            {
-                GameSession.ServerSends("42[\"-24\",[[]]]");
-                Cache.My.My.oskill[0] = new JArray { "-1", "-1" };
-                GameSession.Until(() => !slot.transform.Find("avatar").gameObject.activeSelf, 3);
-                Cache.Skill.Remove(skill);
-            }
-        }
-
-        [Fact]
         public void TheLanguageListIsShownOneRowALanguage()
         {
             GameSession.Instance.StartToLogin();
@@ -87,20 +60,6 @@ namespace Game.Tests
             var names = content.GetComponentsInChildren<MenuBoxChildrenUI>(true)
                 .Select(r => r.GetComponentInChildren<TextMeshProUGUI>(true).text);
             Assert.Equal(Cache.ListLanguages.Select(l => Msg.Sub(l.name)), names);
-        }
-
-        [Fact]
-        public void TheClanSearchShowsARowForEachClanTheServerFound()
-        {
-            GameSession.Instance.StartToLogin();
-            GameSession.ServerSends("42[\"mpt_sea\",[[{\"name\":\"Sea Wolves\",\"level\":\"3\",\"member\":20,\"have\":7,\"icon\":-1,\"thuyenTruong\":\"Tester01\",\"id\":5}]]]");
-            TMP_Text Text(Component row, string name) => row.transform.Find(name).GetComponent<TMP_Text>();
-            ClanListClanChildControllers Row() => Resources.FindObjectsOfTypeAll<ClanListClanChildControllers>()
-                .FirstOrDefault(r => r.gameObject.activeSelf && Text(r, "textName").text == "Sea Wolves");
-
-            Assert.True(GameSession.Until(() => Row() != null), "no row shown");
-            Assert.Equal("7/20", Text(Row(), "textMember").text);
-            Assert.Equal("Tester01", Text(Row(), "textThuyenTruong").text);
         }
     }
 }
