@@ -17,6 +17,11 @@ using Script.Main.InputUI;
 using Script.Main.Loading;
 using Script.Main.MapGame;
 using Script.Main.Player;
+using Script.Main.BoxUI.hanhtrang.BagItem;
+using Script.Main.BoxUI.hanhtrang.SkillItem;
+using Script.Main.playerUI;
+using Script.Main.Screen.TabMenuLeft;
+using Script.Main.Screen.TabMenuLeft.submit;
 using Script.Main.Screen;
 using Script.Main.SettingUI;
 using UnityEngine;
@@ -71,6 +76,58 @@ namespace Host
             // objects for the jobs: movement and fight
 
             // objects for the jobs: chat, messages, friends, party
+            ("chatTheGioi", null, true, new[] { typeof(Button), typeof(ButtonMenu), typeof(ChatTheGioi) }),
+            ("banBe", null, true, new[] { typeof(Button), typeof(ButtonMenu), typeof(BanBe) }),
+            ("inputUI/inputList", null, true, new Type[0]),
+            ("inputUI/inputList/chatWorld", null, false, new[] { typeof(ChatInputWorldControllers) }),
+            ("inputUI/inputList/chatWorld/sendBeri", null, true, new[] { typeof(Button) }),
+            ("inputUI/inputList/chatWorld/sendRuby", null, true, new[] { typeof(Button) }),
+            ("SmsShowNewData", null, false, new[] { typeof(SmsShowNewData), typeof(Button) }),
+            ("openSms", null, true, new[] { typeof(Button) }),
+            ("BoxUI/body", null, true, new Type[0]),
+            ("BoxUI/body/sms", null, false, new Type[0]),
+            ("BoxUI/body/sms/tab", null, true, new[] { typeof(TabBoxUI) }),
+            ("BoxUI/body/sms/tab/listsms", null, true, new Type[0]),
+            ("BoxUI/body/sms/tab/listsms/click", null, false, new Type[0]),
+            ("BoxUI/body/sms/tab/viewsms", null, true, new Type[0]),
+            ("BoxUI/body/sms/tab/viewsms/click", null, false, new Type[0]),
+            ("BoxUI/body/sms/listsms", null, false, new[] { typeof(SmsListControllers) }),
+            ("BoxUI/body/sms/listsms/demo", null, true, new[] { typeof(SmsChildListControllers) }),
+            ("BoxUI/body/sms/viewsms", null, false, new[] { typeof(SmsReadMessageControllers) }),
+            ("BoxUI/body/sms/viewsms/content", null, true, new[] { typeof(ScrollRect) }),
+            ("BoxUI/body/sms/viewsms/content/content", null, true, new Type[0]),
+            ("BoxUI/body/sms/viewsms/demoForMe", null, true, new[] { typeof(SmsChildViewMessages) }),
+            ("BoxUI/body/sms/viewsms/demo", null, true, new[] { typeof(SmsChildViewMessages) }),
+            ("BoxUI/body/sms/viewsms/send", null, true, new[] { typeof(Button) }),
+            ("BoxUI/body/friends", null, false, new Type[0]),
+            ("BoxUI/body/friends/tab", null, true, new[] { typeof(TabBoxUI) }),
+            ("BoxUI/body/friends/tab/listfriend", null, true, new Type[0]),
+            ("BoxUI/body/friends/tab/listfriend/click", null, false, new Type[0]),
+            ("BoxUI/body/friends/listfriend", null, false, new[] { typeof(FriendsControllers) }),
+            ("BoxUI/body/friends/listfriend/content", null, true, new[] { typeof(ScrollRect) }),
+            ("BoxUI/body/friends/listfriend/content/content", null, true, new Type[0]),
+            ("BoxUI/body/friends/listfriend/demo", null, true, new[] { typeof(FriendsChildControllers) }),
+            ("BoxUI/body/friends/listfriend/demo/sprite", null, true, new[] { typeof(ShowSpriteUI) }),
+            ("BoxUI/body/friends/listfriend/add", null, true, new[] { typeof(Button) }),
+            ("BoxUI/body/players", null, false, new Type[0]),
+            ("BoxUI/body/players/tab", null, true, new[] { typeof(TabBoxUI) }),
+            ("BoxUI/body/players/tab/use", null, true, new Type[0]),
+            ("BoxUI/body/players/tab/use/click", null, false, new Type[0]),
+            ("BoxUI/body/players/tab/info", null, true, new Type[0]),
+            ("BoxUI/body/players/tab/info/click", null, false, new Type[0]),
+            ("BoxUI/body/players/tab/bag", null, true, new Type[0]),
+            ("BoxUI/body/players/tab/bag/click", null, false, new Type[0]),
+            ("BoxUI/body/players/tab/skill", null, true, new Type[0]),
+            ("BoxUI/body/players/tab/skill/click", null, false, new Type[0]),
+            ("BoxUI/body/players/use", null, false, new[] { typeof(ViewInfoPlayersUseControllers) }),
+            ("BoxUI/body/players/use/Sprite", null, true, new[] { typeof(SpriteUI) }),
+            ("BoxUI/body/players/info", null, false, new[] { typeof(ViewInfoPlayersInfoControllers) }),
+            ("BoxUI/body/players/info/textDemo", null, true, new[] { typeof(TextMeshProUGUI) }),
+            ("BoxUI/body/players/bag", null, false, new[] { typeof(ViewInfoPlayersBagControllers) }),
+            ("BoxUI/body/players/bag/demo", null, true, new[] { typeof(BoxItemShow) }),
+            ("BoxUI/body/players/skill", null, false, new[] { typeof(ViewInfoPlayersSkillControllers) }),
+            ("BoxUI/body/players/skill/skillDemo", null, true, new[] { typeof(ItemInfoView) }),
+            ("BoxUI/body/players/skill/textDemo", null, true, new[] { typeof(TextMeshProUGUI) }),
 
             // objects for the jobs: bag, chest
 
@@ -97,6 +154,14 @@ namespace Host
             // clicks for the jobs: movement and fight
 
             // clicks for the jobs: chat, messages, friends, party
+            ("chatTheGioi", typeof(ButtonMenu), "Click"),
+            ("banBe", typeof(ButtonMenu), "Click"),
+            ("inputUI/inputList/chatWorld/sendBeri", typeof(ChatInputWorldControllers), "SubmitBeri"),
+            ("inputUI/inputList/chatWorld/sendRuby", typeof(ChatInputWorldControllers), "SubmitRuby"),
+            ("BoxUI/body/sms/viewsms/send", typeof(SmsReadMessageControllers), "Send"),
+            ("SmsShowNewData", typeof(SmsShowNewData), "ClickMS"),
+            ("openSms", typeof(SmsListControllers), "OpenSms"),
+            ("BoxUI/body/friends/listfriend/add", typeof(FriendsControllers), "ButtonAdd"),
 
             // clicks for the jobs: bag, chest
 
@@ -178,7 +243,7 @@ namespace Host
             foreach (var c in parts) Fill(c, 0, true);
             foreach (var (path, script, method) in Clicks)
             {
-                var handler = Shared[script];
+                var handler = byPath[path].GetComponent(script) ?? Shared[script];
                 byPath[path].GetComponent<Button>().onClick.AddListener(() => script.GetMethod(method).Invoke(handler, null));
             }
             foreach (var (go, active) in Made.ToList())

@@ -42,10 +42,11 @@ namespace Script.Main.InputUI
         {
             var player = CallUI.GetMy(null);
             if (player == null) return;
-            // Beri chat is meant to cost at least 500000 beri, and ruby chat at least 5 ruby.
+            // Beri chat costs at least 500000 beri, and ruby chat at least 5 ruby.
             if (player.My.tien.beri < 500000)
             {
                 CallUI.Notice(Msg.Sub("chat_w_beri2"),true);
+                return;
             }
             SendToServer();
         }
@@ -56,6 +57,7 @@ namespace Script.Main.InputUI
             if (player.My.tien.ruby < 5)
             {
                 CallUI.Notice(Msg.Sub("chat_w_ruby2"),true);
+                return;
             }
             SendToServer(true);
         }
