@@ -3,6 +3,8 @@ using Script;
 using Script.Main.Message;
 using Script.Main.Screen.TabMenuLeft;
 using Script.Evtavel;
+using Newtonsoft.Json.Linq;
+using Script.Main.Screen;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,6 +15,8 @@ namespace Game.Tests
     public class ChatMessagesFriendsPartyTests
     {
         private static void Click(string name) => GameSession.Find(name).GetComponent<Button>().onClick.Invoke();
+
+        private const string Skin = "{\"ao\":\"\",\"quan\":\"\",\"tay\":\"\",\"dau\":\"\",\"lung\":\"\",\"toc\":\"\",\"non\":\"\",\"id\":\"\"}";
 
         // A row of the side menu: the menu refuses clicks while its closing slide runs.
         private static void MenuRow(string name)
@@ -76,6 +80,7 @@ namespace Game.Tests
             var view = GameSession.Find("sms").transform.Find("viewsms").GetComponent<SmsReadMessageControllers>();
             Assert.True(view.gameObject.activeInHierarchy);
             var shown = view.transform.Find("content/content");
+            Assert.True(GameSession.Until(() => shown.childCount == 1), "an earlier talk still shown");
             Assert.StartsWith("Ann (", shown.GetChild(0).GetComponentInChildren<TMP_Text>().text);
             Assert.EndsWith("): hi there", shown.GetChild(0).GetComponentInChildren<TMP_Text>().text);
 
@@ -84,6 +89,103 @@ namespace Game.Tests
             Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[28,\"u77\",\"hello Ann\"]]"));
             Assert.Equal("hello Ann", shown.GetChild(1).GetComponentInChildren<TMP_Text>().text);
             CallUI.CloseBox();
+        }
+
+        [Fact]
+        public void TheMessageListAsksTheServerForUnknownNamesAndShowsThem()
+        {
+            GameSession.Instance.EnterMap();
+            CallUI.OpenBox("sms", "viewsms", "u91");
+            var view = GameSession.Find("sms").transform.Find("viewsms");
+            view.Find("input").GetComponent<TMP_InputField>().text = "are you there?";
+            Click("send");
+            CallUI.CloseBox();
+
+            Click("openSms");
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[29,[\"u91\"]]]"));
+            GameSession.ServerSends("42[\"smsp\",[[[\"u91\",\"Cid\"]]]]");
+            var rows = GameSession.Find("sms").transform.Find("listsms/Content");
+            Assert.True(GameSession.Until(() => rows.GetComponentsInChildren<SmsChildListControllers>().Any(r =>
+                r.transform.Find("nameSend").GetComponent<TMP_Text>().text == "Cid")));
+            var row = rows.GetComponentsInChildren<SmsChildListControllers>().First(r => r.transform.Find("nameSend").GetComponent<TMP_Text>().text == "Cid");
+            Assert.Equal(Cache.My.My.name + ": are you there?", row.transform.Find("count").GetComponent<TMP_Text>().text);
+            CallUI.CloseBox();
+        }
+
+        [Fact]
+        public void AFriendAddedByNameJoinsTheOpenFriendList()
+        {
+            GameSession.Instance.EnterMap();
+            MenuRow("banBe");
+            var panel = GameSession.Find("friends").transform.Find("listfriend");
+            Assert.True(panel.gameObject.activeInHierarchy);
+            panel.Find("textName").GetComponent<TMP_InputField>().text = "Eve";
+            Click("add");
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[31,1,\"Eve\"]]"));
+
+            GameSession.ServerSends("42[\"jonewf\",[{\"id\":\"u50\",\"name\":\"Eve\",\"skin\":" + Skin + ",\"online\":true}]]");
+            var rows = panel.Find("content/content");
+            Assert.True(GameSession.Until(() => rows.GetComponentsInChildren<FriendsChildControllers>().Any(r =>
+                r.transform.Find("nameText").GetComponent<TMP_Text>().text == "Eve")));
+            var row = rows.GetComponentsInChildren<FriendsChildControllers>().First(r => r.transform.Find("nameText").GetComponent<TMP_Text>().text == "Eve");
+            Assert.Equal(Msg.Sub("fri_on"), row.transform.Find("lastOnline").GetComponent<TMP_Text>().text);
+            CallUI.CloseBox();
+        }
+
+        [Fact]
+        public void AFriendsInfoIsAskedOfTheServerAndShownInThePlayerBox()
+        {
+            GameSession.Instance.EnterMap();
+            GameSession.ServerSends("42[\"jonewf\",[{\"id\":\"u60\",\"name\":\"Fay\",\"skin\":" + Skin + ",\"online\":false}]]");
+            MenuRow("banBe");
+            var rows = GameSession.Find("friends").transform.Find("listfriend/content/content");
+            Assert.True(GameSession.Until(() => rows.GetComponentsInChildren<FriendsChildControllers>().Any(r =>
+                r.transform.Find("nameText").GetComponent<TMP_Text>().text == "Fay")));
+            rows.GetComponentsInChildren<FriendsChildControllers>().First(r => r.transform.Find("nameText").GetComponent<TMP_Text>().text == "Fay").Click();
+            var entry = GameSession.Find("menuUI").GetComponentsInChildren<MenuBoxChildrenUI>().First(m => m.name == "menu_0");
+            entry.ClickBtnChildMenu();
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[32,\"u60\"]]"));
+
+            var fay = JObject.FromObject(Cache.My.My);
+            fay["id"] = "u60";
+            fay["name"] = "Fay";
+            GameSession.ServerSends("42[\"fri_view\",[" + fay.ToString(Newtonsoft.Json.Formatting.None) + "]]");
+            var use = GameSession.Find("players").transform.Find("use");
+            Assert.True(GameSession.Until(() => use.gameObject.activeInHierarchy));
+            Assert.Equal("Fay", use.Find("namePlayer").GetComponent<TMP_Text>().text);
+            Assert.False(CallUI.GetMy("u60").gameObject.activeSelf);
+            CallUI.CloseBox();
+        }
+
+        [Fact]
+        public void AnAcceptedPartyInviteListsTheMembersAndTheLeaderKicksOne()
+        {
+            GameSession.Instance.EnterMap();
+            GameSession.ServerSends("42[\"group\",[4,\"key9\",\"Gus\"]]");
+            var notice = GameSession.Find("noticeUI");
+            Assert.True(GameSession.Until(() => notice.activeSelf));
+            notice.GetComponent<Script.Main.Loading.NoticeUI>().ButtonClick1();
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-9") == "42[\"-9\",[3,\"key9\"]]"));
+
+            GameSession.ServerSends("42[\"group\",[5]]");
+            GameSession.ServerSends("42[\"group\",[1,[{\"uid\":\"" + Cache.Id + "\",\"name\":\"me\",\"role\":1},{\"uid\":\"u70\",\"name\":\"Gus\",\"role\":0}]]]");
+            var party = GroupPlayers.Instance;
+            Assert.True(GameSession.Until(() => party.HaveInGroup("u70")));
+            Assert.False(notice.activeSelf);
+            var gus = party.GetComponentsInChildren<GroupInfoPlayers>(true).Single(r => r.transform.Find("namePlayers").GetComponent<TMP_Text>().text == "Gus");
+            Assert.True(party.IsPc());
+
+            gus.ClickData();
+            var kick = GameSession.Find("menuUI").GetComponentsInChildren<MenuBoxChildrenUI>().Single(m => m.transform.Find("nameString").GetComponent<TMP_Text>().text == Msg.Sub("btn_kick_p"));
+            kick.ClickBtnChildMenu();
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-9") == "42[\"-9\",[6,\"u70\"]]"));
+            GameSession.ServerSends("42[\"group\",[3,\"Gus\",\"u70\"]]");
+            Assert.True(GameSession.Until(() => !party.HaveInGroup("u70")));
+            Frames(0.1f);
+            Assert.Single(party.GetComponentsInChildren<GroupInfoPlayers>(true));
+
+            GameSession.ServerSends("42[\"group\",[0]]");
+            Assert.True(GameSession.Until(() => !party.HaveInGroup(Cache.Id)));
         }
     }
 }
