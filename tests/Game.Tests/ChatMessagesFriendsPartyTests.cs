@@ -187,5 +187,19 @@ namespace Game.Tests
             GameSession.ServerSends("42[\"group\",[0]]");
             Assert.True(GameSession.Until(() => !party.HaveInGroup(Cache.Id)));
         }
+
+        [Fact]
+        public void AnNpcSpeaksALineOfItsScriptAboveItsHeadWithoutLoggingIt()
+        {
+            GameSession.Instance.EnterMap();
+            GameSession.ServerSends("42[\"m_service_list\",[{\"npc\":[{\"id\":\"n5\",\"name\":\"Old Sailor\",\"pos\":[1,1],\"chat\":[\"\",\"Welcome aboard\"]}],\"mob\":[],\"item\":[],\"player\":[]}]]");
+            Assert.True(GameSession.Until(() => CallUI.GetMy("n5") != null));
+            var npc = CallUI.GetMy("n5");
+            // The empty line says nothing, so only the other line can be heard.
+            Assert.True(GameSession.Until(() => npc.IsChat, 30), "the NPC never spoke");
+            var bubble = npc.GetComponentsInChildren<Transform>(true).First(t => t.name == "Chat");
+            Assert.Equal("Welcome aboard", bubble.Find("textChat").GetComponent<TMP_Text>().text);
+            Assert.DoesNotContain(SmsListControllers.Instance.GetList(), m => m.content == "Welcome aboard");
+        }
     }
 }

@@ -62,9 +62,7 @@ namespace Script.Main.Player
             }
             else
             {
-                // The upper bound is Count - 1, which assumes RandomInt includes both ends so
-                // every entry can be drawn.
-                int ran = Function.RandomInt(0, listChat.Count - 1);
+                int ran = Function.RandomInt(0, listChat.Count);
                 var text = listChat[ran];
                 if (text as string != null)
                 {
