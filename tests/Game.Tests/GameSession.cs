@@ -63,11 +63,12 @@ namespace Game.Tests
         public static string LastSent(string name) =>
             GameServer.GameLink.Received.LastOrDefault(m => m.StartsWith("42[\"" + name + "\""));
 
-        /// <summary>Closes what other tests left open, as a player would (the box's close button, Return on a notice,
+        /// <summary>Closes what other tests left open, as a player would (the box's and the input's close buttons, Return on a notice,
         /// Escape on a panel), until moving is allowed again.</summary>
         public static void ClosePanels()
         {
             if (CallUI.UI("BoxUI")) CallUI.CloseBox();
+            if (CallUI.UI("inputUI")) CallUI.CloseInput();
             for (int i = 0; i < 8 && !Script.Evtavel.Cache.CheckKeyDown("move"); i++)
                 Press(Find("noticeUI").activeSelf ? KeyCode.Return : KeyCode.Escape);
             Assert.True(Script.Evtavel.Cache.CheckKeyDown("move"),

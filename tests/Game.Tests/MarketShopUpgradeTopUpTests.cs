@@ -130,12 +130,13 @@ namespace Game.Tests
             Assert.True(input.gameObject.activeInHierarchy, "top-up input not open");
             input.Find("inputSeri").GetComponent<TMP_InputField>().text = "SERI1";
             input.Find("inputCode").GetComponent<TMP_InputField>().text = "CODE1";
+            long ruby = Cache.My.My.tien.ruby;
             int mark = Mark();
             input.Find("submitCard").GetComponent<Button>().onClick.Invoke();
             Assert.True(SentSince(mark, "42[\"-1\",[39,\"napthe_card\",10000,\"SERI1\",\"CODE1\"]]"), "card not sent");
             var notice = CacheGameObject.NoticeUI;
             Assert.True(GameSession.Until(() => notice.GetComponentsInChildren<TMP_Text>(true).Any(t => t.text == Msg.Sub("napthe_unpaid"))), "unpaid not shown");
-            Assert.Equal(0, Cache.My.My.tien.ruby);
+            Assert.Equal(ruby, Cache.My.My.tien.ruby);
 
             CallUI.CloseNotice();
             mark = Mark();
