@@ -180,13 +180,6 @@ namespace Script.Main.MapGame
         {
        
        
-            // Objects named for a player already shown are left alone.
-            if (CallUI.CheckHavePlayer(list.gameObject.name))
-            {
-                return;
-            }
-
-
             Vector3 cameraNp = list.transform.position;
             Vector3 transformNp = virtualCamera.transform.position;
             // Local scale is used as the object's size, which only matches world size for a
