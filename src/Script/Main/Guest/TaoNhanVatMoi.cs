@@ -138,7 +138,7 @@ namespace Script.Main.Guest {
 			Notice(msg);
 		}
 
-		private void Submit() {
+		public void Submit() {
 			Sound.PlayButton();
 			string getName = inputName.text;
 			if (getName == "")
