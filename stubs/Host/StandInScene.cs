@@ -67,6 +67,33 @@ namespace Host
             ("InsertToCache", null, true, new[] { typeof(InsertToCacheGameObject) }),
 
             // objects for the jobs: account and world
+            ("Main Camera/cameraCollider", null, true, new[] { typeof(PolygonCollider2D) }),
+            ("Main Camera/confiner", null, true, new[] { typeof(CinemachineConfiner2D) }),
+            ("noticeUI/button1", null, false, new Type[0]),
+            ("noticeUI/button1/click", null, false, new Type[0]),
+            ("noticeUI/button2", null, false, new Type[0]),
+            ("noticeUI/button2/click", null, false, new Type[0]),
+            ("RegUI/btnReg", null, true, new[] { typeof(Button) }),
+            ("RegUI/btnOut", null, true, new[] { typeof(Button) }),
+            ("newPlayerUI/sprite", null, true, new[] { typeof(Script.Main.playerUI.SpriteUI) }),
+            ("newPlayerUI/sprite/ao", null, true, new[] { typeof(SpriteRenderer), typeof(Script.Main.playerUI.TypeSpriteUI) }),
+            ("newPlayerUI/sprite/quan", null, true, new[] { typeof(SpriteRenderer), typeof(Script.Main.playerUI.TypeSpriteUI) }),
+            ("newPlayerUI/sprite/tay", null, true, new[] { typeof(SpriteRenderer), typeof(Script.Main.playerUI.TypeSpriteUI) }),
+            ("newPlayerUI/sprite/lung", null, true, new[] { typeof(SpriteRenderer), typeof(Script.Main.playerUI.TypeSpriteUI) }),
+            ("newPlayerUI/sprite/toc", null, true, new[] { typeof(SpriteRenderer), typeof(Script.Main.playerUI.TypeSpriteUI) }),
+            ("newPlayerUI/sprite/non", null, true, new[] { typeof(SpriteRenderer), typeof(Script.Main.playerUI.TypeSpriteUI) }),
+            ("newPlayerUI/sprite/dau", null, true, new[] { typeof(SpriteRenderer), typeof(Script.Main.playerUI.TypeSpriteUI) }),
+            ("newPlayerUI/btnCreate", null, true, new[] { typeof(Button) }),
+            ("inputUI/inputList", null, true, new Type[0]),
+            ("inputUI/inputList/password", null, false, new[] { typeof(ChangePassword) }),
+            ("inputUI/inputList/password/btnPassword", null, true, new[] { typeof(Button) }),
+            ("settingUI/settingList", null, true, new Type[0]),
+            ("settingUI/settingList/doikhu", null, false, new[] { typeof(SettingUIZone) }),
+            ("settingUI/settingList/doikhu/prefab", null, true, new[] { typeof(ZoneChildShowControllers) }),
+            ("tabMenu", null, false, new[] { typeof(Script.Main.Screen.TabMenuLeft.ParentMenu) }),
+            ("tabMenu/Data", null, true, new[] { typeof(ScrollRect) }),
+            ("tabMenu/Data/content", null, true, new Type[0]),
+            ("tabMenu/Data/content/btnDoiKhu", null, true, new[] { typeof(Button), typeof(Script.Main.Screen.TabMenuLeft.ButtonMenu), typeof(Script.Main.Screen.TabMenuLeft.submit.DoiKhu) }),
 
             // objects for the jobs: movement and fight
 
@@ -93,6 +120,11 @@ namespace Host
             ("playerUI/newPlayer", typeof(MainLoginPlayerController), "BtnNewPlayer"),
 
             // clicks for the jobs: account and world
+            ("RegUI/btnReg", typeof(DangKyTaiKhoan), "Submit"),
+            ("RegUI/btnOut", typeof(DangKyTaiKhoan), "Close"),
+            ("newPlayerUI/btnCreate", typeof(TaoNhanVatMoi), "Submit"),
+            ("inputUI/inputList/password/btnPassword", typeof(ChangePassword), "SubmitChanger"),
+            ("tabMenu/Data/content/btnDoiKhu", typeof(Script.Main.Screen.TabMenuLeft.ButtonMenu), "Click"),
 
             // clicks for the jobs: movement and fight
 
@@ -145,6 +177,7 @@ namespace Host
             var byPath = new Dictionary<string, GameObject>();
             foreach (var (path, tag, active, types) in Objects)
             {
+                if (byPath.ContainsKey(path)) continue; // a container that two groups of jobs both list is built once
                 int cut = path.LastIndexOf('/');
                 var go = new GameObject(path.Substring(cut + 1));
                 go.SetActive(false);
@@ -161,6 +194,7 @@ namespace Host
                 }
             }
             foreach (var scroll in scripts.OfType<ScrollRect>()) scroll.content = (RectTransform)scroll.transform.Find("content");
+            foreach (var c in scripts.OfType<CinemachineConfiner2D>()) c.m_BoundingShape2D = c.transform.parent.GetComponentInChildren<PolygonCollider2D>();
             foreach (var c in scripts) Fill(c, 0, false);
             var parts = new List<Component>();
             foreach (var (path, part, types) in Prefabs)
