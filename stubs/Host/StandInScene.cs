@@ -194,7 +194,7 @@ namespace Host
                 }
             }
             foreach (var scroll in scripts.OfType<ScrollRect>()) scroll.content = (RectTransform)scroll.transform.Find("content");
-            foreach (var c in scripts.OfType<CinemachineConfiner2D>()) c.m_BoundingShape2D = c.transform.parent.GetComponentInChildren<PolygonCollider2D>();
+            foreach (var c in scripts.OfType<CinemachineConfiner2D>()) c.m_BoundingShape2D = c.transform.parent.GetComponentInChildren<PolygonCollider2D>(true);
             foreach (var c in scripts) Fill(c, 0, false);
             var parts = new List<Component>();
             foreach (var (path, part, types) in Prefabs)
