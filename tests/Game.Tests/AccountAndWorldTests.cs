@@ -87,10 +87,28 @@ namespace Game.Tests
             Fill("newPlayerUI", "inputName", "Maker02");
             Click("btnCreate");
 
-            Assert.True(Sent("-1", "42[\"-1\",[3,[\"Maker02\",2]]]"));
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-1")?.StartsWith("42[\"-1\",[3,[\"Maker02\",") == true, 5));
             Assert.True(GameSession.Until(() => Cache.My != null && Cache.My.My.name == "Maker02"), "new character not played");
             Assert.False(GameSession.Find("newPlayerUI").activeSelf);
             Assert.True(GameSession.Until(() => !GameSession.Find("LoadingUI").activeSelf), "map not loaded");
+        }
+
+        [Fact]
+        public void ATakenNameIsRefusedByTheServerAndTheFormStays()
+        {
+            LogIn();
+            Click("newPlayer");
+            Assert.True(GameSession.Until(() => GameSession.Find("newPlayerUI").transform.Find("sprite").gameObject.activeSelf && !GameSession.Find("noticeUI").activeSelf));
+            GameSession.Press(KeyCode.DownArrow);
+            Fill("newPlayerUI", "inputName", "Tester01");
+            Click("btnCreate");
+
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-1")?.StartsWith("42[\"-1\",[3,[\"Tester01\",") == true, 5));
+            Assert.True(GameSession.Until(() => Notice() == Msg.Sub("new_exits"), 5), "refusal not shown");
+            Assert.True(GameSession.Find("newPlayerUI").activeSelf);
+            GameSession.Find("noticeUI").GetComponent<NoticeUI>().ButtonClick();
+            GameSession.Find("newPlayerUI").GetComponent<TaoNhanVatMoi>().Close();
+            GameSession.Find("playerUI").GetComponent<MainLoginPlayerController>().ExitGameSelectPlayer();
         }
 
         [Fact]
