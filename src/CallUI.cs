@@ -114,7 +114,7 @@ public static class CallUI
         if (CacheGameObject.LoadingUI)
         {
             CacheGameObject.LoadingUI.gameObject.SetActive(!isOff);
-            CallUI.UI("LoadingUI");
+            CallUI.UI("LoadingUI", false);
         }
     }
 

@@ -12,11 +12,15 @@ using Script.Evtavel.caching;
 using Script.Main;
 using Script.Main.BoxUI;
 using Script.Main.BoxUI.Preview;
+using Script.Main.BoxUI.hanhtrang;
+using Script.Main.BoxUI.hanhtrang.BagItem;
+using Script.Main.BoxUI.hanhtrang.SkillItem;
 using Script.Main.Guest;
 using Script.Main.InputUI;
 using Script.Main.Loading;
 using Script.Main.MapGame;
 using Script.Main.Player;
+using Script.Main.playerUI;
 using Script.Main.Screen;
 using Script.Main.SettingUI;
 using UnityEngine;
@@ -73,6 +77,54 @@ namespace Host
             // objects for the jobs: chat, messages, friends, party
 
             // objects for the jobs: bag, chest
+            ("MenuMyPlayer", null, true, new[] { typeof(MenuMyPlayerUi) }),
+            ("MenuMyPlayer/btnBag", null, true, new[] { typeof(Button) }),
+            ("BoxUI/body", null, true, new Type[0]),
+            ("BoxUI/body/hanhtrang", null, true, new Type[0]),
+            ("BoxUI/body/hanhtrang/tab", null, true, new[] { typeof(TabBoxUI), typeof(TabHanhTrangController) }),
+            ("BoxUI/body/hanhtrang/tab/bag", null, true, new[] { typeof(Button) }),
+            ("BoxUI/body/hanhtrang/tab/bag/click", null, false, new Type[0]),
+            ("BoxUI/body/hanhtrang/tab/use", null, true, new[] { typeof(Button) }),
+            ("BoxUI/body/hanhtrang/tab/use/click", null, false, new Type[0]),
+            ("BoxUI/body/hanhtrang/tab/info", null, true, new[] { typeof(Button) }),
+            ("BoxUI/body/hanhtrang/tab/info/click", null, false, new Type[0]),
+            ("BoxUI/body/hanhtrang/tab/skill", null, true, new[] { typeof(Button) }),
+            ("BoxUI/body/hanhtrang/tab/skill/click", null, false, new Type[0]),
+            ("BoxUI/body/hanhtrang/tab/khohanhtrang", null, true, new[] { typeof(Button) }),
+            ("BoxUI/body/hanhtrang/tab/khohanhtrang/click", null, false, new Type[0]),
+            ("BoxUI/body/hanhtrang/tab/khodo", null, true, new[] { typeof(Button) }),
+            ("BoxUI/body/hanhtrang/tab/khodo/click", null, false, new Type[0]),
+            ("BoxUI/body/hanhtrang/bag", null, true, new[] { typeof(BagController) }),
+            ("BoxUI/body/hanhtrang/bag/demo", null, false, new[] { typeof(BoxItemShow) }),
+            ("BoxUI/body/hanhtrang/bag/demo/avatar", null, true, new[] { typeof(Image) }),
+            ("BoxUI/body/hanhtrang/use", null, true, new[] { typeof(UseController) }),
+            ("BoxUI/body/hanhtrang/use/left", null, true, new Type[0]),
+            ("BoxUI/body/hanhtrang/use/left/vukhi", null, true, new[] { typeof(BoxItemShow), typeof(Button) }),
+            ("BoxUI/body/hanhtrang/use/left/vukhi/avatar", null, true, new[] { typeof(Image) }),
+            ("BoxUI/body/hanhtrang/use/Sprite", null, true, new[] { typeof(SpriteUI) }),
+            ("BoxUI/body/hanhtrang/use/Sprite/ao", null, true, new[] { typeof(SpriteRenderer), typeof(TypeSpriteUI) }),
+            ("BoxUI/body/hanhtrang/use/Sprite/quan", null, true, new[] { typeof(SpriteRenderer), typeof(TypeSpriteUI) }),
+            ("BoxUI/body/hanhtrang/use/Sprite/tay", null, true, new[] { typeof(SpriteRenderer), typeof(TypeSpriteUI) }),
+            ("BoxUI/body/hanhtrang/use/Sprite/dau", null, true, new[] { typeof(SpriteRenderer), typeof(TypeSpriteUI) }),
+            ("BoxUI/body/hanhtrang/use/Sprite/lung", null, true, new[] { typeof(SpriteRenderer), typeof(TypeSpriteUI) }),
+            ("BoxUI/body/hanhtrang/use/Sprite/toc", null, true, new[] { typeof(SpriteRenderer), typeof(TypeSpriteUI) }),
+            ("BoxUI/body/hanhtrang/use/Sprite/non", null, true, new[] { typeof(SpriteRenderer), typeof(TypeSpriteUI) }),
+            ("BoxUI/body/hanhtrang/info", null, true, new[] { typeof(InfoController) }),
+            ("BoxUI/body/hanhtrang/info/textDemo", null, true, new[] { typeof(TextMeshProUGUI) }),
+            ("BoxUI/body/hanhtrang/skill", null, true, new[] { typeof(SkillController) }),
+            ("BoxUI/body/hanhtrang/skill/textDemo", null, true, new[] { typeof(TextMeshProUGUI) }),
+            ("BoxUI/body/hanhtrang/skill/skillDemo", null, true, new[] { typeof(ItemInfoView) }),
+            ("BoxUI/body/hanhtrang/khohanhtrang", null, true, new[] { typeof(RuongDoHanhTrangControllers) }),
+            ("BoxUI/body/hanhtrang/khohanhtrang/demo", null, false, new[] { typeof(BoxItemShow) }),
+            ("BoxUI/body/hanhtrang/khohanhtrang/demo/avatar", null, true, new[] { typeof(Image) }),
+            ("BoxUI/body/hanhtrang/khodo", null, true, new[] { typeof(RuongDoKhoDoControllers) }),
+            ("BoxUI/body/hanhtrang/khodo/demo", null, false, new[] { typeof(BoxItemShow) }),
+            ("BoxUI/body/hanhtrang/khodo/demo/avatar", null, true, new[] { typeof(Image) }),
+            ("preview/ItemPreview/dataList", null, true, new Type[0]),
+            ("preview/ItemPreview/dataList/demo_left", null, false, new[] { typeof(TextMeshProUGUI) }),
+            ("preview/ItemPreview/dataList/demo_center", null, false, new[] { typeof(TextMeshProUGUI) }),
+            ("preview/ItemPreview/dataListButton", null, true, new Type[0]),
+            ("preview/ItemPreview/dataListButton/Button", null, false, new[] { typeof(ItemButtonClickController) }),
 
             // objects for the jobs: market, shop, upgrade, top-up
 
@@ -99,6 +151,14 @@ namespace Host
             // clicks for the jobs: chat, messages, friends, party
 
             // clicks for the jobs: bag, chest
+            ("MenuMyPlayer/btnBag", typeof(MenuMyPlayerUi), "OpenBag"),
+            ("BoxUI/body/hanhtrang/tab/bag", typeof(TabHanhTrangController), "ClickTab"),
+            ("BoxUI/body/hanhtrang/tab/use", typeof(TabHanhTrangController), "ClickTab"),
+            ("BoxUI/body/hanhtrang/tab/info", typeof(TabHanhTrangController), "ClickTab"),
+            ("BoxUI/body/hanhtrang/tab/skill", typeof(TabHanhTrangController), "ClickTab"),
+            ("BoxUI/body/hanhtrang/tab/khohanhtrang", typeof(TabHanhTrangController), "ClickTab"),
+            ("BoxUI/body/hanhtrang/tab/khodo", typeof(TabHanhTrangController), "ClickTab"),
+            ("BoxUI/body/hanhtrang/use/left/vukhi", typeof(BoxItemShow), "ClickBtn"),
 
             // clicks for the jobs: market, shop, upgrade, top-up
 
@@ -129,6 +189,14 @@ namespace Host
         private static readonly Dictionary<Type, Type> Concrete = new Dictionary<Type, Type>
         {
             { typeof(Collider2D), typeof(BoxCollider2D) },
+        };
+
+        // Where the scene's object is named otherwise than the field that points at it ("Script.field").
+        private static readonly Dictionary<string, string> SceneNames = new Dictionary<string, string>
+        {
+            { "ItemPreViewController.demoButton", "Button" },
+            { "ItemPreViewController.demoLeft", "demo_left" },
+            { "ItemPreViewController.demoCenter", "demo_center" },
         };
 
         private const int MaxDepth = 4;
@@ -178,8 +246,11 @@ namespace Host
             foreach (var c in parts) Fill(c, 0, true);
             foreach (var (path, script, method) in Clicks)
             {
-                var handler = Shared[script];
-                byPath[path].GetComponent<Button>().onClick.AddListener(() => script.GetMethod(method).Invoke(handler, null));
+                // The button's own script if it has one; a handler taking an object is given the button's.
+                var handler = byPath[path].GetComponent(script) ?? Shared[script];
+                var m = script.GetMethod(method);
+                var args = m.GetParameters().Length == 1 ? new object[] { byPath[path] } : null;
+                byPath[path].GetComponent<Button>().onClick.AddListener(() => m.Invoke(handler, args));
             }
             foreach (var (go, active) in Made.ToList())
                 if (go.transform.parent != null) go.SetActive(active);
@@ -214,7 +285,8 @@ namespace Host
                     list.Add(Blank(item, name, owner, depth, own));
                 return list;
             }
-            var named = owner.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == name.TrimStart('_') && t != owner.transform);
+            var sceneName = SceneNames.TryGetValue(owner.GetType().Name + "." + name, out var n) ? n : name.TrimStart('_');
+            var named = owner.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == sceneName && t != owner.transform);
             if (type == typeof(GameObject)) return (named ?? Child(owner, name)).gameObject;
             if (type == typeof(Transform) || type == typeof(RectTransform)) return named ?? Child(owner, name);
             if (named != null && typeof(Component).IsAssignableFrom(type)) return named.GetComponent(type) ?? named.gameObject.AddComponent(type);

@@ -78,7 +78,7 @@ namespace Script.Main.Screen
 
             View.MoveTop(list);
 
-            CallUI.UI("menuUI");
+            CallUI.UI("menuUI", true);
         }
 
         void CreateMenu(List<ArrayList> data)
