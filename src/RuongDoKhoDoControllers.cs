@@ -100,6 +100,7 @@ public class RuongDoKhoDoControllers : Script.Main.BoxUI.BoxBase
             item.name = "item_button_" + i;
             item.SetActive(true);
             BoxItemShow box = item.GetComponent<BoxItemShow>();
+            box.UpdateIndexItem((short)i);
 
             if (items.Count <= i)
             {

@@ -120,6 +120,7 @@ namespace Host
             ("BoxUI/body/hanhtrang/khodo", null, true, new[] { typeof(RuongDoKhoDoControllers) }),
             ("BoxUI/body/hanhtrang/khodo/demo", null, false, new[] { typeof(BoxItemShow) }),
             ("BoxUI/body/hanhtrang/khodo/demo/avatar", null, true, new[] { typeof(Image) }),
+            ("menuUI/demo", null, false, new[] { typeof(MenuBoxChildrenUI) }),
             ("preview/ItemPreview/dataList", null, true, new Type[0]),
             ("preview/ItemPreview/dataList/demo_left", null, false, new[] { typeof(TextMeshProUGUI) }),
             ("preview/ItemPreview/dataList/demo_center", null, false, new[] { typeof(TextMeshProUGUI) }),

@@ -1,5 +1,8 @@
 using System.Linq;
-using Newtonsoft.Json.Linq;
+using Newtonsoft.Json;
+using Script.Main.BoxUI.Preview;
+using Script.Main.Message;
+using Script.Main.Screen;
 using Script.Evtavel;
 using Script.Main.BoxUI.hanhtrang.BagItem;
 using TMPro;
@@ -9,7 +12,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class BagAndChestTests
+    public class BagAndChestTests : System.IDisposable
     {
         // The server's answers, with the local player's id.
         private static void Server(string name, string payload) =>
@@ -24,6 +27,27 @@ namespace Game.Tests
         private static GameObject Cell(string panel, int i) =>
             GameSession.Find("BoxUI").transform.Find("body/hanhtrang/" + panel + "/Content/item_button_" + i)?.gameObject;
 
+        private static GameObject Tab(string name) => GameSession.Find("BoxUI").transform.Find("body/hanhtrang/tab/" + name).gameObject;
+
+        // Shown once filled: a background, and a count unless the item is worn gear.
+        private static bool Shown(GameObject cell) => cell != null && cell.transform.Find("backGround").gameObject.activeSelf &&
+            (!cell.transform.Find("soLuong").gameObject.activeSelf || Text(cell, "textSoLuong") != "");
+
+        private static bool Shows(string panel, string count) => Shown(Cell(panel, 0)) && Text(Cell(panel, 0), "textSoLuong") == count;
+
+        private static string Equip(string trangbi, string items) =>
+            "[\"ME\"," + trangbi + "," + JsonConvert.SerializeObject(Cache.My.My.info) + "," + JsonConvert.SerializeObject(Cache.My.My.skin) +
+            ",{\"max\":20,\"maxKho\":20,\"data\":[" + items + "]}]";
+
+        // A cell's own click, then a frame, so the preview's old buttons are gone.
+        private static void ClickCell(string panel, int i)
+        {
+            Cell(panel, i).GetComponent<BoxItemShow>().ClickBtn();
+            StandInLoop.RunFrame();
+        }
+
+        private static GameObject PreviewButton(int i) => GameSession.Find("ItemPreview").transform.Find("dataListButton/button_item_" + i).gameObject;
+
         private static void Click(string name) => GameSession.Find(name).GetComponent<Button>().onClick.Invoke();
 
         private static string[] PreviewLines() => GameSession.Find("dataList").GetComponentsInChildren<TMP_Text>()
@@ -35,6 +59,8 @@ namespace Game.Tests
             Assert.True(GameSession.Until(() => !CallUI.UI("LoadingUI")), "map still loading");
             CallUI.CloseNotice();
         }
+
+        public void Dispose() => Leave();
 
         private static void Leave()
         {
@@ -51,10 +77,9 @@ namespace Game.Tests
             Start();
             ServerBag("{\"id\":\"p1\",\"item\":\"1\",\"soluong\":3,\"active\":\"hanhtrang\"}");
             Click("btnBag");
-            Assert.True(GameSession.Until(() => Cell("bag", 0) != null && Text(Cell("bag", 0), "textSoLuong") == "3"), "bag not shown");
+            Assert.True(GameSession.Until(() => Shows("bag", "3")), "bag not shown");
 
-            GameSession.Press(KeyCode.RightArrow);
-            GameSession.Press(KeyCode.Return);
+            ClickCell("bag", 0);
             Assert.True(GameSession.Find("preview").activeSelf);
             Assert.Equal("item_potion", Text(GameSession.Find("ItemPreview"), "nameItem"));
             Assert.Contains("item_potion_mota", PreviewLines());
@@ -65,7 +90,74 @@ namespace Game.Tests
 
             ServerBag("{\"id\":\"p1\",\"item\":\"1\",\"soluong\":2,\"active\":\"hanhtrang\"}");
             Assert.True(GameSession.Until(() => Text(Cell("bag", 0), "textSoLuong") == "2"), "new count not shown");
-            Leave();
+        }
+
+        [Fact]
+        public void EquippingShowsTheItemInItsSlotAndTakingItOffSendsUse()
+        {
+            Start();
+            const string sword = "{\"id\":\"s1\",\"item\":\"2\",\"level\":0,\"phamchat\":1,\"active\":\"hanhtrang\"}";
+            Server("used_updated", Equip("{\"vukhi\":\"s1\"}", sword));
+            Server("m-i-o", "[]");
+            Assert.True(GameSession.Until(() => Shown(GameSession.Find("vukhi"))), "worn item not shown");
+
+            Click("vukhi");
+            StandInLoop.RunFrame();
+            Assert.Equal("item_out", Text(PreviewButton(0), "textShow"));
+            GameSession.Press(KeyCode.Return);
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-3") == "42[\"-3\",[1,\"s1\"]]"), "take-off not sent");
+
+            Server("used_updated", Equip("{\"vukhi\":\"\"}", sword));
+            Server("m-i-o", "[]");
+            Assert.True(GameSession.Until(() => !Shown(GameSession.Find("vukhi"))), "slot not emptied");
+        }
+
+        [Fact]
+        public void AUseTheServerRefusesShowsItsReason()
+        {
+            Start();
+            GameSession.ServerSends("42[\"used\",\"4\"]");
+            Assert.True(GameSession.Until(() => GameSession.Find("noticeUI").activeSelf && GameSession.Find("noticeUI")
+                .GetComponentsInChildren<TMP_Text>(true).Any(t => t.text == Msg.Sub("item_dont_level"))), "reason not shown");
+        }
+
+        [Fact]
+        public void AHotkeyChosenForAnItemIsSentAndKept()
+        {
+            Start();
+            ServerBag("{\"id\":\"p2\",\"item\":\"1\",\"soluong\":5,\"active\":\"hanhtrang\"}");
+            Click("btnBag");
+            Assert.True(GameSession.Until(() => Shows("bag", "5")), "bag not shown");
+            ClickCell("bag", 0);
+            PreviewButton(1).GetComponent<ItemButtonClickController>().ClickBtn();
+            Assert.True(GameSession.Find("menuUI").activeSelf, "slot menu not shown");
+            GameSession.Find("menuUI").GetComponentsInChildren<MenuBoxChildrenUI>().First(m => m.name == "menu_2").GetComponent<MenuBoxChildrenUI>().ClickBtnChildMenu();
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-4") == "42[\"-4\",[1,[\"p2\",2,\"item\"]]]"), "hotkey not sent");
+            Assert.Equal("[\"p2\",\"item\"]", Cache.My.My.oskill[2].ToString(Formatting.None));
+        }
+
+        [Fact]
+        public void StoringAnItemSendsItAndTheChestShowsItThenTakingItOutSendsIt()
+        {
+            Start();
+            ServerBag("{\"id\":\"p3\",\"item\":\"1\",\"soluong\":4,\"active\":\"hanhtrang\"}");
+            Click("btnBag");
+            Tab("khohanhtrang").GetComponent<Button>().onClick.Invoke();
+            Assert.True(GameSession.Until(() => Shows("khohanhtrang", "4")), "bag side not shown");
+            ClickCell("khohanhtrang", 0);
+            Assert.Equal("kho_catvao", Text(PreviewButton(0), "textShow"));
+            GameSession.Press(KeyCode.Return);
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[36,[\"p3\",1]]]"), "store not sent");
+
+            Server("u_k_r_d", "[\"ME\",[{\"id\":\"p3\",\"item\":\"1\",\"soluong\":4,\"active\":\"kho\",\"time\":\"1\"}]]");
+            Assert.True(GameSession.Until(() => Shows("khodo", "4")), "chest not shown");
+            Assert.True(GameSession.Until(() => !Shown(Cell("khohanhtrang", 0))), "stored item still in the bag");
+
+            Tab("khodo").GetComponent<Button>().onClick.Invoke();
+            ClickCell("khodo", 0);
+            Assert.Equal("kho_layra", Text(PreviewButton(0), "textShow"));
+            GameSession.Press(KeyCode.Return);
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[36,[\"p3\",2]]]"), "take-out not sent");
         }
     }
 }
