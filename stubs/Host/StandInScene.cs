@@ -15,6 +15,9 @@ using Script.Main.BoxUI.Preview;
 using Script.Main.BoxUI.NangCap;
 using Script.Main.BoxUI.Shop;
 using Script.Main.BoxUI.hanhtrang.BagItem;
+using Script.Main.BoxUI.hanhtrang;
+using Script.Main.BoxUI.hanhtrang.BagItem;
+using Script.Main.BoxUI.hanhtrang.SkillItem;
 using Script.Main.Guest;
 using Script.Main.InputUI;
 using Script.Main.Loading;
@@ -25,6 +28,7 @@ using Script.Main.BoxUI.hanhtrang.SkillItem;
 using Script.Main.playerUI;
 using Script.Main.Screen.TabMenuLeft;
 using Script.Main.Screen.TabMenuLeft.submit;
+using Script.Main.playerUI;
 using Script.Main.Screen;
 using Script.Main.SettingUI;
 using UnityEngine;
@@ -181,6 +185,55 @@ namespace Host
             ("BoxUI/body/players/skill/textDemo", null, true, new[] { typeof(TextMeshProUGUI) }),
 
             // objects for the jobs: bag, chest
+            ("MenuMyPlayer", null, true, new[] { typeof(MenuMyPlayerUi) }),
+            ("MenuMyPlayer/btnBag", null, true, new[] { typeof(Button) }),
+            ("BoxUI/body", null, true, new Type[0]),
+            ("BoxUI/body/hanhtrang", null, true, new Type[0]),
+            ("BoxUI/body/hanhtrang/tab", null, true, new[] { typeof(TabBoxUI), typeof(TabHanhTrangController) }),
+            ("BoxUI/body/hanhtrang/tab/bag", null, true, new[] { typeof(Button) }),
+            ("BoxUI/body/hanhtrang/tab/bag/click", null, false, new Type[0]),
+            ("BoxUI/body/hanhtrang/tab/use", null, true, new[] { typeof(Button) }),
+            ("BoxUI/body/hanhtrang/tab/use/click", null, false, new Type[0]),
+            ("BoxUI/body/hanhtrang/tab/info", null, true, new[] { typeof(Button) }),
+            ("BoxUI/body/hanhtrang/tab/info/click", null, false, new Type[0]),
+            ("BoxUI/body/hanhtrang/tab/skill", null, true, new[] { typeof(Button) }),
+            ("BoxUI/body/hanhtrang/tab/skill/click", null, false, new Type[0]),
+            ("BoxUI/body/hanhtrang/tab/khohanhtrang", null, true, new[] { typeof(Button) }),
+            ("BoxUI/body/hanhtrang/tab/khohanhtrang/click", null, false, new Type[0]),
+            ("BoxUI/body/hanhtrang/tab/khodo", null, true, new[] { typeof(Button) }),
+            ("BoxUI/body/hanhtrang/tab/khodo/click", null, false, new Type[0]),
+            ("BoxUI/body/hanhtrang/bag", null, true, new[] { typeof(BagController) }),
+            ("BoxUI/body/hanhtrang/bag/demo", null, false, new[] { typeof(BoxItemShow) }),
+            ("BoxUI/body/hanhtrang/bag/demo/avatar", null, true, new[] { typeof(Image) }),
+            ("BoxUI/body/hanhtrang/use", null, true, new[] { typeof(UseController) }),
+            ("BoxUI/body/hanhtrang/use/left", null, true, new Type[0]),
+            ("BoxUI/body/hanhtrang/use/left/vukhi", null, true, new[] { typeof(BoxItemShow), typeof(Button) }),
+            ("BoxUI/body/hanhtrang/use/left/vukhi/avatar", null, true, new[] { typeof(Image) }),
+            ("BoxUI/body/hanhtrang/use/Sprite", null, true, new[] { typeof(SpriteUI) }),
+            ("BoxUI/body/hanhtrang/use/Sprite/ao", null, true, new[] { typeof(SpriteRenderer), typeof(TypeSpriteUI) }),
+            ("BoxUI/body/hanhtrang/use/Sprite/quan", null, true, new[] { typeof(SpriteRenderer), typeof(TypeSpriteUI) }),
+            ("BoxUI/body/hanhtrang/use/Sprite/tay", null, true, new[] { typeof(SpriteRenderer), typeof(TypeSpriteUI) }),
+            ("BoxUI/body/hanhtrang/use/Sprite/dau", null, true, new[] { typeof(SpriteRenderer), typeof(TypeSpriteUI) }),
+            ("BoxUI/body/hanhtrang/use/Sprite/lung", null, true, new[] { typeof(SpriteRenderer), typeof(TypeSpriteUI) }),
+            ("BoxUI/body/hanhtrang/use/Sprite/toc", null, true, new[] { typeof(SpriteRenderer), typeof(TypeSpriteUI) }),
+            ("BoxUI/body/hanhtrang/use/Sprite/non", null, true, new[] { typeof(SpriteRenderer), typeof(TypeSpriteUI) }),
+            ("BoxUI/body/hanhtrang/info", null, true, new[] { typeof(InfoController) }),
+            ("BoxUI/body/hanhtrang/info/textDemo", null, true, new[] { typeof(TextMeshProUGUI) }),
+            ("BoxUI/body/hanhtrang/skill", null, true, new[] { typeof(SkillController) }),
+            ("BoxUI/body/hanhtrang/skill/textDemo", null, true, new[] { typeof(TextMeshProUGUI) }),
+            ("BoxUI/body/hanhtrang/skill/skillDemo", null, true, new[] { typeof(ItemInfoView) }),
+            ("BoxUI/body/hanhtrang/khohanhtrang", null, true, new[] { typeof(RuongDoHanhTrangControllers) }),
+            ("BoxUI/body/hanhtrang/khohanhtrang/demo", null, false, new[] { typeof(BoxItemShow) }),
+            ("BoxUI/body/hanhtrang/khohanhtrang/demo/avatar", null, true, new[] { typeof(Image) }),
+            ("BoxUI/body/hanhtrang/khodo", null, true, new[] { typeof(RuongDoKhoDoControllers) }),
+            ("BoxUI/body/hanhtrang/khodo/demo", null, false, new[] { typeof(BoxItemShow) }),
+            ("BoxUI/body/hanhtrang/khodo/demo/avatar", null, true, new[] { typeof(Image) }),
+            ("menuUI/demo", null, false, new[] { typeof(MenuBoxChildrenUI) }),
+            ("preview/ItemPreview/dataList", null, true, new Type[0]),
+            ("preview/ItemPreview/dataList/demo_left", null, false, new[] { typeof(TextMeshProUGUI) }),
+            ("preview/ItemPreview/dataList/demo_center", null, false, new[] { typeof(TextMeshProUGUI) }),
+            ("preview/ItemPreview/dataListButton", null, true, new Type[0]),
+            ("preview/ItemPreview/dataListButton/Button", null, false, new[] { typeof(ItemButtonClickController) }),
 
             // objects for the jobs: market, shop, upgrade, top-up
             ("noticeUI/button1", null, false, new Type[0]),
@@ -428,6 +481,14 @@ namespace Host
             ("BoxUI/body/friends/listfriend/add", typeof(FriendsControllers), "ButtonAdd"),
 
             // clicks for the jobs: bag, chest
+            ("MenuMyPlayer/btnBag", typeof(MenuMyPlayerUi), "OpenBag"),
+            ("BoxUI/body/hanhtrang/tab/bag", typeof(TabHanhTrangController), "ClickTab"),
+            ("BoxUI/body/hanhtrang/tab/use", typeof(TabHanhTrangController), "ClickTab"),
+            ("BoxUI/body/hanhtrang/tab/info", typeof(TabHanhTrangController), "ClickTab"),
+            ("BoxUI/body/hanhtrang/tab/skill", typeof(TabHanhTrangController), "ClickTab"),
+            ("BoxUI/body/hanhtrang/tab/khohanhtrang", typeof(TabHanhTrangController), "ClickTab"),
+            ("BoxUI/body/hanhtrang/tab/khodo", typeof(TabHanhTrangController), "ClickTab"),
+            ("BoxUI/body/hanhtrang/use/left/vukhi", typeof(BoxItemShow), "ClickBtn"),
 
             // clicks for the jobs: market, shop, upgrade, top-up
             ("BoxUI/body/kigui/kigui/pageNext", typeof(KiGuiKiGui), "PageNext"),
@@ -478,6 +539,13 @@ namespace Host
 
         // Stand-ins of outside parts whose serialized fields the scene filled too.
         private static readonly Type[] Wired = { typeof(Joystick), typeof(CinemachineConfiner2D) };
+        // Where the scene's object is named otherwise than the field that points at it ("Script.field").
+        private static readonly Dictionary<string, string> SceneNames = new Dictionary<string, string>
+        {
+            { "ItemPreViewController.demoButton", "Button" },
+            { "ItemPreViewController.demoLeft", "demo_left" },
+            { "ItemPreViewController.demoCenter", "demo_center" },
+        };
 
         private const int MaxDepth = 4;
         private static readonly Dictionary<Type, Component> Shared = new Dictionary<Type, Component>();
@@ -493,7 +561,6 @@ namespace Host
             var byPath = new Dictionary<string, GameObject>();
             foreach (var (path, tag, active, types) in Objects)
             {
-                if (byPath.ContainsKey(path)) continue; // a container that two groups of jobs both list is built once
                 int cut = path.LastIndexOf('/');
                 // Two groups of jobs may name the same object: it is made once and holds the scripts of both.
                 if (!byPath.TryGetValue(path, out var go))
@@ -532,8 +599,11 @@ namespace Host
             foreach (var c in parts) Fill(c, 0, true);
             foreach (var (path, script, method) in Clicks)
             {
+                // The button's own script if it has one; a handler taking an object is given the button's.
                 var handler = byPath[path].GetComponent(script) ?? Shared[script];
-                byPath[path].GetComponent<Button>().onClick.AddListener(() => script.GetMethod(method).Invoke(handler, null));
+                var m = script.GetMethod(method);
+                var args = m.GetParameters().Length == 1 ? new object[] { byPath[path] } : null;
+                byPath[path].GetComponent<Button>().onClick.AddListener(() => m.Invoke(handler, args));
             }
             foreach (var (go, active) in Made.ToList())
                 if (go.transform.parent != null) go.SetActive(active);
@@ -570,8 +640,9 @@ namespace Host
             }
             // A template field "demoX" may hold the child the scene named "X" (the name its panel keeps when clearing);
             // a field may also name the object the owner sits in (a menu that lists its siblings).
-            var named = owner.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => (t.name == name.TrimStart('_') || "demo" + t.name == name) && t != owner.transform) ??
-                (owner.transform.parent != null && owner.transform.parent.name == name.TrimStart('_') ? owner.transform.parent : null);
+            var sceneName = SceneNames.TryGetValue(owner.GetType().Name + "." + name, out var n) ? n : name.TrimStart('_');
+            var named = owner.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => (t.name == sceneName || "demo" + t.name == name) && t != owner.transform) ??
+                (owner.transform.parent != null && owner.transform.parent.name == sceneName ? owner.transform.parent : null);
             if (type == typeof(GameObject)) return (named ?? Child(owner, name)).gameObject;
             if (type == typeof(Transform) || type == typeof(RectTransform)) return named ?? Child(owner, name);
             if (named != null && typeof(Component).IsAssignableFrom(type)) return named.GetComponent(type) ?? named.gameObject.AddComponent(type);
