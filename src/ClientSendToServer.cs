@@ -1,6 +1,6 @@
 /// <summary>
-/// Action codes sent as the first element of a "-1" request. RenLuyenAdd takes the next code after
-/// the ones the other "-1" requests already send (up to 37).
+/// Action codes sent as the first element of a "-1" request. The client names RenLuyenAdd but
+/// nowhere shows its number: 38 is a stand-in value, not taken from the client.
 /// </summary>
 public enum ClientSendToServer
 {

@@ -1,20 +1,17 @@
 using Script.Evtavel;
 
 /// <summary>
-/// Cost and gain of raising one training stat (an entry of Cache.RenLuyen) by a number of steps.
-/// Can is the training points spent, Nhan the stat points received.
+/// What raising one training stat (an entry of Cache.RenLuyen) by a number of steps shows on the
+/// buttons: Can the training points spent, Nhan the stat points received. The client holds no cost
+/// table (the entries carry only key, sprite and maximum), so a step is one point for one point and
+/// the server decides. An unknown index or a step count below 1 gives 0 for both, which the buttons
+/// treat as an error.
 /// </summary>
 public class RenLuyenClass
 {
     public long Can;
     public long Nhan;
 
-    /// <summary>
-    /// Each step gives one stat point, and the step from value v to v + 1 costs v + 1 points, so a
-    /// stat gets dearer the higher it is. For example, value 10 raised by 3 costs 11 + 12 + 13 = 36.
-    /// An unknown index or a step count below 1 gives 0 for both, which the buttons treat as an
-    /// error.
-    /// </summary>
     public static RenLuyenClass KetQua(sbyte index, long sublevel, short point = 1)
     {
         RenLuyenClass rs = new RenLuyenClass();
@@ -23,13 +20,8 @@ public class RenLuyenClass
             return rs;
         }
 
-        if (sublevel < 0)
-        {
-            sublevel = 0;
-        }
-
         rs.Nhan = point;
-        rs.Can = point * sublevel + (long)point * (point + 1) / 2;
+        rs.Can = point;
         return rs;
     }
 }

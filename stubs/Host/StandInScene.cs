@@ -79,6 +79,12 @@ namespace Host
             // objects for the jobs: clan, quests, events, wheel, dice
 
             // objects for the jobs: training, skills, rankings, pets, settings, notices, leaving
+            ("BoxUI/body", null, true, new Type[0]),
+            ("BoxUI/body/renluyen", null, false, new Type[0]),
+            ("BoxUI/body/renluyen/renluyen", null, false, new[] { typeof(RenLuyenBoxMenu) }),
+            ("BoxUI/body/renluyen/renluyen/prefab", null, true, new[] { typeof(RenLuyenChildController) }),
+            ("BoxUI/body/renluyen/renluyen/buttons", null, true, new Type[0]),
+            ("BoxUI/body/renluyen/renluyen/buttons/prefabButton", null, true, new[] { typeof(RenLuyenChildButtonUpController) }),
 
             // objects for the jobs: shared pieces and panels
 
