@@ -85,6 +85,9 @@ namespace Host
             ("BoxUI/body/renluyen/renluyen/prefab", null, true, new[] { typeof(RenLuyenChildController) }),
             ("BoxUI/body/renluyen/renluyen/buttons", null, true, new Type[0]),
             ("BoxUI/body/renluyen/renluyen/buttons/prefabButton", null, true, new[] { typeof(RenLuyenChildButtonUpController) }),
+            ("BoxUI/body/learnskill", null, false, new Type[0]),
+            ("BoxUI/body/learnskill/learnskill", null, false, new[] { typeof(LearnSkillControllers) }),
+            ("BoxUI/body/learnskill/learnskill/prefab", null, true, new[] { typeof(LearnSkillChildControllers) }),
 
             // objects for the jobs: shared pieces and panels
 

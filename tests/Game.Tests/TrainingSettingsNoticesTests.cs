@@ -1,5 +1,6 @@
 using System.Linq;
 using Script.Evtavel;
+using Script.Main.Message;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -33,6 +34,34 @@ namespace Game.Tests
             GameSession.Press(KeyCode.RightArrow);
             GameSession.Press(KeyCode.Return);
             Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[38,0,1]]"));
+        }
+
+        private const string ChiSo = "{\"hp\":100,\"hpmax\":100,\"mp\":50,\"mpmax\":50,\"speed\":400,\"nhaylen\":280}";
+
+        private static LearnSkillChildControllers[] SkillRows() =>
+            LearnSkillControllers.Instance.GetComponentsInChildren<LearnSkillChildControllers>().Where(r => r.name != "prefab").ToArray();
+
+        [Fact]
+        public void LearningASkillAsksTheServerAndItsAnswerClosesTheBoxAndEmptiesTheList()
+        {
+            GameSession.Instance.EnterMap();
+            CallUI.OpenBox("learnskill", "learnskill");
+            var row = Assert.Single(SkillRows()); // s2 is for another class
+            Assert.Equal("s1", Text(row.transform.Find("nameSkill")));
+
+            row.ButtonLearn();
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[44,\"s1\"]]"));
+            GameSession.ServerSends("42[\"lernt_skill\",[[[\"s1\",1,0,\"0\",0]]," + ChiSo + "]]");
+            Assert.True(GameSession.Until(() => !GameSession.Find("BoxUI").activeSelf && MyAction.HaveSkill("s1")));
+            Assert.Contains(GameSession.Find("noticeUI").GetComponentsInChildren<TMP_Text>(true), t => t.text == Msg.Sub("skill_lert_ok"));
+
+            CallUI.OpenBox("learnskill", "learnskill");
+            StandInLoop.RunFrame();
+            Assert.Empty(SkillRows());
+            Assert.Contains(LearnSkillControllers.Instance.GetComponentsInChildren<TMP_Text>(), t => t.text == Msg.Sub("no_skill_lern"));
+            GameSession.ServerSends("42[\"lernt_skill\",[[]," + ChiSo + "]]");
+            Assert.True(GameSession.Until(() => !MyAction.HaveSkill("s1")));
+            CallUI.CloseNotice();
         }
     }
 }
