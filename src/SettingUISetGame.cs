@@ -19,7 +19,7 @@ public class SettingUISetGame : SettingBase
     public override void Open()
     {
         base.Open();
-        UpdateTitle("setting_music_title");
+        UpdateTitle("setgame");
         UpdatePercent();
         UpdateSpeedNotice();
         UpdateSpeedChat();

@@ -88,6 +88,16 @@ namespace Host
             ("BoxUI/body/learnskill", null, false, new Type[0]),
             ("BoxUI/body/learnskill/learnskill", null, false, new[] { typeof(LearnSkillControllers) }),
             ("BoxUI/body/learnskill/learnskill/prefab", null, true, new[] { typeof(LearnSkillChildControllers) }),
+            ("settingUI/settingList", null, true, new Type[0]),
+            ("settingUI/settingList/bxh", null, false, new[] { typeof(BXHControllers) }),
+            ("settingUI/settingList/bxh/prefab", null, true, new[] { typeof(BXHChildControllers) }),
+            ("settingUI/settingList/bxh/prefab/showSpriteUI", null, true, new[] { typeof(ShowSpriteUI) }),
+            ("settingUI/settingList/amthanh", null, false, new[] { typeof(Script.Main.SettingUI.UI.AmThanh) }),
+            ("settingUI/settingList/FPS", null, false, new[] { typeof(Script.Main.SettingUI.UI.FPS) }),
+            ("settingUI/settingList/FPS/fpsChildConponent", null, false, new[] { typeof(Script.Main.SettingUI.UI.ChildConponent.FPSChildConponent) }),
+            ("settingUI/settingList/camera", null, false, new[] { typeof(Script.Main.SettingUI.UI.CameraSettingUI) }),
+            ("settingUI/settingList/setgame", null, false, new[] { typeof(SettingUISetGame) }),
+            ("settingUI/settingList/hideObject", null, false, new[] { typeof(SettingHideObjectGraphics) }),
 
             // objects for the jobs: shared pieces and panels
 

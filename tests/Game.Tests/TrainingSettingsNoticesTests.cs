@@ -1,5 +1,6 @@
 using System.Linq;
 using Script.Evtavel;
+using Script.Main;
 using Script.Main.Message;
 using TMPro;
 using UnityEngine;
@@ -62,6 +63,86 @@ namespace Game.Tests
             GameSession.ServerSends("42[\"lernt_skill\",[[]," + ChiSo + "]]");
             Assert.True(GameSession.Until(() => !MyAction.HaveSkill("s1")));
             CallUI.CloseNotice();
+        }
+
+        [Fact]
+        public void RankingFromTheServerOpensTheRankingPanelWithRowsInOrder()
+        {
+            GameSession.Instance.EnterMap();
+            const string skin = "{\"ao\":\"\",\"quan\":\"\",\"tay\":\"\",\"dau\":\"\",\"lung\":\"\",\"toc\":\"\",\"non\":\"\"}";
+            GameSession.ServerSends("42[\"m_ctop\",[{\"name\":\"bxh_level\",\"data\":[" +
+                "{\"id\":\"a\",\"name\":\"Ace\",\"value\":\"99\",\"skin\":" + skin + "},{\"id\":\"b\",\"name\":\"Bo\",\"value\":\"42\",\"skin\":" + skin + "}]}]]");
+            Assert.True(GameSession.Until(() => GameSession.Find("settingUI").activeSelf && GameSession.Find("bxh").activeSelf));
+            StandInLoop.RunFrame();
+            var rows = GameSession.Find("bxh").GetComponentsInChildren<BXHChildControllers>().Where(r => r.name != "prefab").ToArray();
+            Assert.Equal(new[] { "#1 Ace 99", "#2 Bo 42" },
+                rows.Select(r => Text(r.transform.Find("textTop")) + " " + Text(r.transform.Find("textName")) + " " + Text(r.transform.Find("textValue"))));
+            CallUI.CloseSetting();
+        }
+
+        private static T Panel<T>(string name) where T : Component => GameSession.Find(name).GetComponent<T>();
+
+        [Fact]
+        public void SoundFpsCameraAndGameSettingsAreReadBackByTheStartAfterPlayerPrefsReload()
+        {
+            GameSession.Instance.EnterMap();
+            var before = (Setting.Float("Music"), Setting.Int("Fps"), Setting.Float("cameraSize"), Setting.String("percent"));
+
+            CallUI.Setting("amthanh");
+            var music = Panel<Script.Main.SettingUI.UI.AmThanh>("amthanh").transform.Find("Music");
+            music.GetComponent<UnityEngine.UI.Slider>().value = 0.4f;
+            UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(music.gameObject);
+            Panel<Script.Main.SettingUI.UI.AmThanh>("amthanh").Change();
+
+            CallUI.Setting("FPS");
+            GameSession.Find("FPS").GetComponentsInChildren<Script.Main.SettingUI.UI.ChildConponent.FPSChildConponent>()
+                .Single(b => b.GetFPS() == 60).ButtonClick();
+            Assert.Equal("60", Text(GameSession.Find("FPS").transform.Find("fpsNow")));
+
+            CallUI.Setting("camera");
+            Panel<Script.Main.SettingUI.UI.CameraSettingUI>("camera").transform.Find("bar").GetComponent<UnityEngine.UI.Slider>().value = 5f;
+            Panel<Script.Main.SettingUI.UI.CameraSettingUI>("camera").UpdateDateSize();
+
+            CallUI.Setting("setgame");
+            Panel<SettingUISetGame>("setgame").transform.Find("percent").GetComponent<UnityEngine.UI.Slider>().value = 1;
+            Panel<SettingUISetGame>("setgame").ChangePercent();
+            CallUI.CloseSetting();
+
+            // A restart: the stored values only, read back by the load path the start runs.
+            typeof(PlayerPrefs).GetMethod("Reload", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
+            Setting.Music = 1f;
+            Application.targetFrameRate = -1;
+            Setting.UpdateWhenToGame();
+            Assert.Equal(0.4f, Setting.Music);
+            Assert.Equal(60, Application.targetFrameRate);
+            Assert.Equal(5f, GameSession.Find("Main Camera").GetComponent<CameraGame>().GetCameraSize(0));
+            CallUI.Setting("setgame");
+            Assert.Equal(1f, Panel<SettingUISetGame>("setgame").transform.Find("percent").GetComponent<UnityEngine.UI.Slider>().value);
+            CallUI.CloseSetting();
+
+            Setting.Float("Music", before.Item1);
+            Setting.Int("Fps", before.Item2);
+            Setting.Float("cameraSize", before.Item3);
+            Setting.String("percent", before.Item4);
+            Setting.UpdateWhenToGame();
+        }
+
+        [Fact]
+        public void HidingOwnGearGoesToTheServerAndLocalHidingIsStored()
+        {
+            GameSession.Instance.EnterMap();
+            CallUI.Setting("hideObject");
+            var panel = Panel<SettingHideObjectGraphics>("hideObject");
+            panel.transform.Find("nonMy").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+            panel.ChangeMy();
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[37,[1,0,0]]]"));
+
+            panel.transform.Find("tocLocal").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+            panel.ChangeLocal();
+            Assert.Equal(1, Setting.Int("hideToc"));
+            panel.transform.Find("tocLocal").GetComponent<UnityEngine.UI.Toggle>().isOn = false;
+            panel.ChangeLocal();
+            CallUI.CloseSetting();
         }
     }
 }
