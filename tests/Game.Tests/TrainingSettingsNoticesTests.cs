@@ -144,5 +144,22 @@ namespace Game.Tests
             panel.ChangeLocal();
             CallUI.CloseSetting();
         }
+
+        [Fact]
+        public void PetExpFromTheServerFeedsThePetAndUsesUpTheFood()
+        {
+            GameSession.Instance.EnterMap();
+            var bag = Cache.My.My.ruong.data;
+            Cache.My.My.ruong.data = new System.Collections.Generic.List<Newtonsoft.Json.Linq.JObject>
+            {
+                Newtonsoft.Json.Linq.JObject.Parse("{\"id\":\"p1\",\"exp\":0}"), Newtonsoft.Json.Linq.JObject.Parse("{\"id\":\"f1\",\"soluong\":2}"),
+            };
+            CallUI.Wait();
+            GameSession.ServerSends("42[\"pet::exp\",[\"p1\",50,0,\"f1\"]]");
+            Assert.True(GameSession.Until(() => !GameSession.Find("noticeUI").activeSelf));
+            var left = Assert.Single(Cache.My.My.ruong.data);
+            Assert.Equal(50, (int)left["exp"]);
+            Cache.My.My.ruong.data = bag;
+        }
     }
 }
