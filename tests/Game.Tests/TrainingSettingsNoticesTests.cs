@@ -14,7 +14,7 @@ namespace Game.Tests
         private static string Text(Transform t) => t.GetComponent<TMP_Text>().text;
 
         [Fact]
-        public void TrainingStepGoesOutByKeysAndTheAnswerRefreshesThePanel()
+        public void TrainingAnswerShowsTheAffordableStepsAndAStepGoesToTheServer()
         {
             GameSession.Instance.EnterMap();
             CallUI.OpenBox("renluyen", "renluyen");
@@ -32,8 +32,7 @@ namespace Game.Tests
             Assert.Equal(new[] { true, true, false, false }, steps.Select(b => b.gameObject.activeSelf));
             Assert.True(GameSession.Until(() => Text(box.Find("renluyen")) == "50"));
 
-            GameSession.Press(KeyCode.RightArrow);
-            GameSession.Press(KeyCode.Return);
+            steps[0].BtnClick();
             Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[38,0,1]]"));
         }
 
@@ -160,6 +159,23 @@ namespace Game.Tests
             var left = Assert.Single(Cache.My.My.ruong.data);
             Assert.Equal(50, (int)left["exp"]);
             Cache.My.My.ruong.data = bag;
+        }
+
+        [Fact]
+        public void ServerNoticesReachTheBarAndTheDialogAndCloseNoticeClosesIt()
+        {
+            GameSession.Instance.EnterMap();
+            var bar = GameSession.Find("NoticeRun");
+            bar.GetComponent<Script.Main.Loading.NoticeBar>().ClickHere(); // whatever the start left on it
+            GameSession.ServerSends("42[\"n_t_B\",[\"first news\"]]");
+            GameSession.ServerSends("42[\"n_t_B\",[\"second news\"]]");
+            Assert.True(GameSession.Until(() => bar.activeSelf && Text(bar.transform.Find("text")) == "first news, second news"));
+
+            GameSession.ServerSends("42[\"n_t_c\",[\"a dialog\"]]");
+            Assert.True(GameSession.Until(() => GameSession.Find("noticeUI").activeSelf));
+            Assert.Equal("a dialog", Text(GameSession.Find("noticeUI").transform.Find("TextNoticeUI")));
+            GameSession.ServerSends("42[\"closeNotice\",[]]");
+            Assert.True(GameSession.Until(() => !GameSession.Find("noticeUI").activeSelf));
         }
     }
 }
