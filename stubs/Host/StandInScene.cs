@@ -98,6 +98,7 @@ namespace Host
             ("settingUI/settingList/camera", null, false, new[] { typeof(Script.Main.SettingUI.UI.CameraSettingUI) }),
             ("settingUI/settingList/setgame", null, false, new[] { typeof(SettingUISetGame) }),
             ("settingUI/settingList/hideObject", null, false, new[] { typeof(SettingHideObjectGraphics) }),
+            ("exitGame", null, true, new[] { typeof(Button), typeof(Script.Main.Screen.TabMenuLeft.submit.ExitGame) }),
 
             // objects for the jobs: shared pieces and panels
 
@@ -124,6 +125,7 @@ namespace Host
             // clicks for the jobs: clan, quests, events, wheel, dice
 
             // clicks for the jobs: training, skills, rankings, pets, settings, notices, leaving
+            ("exitGame", typeof(Script.Main.Screen.TabMenuLeft.submit.ExitGame), "Click"),
 
             // clicks for the jobs: shared pieces and panels
         };

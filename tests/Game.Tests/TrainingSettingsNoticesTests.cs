@@ -177,5 +177,26 @@ namespace Game.Tests
             GameSession.ServerSends("42[\"closeNotice\",[]]");
             Assert.True(GameSession.Until(() => !GameSession.Find("noticeUI").activeSelf));
         }
+
+        [Fact]
+        public void LeavingTheGameTellsTheServerAndShowsTheLoginScreenWithoutTheGameUi()
+        {
+            GameSession.Instance.EnterMap();
+            GameSession.Find("LoadingUI").SetActive(true); // a screen the leaving hides
+            GameSession.Find("exitGame").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[5]]"));
+            Assert.Null(Cache.Id);
+            Assert.True(GameSession.Find("loginUI").activeSelf);
+            Assert.False(GameSession.Find("LoadingUI").activeSelf);
+
+            // Back in, so the shared session stays usable.
+            var login = GameSession.Find("loginUI").transform;
+            login.Find("inputUsername").GetComponent<TMP_InputField>().text = "player";
+            login.Find("inputPassword").GetComponent<TMP_InputField>().text = "secret";
+            GameSession.Find("btnLogin").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(GameSession.Until(() => GameSession.Find("playerUI").activeSelf));
+            GameSession.Find("playGame").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(GameSession.Until(() => Cache.Id != null && !GameSession.Find("LoadingUI").activeSelf));
+        }
     }
 }

@@ -23,7 +23,7 @@ namespace Script.Main.Screen.TabMenuLeft.submit
             string[] objectHides = { "joymove", "leftMenu", "buttonUI", "buttonTabMenu", "xy", "playerUI", "LoadingUI" };
             foreach (string objectName in objectHides)
             {
-                CallUI.FindObjectByName(objectName);
+                CallUI.ActiveUI(objectName, false);
             }
             if (MenuBoxChooseGame.Static)
             {
