@@ -440,6 +440,26 @@ namespace Host
             ("parent/taixiu/btnLichSu", null, true, new[] { typeof(Button) }),
 
             // objects for the jobs: training, skills, rankings, pets, settings, notices, leaving
+            ("BoxUI/body", null, true, new Type[0]),
+            ("BoxUI/body/renluyen", null, false, new Type[0]),
+            ("BoxUI/body/renluyen/renluyen", null, false, new[] { typeof(RenLuyenBoxMenu) }),
+            ("BoxUI/body/renluyen/renluyen/prefab", null, true, new[] { typeof(RenLuyenChildController) }),
+            ("BoxUI/body/renluyen/renluyen/buttons", null, true, new Type[0]),
+            ("BoxUI/body/renluyen/renluyen/buttons/prefabButton", null, true, new[] { typeof(RenLuyenChildButtonUpController) }),
+            ("BoxUI/body/learnskill", null, false, new Type[0]),
+            ("BoxUI/body/learnskill/learnskill", null, false, new[] { typeof(LearnSkillControllers) }),
+            ("BoxUI/body/learnskill/learnskill/prefab", null, true, new[] { typeof(LearnSkillChildControllers) }),
+            ("settingUI/settingList", null, true, new Type[0]),
+            ("settingUI/settingList/bxh", null, false, new[] { typeof(BXHControllers) }),
+            ("settingUI/settingList/bxh/prefab", null, true, new[] { typeof(BXHChildControllers) }),
+            ("settingUI/settingList/bxh/prefab/showSpriteUI", null, true, new[] { typeof(ShowSpriteUI) }),
+            ("settingUI/settingList/amthanh", null, false, new[] { typeof(Script.Main.SettingUI.UI.AmThanh) }),
+            ("settingUI/settingList/FPS", null, false, new[] { typeof(Script.Main.SettingUI.UI.FPS) }),
+            ("settingUI/settingList/FPS/fpsChildConponent", null, false, new[] { typeof(Script.Main.SettingUI.UI.ChildConponent.FPSChildConponent) }),
+            ("settingUI/settingList/camera", null, false, new[] { typeof(Script.Main.SettingUI.UI.CameraSettingUI) }),
+            ("settingUI/settingList/setgame", null, false, new[] { typeof(SettingUISetGame) }),
+            ("settingUI/settingList/hideObject", null, false, new[] { typeof(SettingHideObjectGraphics) }),
+            ("exitGame", null, true, new[] { typeof(Button), typeof(Script.Main.Screen.TabMenuLeft.submit.ExitGame) }),
 
             // objects for the jobs: shared pieces and panels
             ("menuUI/list", null, true, new[] { typeof(ScrollRect) }),
@@ -511,6 +531,7 @@ namespace Host
             ("parent/taixiu/btnLichSu", typeof(TaiXiuGameControllers), "GetLichSu"),
 
             // clicks for the jobs: training, skills, rankings, pets, settings, notices, leaving
+            ("exitGame", typeof(Script.Main.Screen.TabMenuLeft.submit.ExitGame), "Click"),
 
             // clicks for the jobs: shared pieces and panels
         };
@@ -642,7 +663,7 @@ namespace Host
             // a field may also name the object the owner sits in (a menu that lists its siblings).
             var sceneName = SceneNames.TryGetValue(owner.GetType().Name + "." + name, out var n) ? n : name.TrimStart('_');
             var named = owner.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => (t.name == sceneName || "demo" + t.name == name) && t != owner.transform) ??
-                (owner.transform.parent != null && owner.transform.parent.name == sceneName ? owner.transform.parent : null);
+                (owner.transform.parent != null && owner.transform.parent.name == sceneName && !typeof(Component).IsAssignableFrom(type) ? owner.transform.parent : null);
             if (type == typeof(GameObject)) return (named ?? Child(owner, name)).gameObject;
             if (type == typeof(Transform) || type == typeof(RectTransform)) return named ?? Child(owner, name);
             if (named != null && typeof(Component).IsAssignableFrom(type)) return named.GetComponent(type) ?? named.gameObject.AddComponent(type);

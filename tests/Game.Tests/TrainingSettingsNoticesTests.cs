@@ -1,0 +1,202 @@
+using System.Linq;
+using Script.Evtavel;
+using Script.Main;
+using Script.Main.Message;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class TrainingSettingsNoticesTests
+    {
+        private static Transform Under(string root, string path) => GameSession.Find(root).transform.Find(path);
+        private static string Text(Transform t) => t.GetComponent<TMP_Text>().text;
+
+        [Fact]
+        public void TrainingAnswerShowsTheAffordableStepsAndAStepGoesToTheServer()
+        {
+            GameSession.Instance.EnterMap();
+            CallUI.OpenBox("renluyen", "renluyen");
+            StandInLoop.RunFrame();
+            var box = GameSession.Find("renluyen").transform.Find("renluyen");
+            Assert.True(box.gameObject.activeSelf);
+            var steps = box.GetComponentsInChildren<RenLuyenChildButtonUpController>(true);
+            Assert.Equal(4, steps.Length);
+            Assert.All(steps, b => Assert.False(b.gameObject.activeSelf));
+
+            GameSession.ServerSends("42[\"m_r_l_u\",[{\"coban\":{\"he\":1,\"level\":1,\"renluyen\":50,\"renLuyenAll\":50}," +
+                "\"chiso\":{\"hp\":100,\"hpmax\":100,\"mp\":50,\"mpmax\":50,\"speed\":400,\"nhaylen\":280}," +
+                "\"renluyen\":{\"sucmanh\":3}},\"" + Cache.Id + "\"]]");
+            Assert.True(GameSession.Until(() => Cache.My.My.info.coban.renluyen == 50));
+            Assert.Equal(new[] { true, true, false, false }, steps.Select(b => b.gameObject.activeSelf));
+            Assert.True(GameSession.Until(() => Text(box.Find("renluyen")) == "50"));
+
+            steps[0].BtnClick();
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[38,0,1]]"));
+        }
+
+        private const string ChiSo = "{\"hp\":100,\"hpmax\":100,\"mp\":50,\"mpmax\":50,\"speed\":400,\"nhaylen\":280}";
+
+        private static LearnSkillChildControllers[] SkillRows() =>
+            LearnSkillControllers.Instance.GetComponentsInChildren<LearnSkillChildControllers>().Where(r => r.name != "prefab").ToArray();
+
+        [Fact]
+        public void LearningASkillAsksTheServerAndItsAnswerClosesTheBoxAndEmptiesTheList()
+        {
+            GameSession.Instance.EnterMap();
+            CallUI.OpenBox("learnskill", "learnskill");
+            var row = Assert.Single(SkillRows()); // s1 is known already, s2 is for another class
+            Assert.Equal("s3", Text(row.transform.Find("nameSkill")));
+
+            row.ButtonLearn();
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[44,\"s3\"]]"));
+            GameSession.ServerSends("42[\"lernt_skill\",[[[\"s1\",1,0,\"0\",0],[\"s3\",1,0,\"0\",0]]," + ChiSo + "]]");
+            Assert.True(GameSession.Until(() => !GameSession.Find("BoxUI").activeSelf && MyAction.HaveSkill("s3")));
+            Assert.Contains(GameSession.Find("noticeUI").GetComponentsInChildren<TMP_Text>(true), t => t.text == Msg.Sub("skill_lert_ok"));
+
+            CallUI.OpenBox("learnskill", "learnskill");
+            StandInLoop.RunFrame();
+            Assert.Empty(SkillRows());
+            Assert.Contains(LearnSkillControllers.Instance.GetComponentsInChildren<TMP_Text>(), t => t.text == Msg.Sub("no_skill_lern"));
+            GameSession.ServerSends("42[\"lernt_skill\",[[[\"s1\",1,0,\"0\",0]]," + ChiSo + "]]");
+            Assert.True(GameSession.Until(() => !MyAction.HaveSkill("s3")));
+            CallUI.CloseNotice();
+        }
+
+        [Fact]
+        public void RankingFromTheServerOpensTheRankingPanelWithRowsInOrder()
+        {
+            GameSession.Instance.EnterMap();
+            const string skin = "{\"ao\":\"\",\"quan\":\"\",\"tay\":\"\",\"dau\":\"\",\"lung\":\"\",\"toc\":\"\",\"non\":\"\"}";
+            GameSession.ServerSends("42[\"m_ctop\",[{\"name\":\"bxh_level\",\"data\":[" +
+                "{\"id\":\"a\",\"name\":\"Ace\",\"value\":\"99\",\"skin\":" + skin + "},{\"id\":\"b\",\"name\":\"Bo\",\"value\":\"42\",\"skin\":" + skin + "}]}]]");
+            Assert.True(GameSession.Until(() => GameSession.Find("settingUI").activeSelf && GameSession.Find("bxh").activeSelf));
+            StandInLoop.RunFrame();
+            var rows = GameSession.Find("bxh").GetComponentsInChildren<BXHChildControllers>().Where(r => r.name != "prefab").ToArray();
+            Assert.Equal(new[] { "#1 Ace 99", "#2 Bo 42" },
+                rows.Select(r => Text(r.transform.Find("textTop")) + " " + Text(r.transform.Find("textName")) + " " + Text(r.transform.Find("textValue"))));
+            CallUI.CloseSetting();
+        }
+
+        private static T Panel<T>(string name) where T : Component => GameSession.Find(name).GetComponent<T>();
+
+        [Fact]
+        public void SoundFpsCameraAndGameSettingsAreReadBackByTheStartAfterPlayerPrefsReload()
+        {
+            GameSession.Instance.EnterMap();
+            var before = (Setting.Float("Music"), Setting.Int("Fps"), Setting.Float("cameraSize"), Setting.String("percent"));
+
+            CallUI.Setting("amthanh");
+            var music = Panel<Script.Main.SettingUI.UI.AmThanh>("amthanh").transform.Find("Music");
+            music.GetComponent<UnityEngine.UI.Slider>().value = 0.4f;
+            UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(music.gameObject);
+            Panel<Script.Main.SettingUI.UI.AmThanh>("amthanh").Change();
+
+            CallUI.Setting("FPS");
+            GameSession.Find("FPS").GetComponentsInChildren<Script.Main.SettingUI.UI.ChildConponent.FPSChildConponent>()
+                .Single(b => b.GetFPS() == 60).ButtonClick();
+            Assert.Equal("60", Text(GameSession.Find("FPS").transform.Find("fpsNow")));
+
+            CallUI.Setting("camera");
+            Panel<Script.Main.SettingUI.UI.CameraSettingUI>("camera").transform.Find("bar").GetComponent<UnityEngine.UI.Slider>().value = 5f;
+            Panel<Script.Main.SettingUI.UI.CameraSettingUI>("camera").UpdateDateSize();
+
+            CallUI.Setting("setgame");
+            Panel<SettingUISetGame>("setgame").transform.Find("percent").GetComponent<UnityEngine.UI.Slider>().value = 1;
+            Panel<SettingUISetGame>("setgame").ChangePercent();
+            CallUI.CloseSetting();
+
+            // A restart: the stored values only, read back by the load path the start runs.
+            typeof(PlayerPrefs).GetMethod("Reload", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
+            Setting.Music = 1f;
+            Application.targetFrameRate = -1;
+            Setting.UpdateWhenToGame();
+            Assert.Equal(0.4f, Setting.Music);
+            Assert.Equal(60, Application.targetFrameRate);
+            Assert.Equal(5f, GameSession.Find("Main Camera").GetComponent<CameraGame>().GetCameraSize(0));
+            CallUI.Setting("setgame");
+            Assert.Equal(1f, Panel<SettingUISetGame>("setgame").transform.Find("percent").GetComponent<UnityEngine.UI.Slider>().value);
+            CallUI.CloseSetting();
+
+            Setting.Float("Music", before.Item1);
+            Setting.Int("Fps", before.Item2);
+            Setting.Float("cameraSize", before.Item3);
+            Setting.String("percent", before.Item4);
+            Setting.UpdateWhenToGame();
+        }
+
+        [Fact]
+        public void HidingOwnGearGoesToTheServerAndLocalHidingIsStored()
+        {
+            GameSession.Instance.EnterMap();
+            CallUI.Setting("hideObject");
+            var panel = Panel<SettingHideObjectGraphics>("hideObject");
+            panel.transform.Find("nonMy").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+            panel.ChangeMy();
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[37,[1,0,0]]]"));
+
+            panel.transform.Find("tocLocal").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+            panel.ChangeLocal();
+            Assert.Equal(1, Setting.Int("hideToc"));
+            panel.transform.Find("tocLocal").GetComponent<UnityEngine.UI.Toggle>().isOn = false;
+            panel.ChangeLocal();
+            CallUI.CloseSetting();
+        }
+
+        [Fact]
+        public void PetExpFromTheServerFeedsThePetAndUsesUpTheFood()
+        {
+            GameSession.Instance.EnterMap();
+            var bag = Cache.My.My.ruong.data;
+            Cache.My.My.ruong.data = new System.Collections.Generic.List<Newtonsoft.Json.Linq.JObject>
+            {
+                Newtonsoft.Json.Linq.JObject.Parse("{\"id\":\"p1\",\"exp\":0}"), Newtonsoft.Json.Linq.JObject.Parse("{\"id\":\"f1\",\"soluong\":2}"),
+            };
+            CallUI.Wait();
+            GameSession.ServerSends("42[\"pet::exp\",[\"p1\",50,0,\"f1\"]]");
+            Assert.True(GameSession.Until(() => !GameSession.Find("noticeUI").activeSelf));
+            var left = Assert.Single(Cache.My.My.ruong.data);
+            Assert.Equal(50, (int)left["exp"]);
+            Cache.My.My.ruong.data = bag;
+        }
+
+        [Fact]
+        public void ServerNoticesReachTheBarAndTheDialogAndCloseNoticeClosesIt()
+        {
+            GameSession.Instance.EnterMap();
+            var bar = GameSession.Find("NoticeRun");
+            bar.GetComponent<Script.Main.Loading.NoticeBar>().ClickHere(); // whatever the start left on it
+            GameSession.ServerSends("42[\"n_t_B\",[\"first news\"]]");
+            GameSession.ServerSends("42[\"n_t_B\",[\"second news\"]]");
+            Assert.True(GameSession.Until(() => bar.activeSelf && Text(bar.transform.Find("text")) == "first news, second news"));
+
+            GameSession.ServerSends("42[\"n_t_c\",[\"a dialog\"]]");
+            Assert.True(GameSession.Until(() => GameSession.Find("noticeUI").activeSelf));
+            Assert.Equal("a dialog", Text(GameSession.Find("noticeUI").transform.Find("TextNoticeUI")));
+            GameSession.ServerSends("42[\"closeNotice\",[]]");
+            Assert.True(GameSession.Until(() => !GameSession.Find("noticeUI").activeSelf));
+        }
+
+        [Fact]
+        public void LeavingTheGameTellsTheServerAndShowsTheLoginScreenWithoutTheGameUi()
+        {
+            GameSession.Instance.EnterMap();
+            GameSession.Find("LoadingUI").SetActive(true); // a screen the leaving hides
+            GameSession.Find("exitGame").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[5]]"));
+            Assert.Null(Cache.Id);
+            Assert.True(GameSession.Find("loginUI").activeSelf);
+            Assert.False(GameSession.Find("LoadingUI").activeSelf);
+
+            // Back in, so the shared session stays usable.
+            var login = GameSession.Find("loginUI").transform;
+            login.Find("inputUsername").GetComponent<TMP_InputField>().text = "player";
+            login.Find("inputPassword").GetComponent<TMP_InputField>().text = "secret";
+            GameSession.Find("btnLogin").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(GameSession.Until(() => GameSession.Find("playerUI").activeSelf));
+            GameSession.Find("playGame").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(GameSession.Until(() => Cache.Id != null && !GameSession.Find("LoadingUI").activeSelf));
+        }
+    }
+}
