@@ -76,10 +76,7 @@ namespace UnityEngine
         public static bool runInBackground { get; set; }
         public static string absoluteURL => "";
         public static bool isQuitting { get; private set; }
-        /// <summary>The last address OpenURL was asked to open (no browser here).</summary>
-        public static string LastOpenedUrl { get; private set; }
-
-        public static void OpenURL(string url) { LastOpenedUrl = url; Debug.Log("OpenURL: " + url); }
+        public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
         public static void Quit() { isQuitting = true; Debug.Log("Application.Quit"); }
         public static void Quit(int exitCode) => Quit();
     }
