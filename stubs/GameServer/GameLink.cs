@@ -281,6 +281,9 @@ public sealed class GameLink
 
     Task SendFrame(JsonArray frame) => SendRaw("42" + frame.ToJsonString(Plain));
 
+    /// <summary>For the tests: the link drops, as when the network goes.</summary>
+    public void Drop() => _ws.CloseOutputAsync(WebSocketCloseStatus.EndpointUnavailable, "", CancellationToken.None).Wait();
+
     public async Task SendRaw(string text)
     {
         Console.WriteLine("[game] -> " + Short(text));

@@ -189,7 +189,26 @@ namespace Game.Tests
             Assert.True(GameSession.Find("loginUI").activeSelf);
             Assert.False(GameSession.Find("LoadingUI").activeSelf);
 
-            // Back in, so the shared session stays usable.
+            BackIn();
+        }
+
+        [Fact]
+        public void ADroppedLinkTellsThePlayerReturnsToLoginAndConnectsAgain()
+        {
+            GameSession.Instance.EnterMap();
+            var link = GameServer.GameLink.Last;
+            link.Drop();
+            Assert.True(GameSession.Until(() => !Socket.isConnect), "drop not seen");
+            Assert.True(GameSession.Find("loginUI").activeSelf);
+            Assert.Contains(GameSession.Find("noticeUI").GetComponentsInChildren<TMP_Text>(true), t => t.text == Msg.Sub("server_disconnect"));
+            Assert.True(GameSession.Until(() => Socket.isConnect && GameServer.GameLink.Last != link && Encode.AesDecode(Encode.AesEncode("k")) == "k"), "not connected again");
+            CallUI.CloseNotice();
+            BackIn();
+        }
+
+        // Back in, so the shared session stays usable.
+        private static void BackIn()
+        {
             var login = GameSession.Find("loginUI").transform;
             login.Find("inputUsername").GetComponent<TMP_InputField>().text = "player";
             login.Find("inputPassword").GetComponent<TMP_InputField>().text = "secret";
