@@ -469,6 +469,11 @@ namespace Host
             ("LeftMenuAllSkill/0", null, true, new[] { typeof(IconSkillController) }),
             ("LeftMenuAllSkill/0/avatar", null, true, new[] { typeof(Image) }),
 
+            // objects for the jobs: side menu
+            ("RightUIGroup", null, true, new[] { typeof(RightUIGroup) }),
+            ("RightUIGroup/clone", null, false, new[] { typeof(RightUIGroupButton) }),
+            ("RightUIGroup/clone/button", null, true, new[] { typeof(Button), typeof(Image) }),
+
             ("Main", null, true, new[] { typeof(MainController) }),
         };
 
@@ -534,6 +539,9 @@ namespace Host
             ("exitGame", typeof(Script.Main.Screen.TabMenuLeft.submit.ExitGame), "Click"),
 
             // clicks for the jobs: shared pieces and panels
+
+            // clicks for the jobs: side menu
+            ("RightUIGroup/clone/button", typeof(RightUIGroupButton), "ButtonClick"),
         };
 
         // Prefabs the game loads from Resources by path: the repo has none, so the blank ones are dressed with their

@@ -5,6 +5,7 @@ namespace Script.Main.InputGameEvent
     /// <summary>
     /// Hotbar keys for the slots the server keeps in oskill: 1–9 (top row or keypad) are slots 0–8
     /// and the keypad's /, * and - are slots 9–11, as the slot labels show.
+    /// Letters A–Z run the side menu's entry whose shortcut they are (RightUIGroup.CallActionFromKey).
     /// </summary>
     public class HotKeyInputServer : PlayModeAutoForPlayer
     {
@@ -49,6 +50,16 @@ namespace Script.Main.InputGameEvent
 
                 // mot lan chi nhan mot phim
                 return;
+            }
+
+            // phim chu A-Z chay muc menu ben phai co phim tat do (chu hien tren nut)
+            for (KeyCode k = KeyCode.A; k <= KeyCode.Z; k++)
+            {
+                if (Key.Down(k))
+                {
+                    RightUIGroup.Static.CallActionFromKey(k.ToString());
+                    return;
+                }
             }
         }
     }
