@@ -10,8 +10,8 @@ public class NoticeBottom : MonoBehaviour
 {
     public static NoticeBottom Instance;
 
-    [SerializeField] private TextMeshProUGUI text;
-    [SerializeField] private RectTransform rectTransform;
+    [SerializeField] protected TextMeshProUGUI text;
+    [SerializeField] protected RectTransform rectTransform;
 
     private readonly List<string> _list = new List<string>();
     private bool _run;
@@ -41,6 +41,8 @@ public class NoticeBottom : MonoBehaviour
             Next();
         }
     }
+
+    protected virtual string SpeedSetting => "speedNotice";
 
     private float GetWidth()
     {
@@ -81,7 +83,7 @@ public class NoticeBottom : MonoBehaviour
         }
 
         // A speed stored as 0 or below would never move the text, so 10 is the least.
-        float speed = Setting.Int("speedNotice");
+        float speed = Setting.Int(SpeedSetting);
         if (speed < 10)
         {
             speed = 10;
