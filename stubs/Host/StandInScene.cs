@@ -366,6 +366,9 @@ namespace Host
             ("BoxUI/body/nangcap/khamda/mayMan/avatar", null, false, new[] { typeof(Image) }),
             ("inputUI/inputList", null, true, new Type[0]),
             ("inputUI/inputList/napthe", null, false, new[] { typeof(NapTheInput) }),
+            ("inputUI/inputList/kigui", null, false, new[] { typeof(KiGuiInput) }),
+            ("inputUI/inputList/kigui/inputBeri", null, true, new[] { typeof(TMP_InputField) }),
+            ("inputUI/inputList/kigui/submitKiGui", null, true, new[] { typeof(Button) }),
             ("inputUI/inputList/napthe/inputSeri", null, true, new[] { typeof(TMP_InputField) }),
             ("inputUI/inputList/napthe/inputCode", null, true, new[] { typeof(TMP_InputField) }),
             ("inputUI/inputList/napthe/submitCard", null, true, new[] { typeof(Button) }),
@@ -522,6 +525,7 @@ namespace Host
             ("BoxUI/body/nangcap/khamda/buttonClick", typeof(KhamDaControllers), "ClickNangCap"),
             ("BoxUI/body/nangcap/ghep/buttonClick", typeof(GhepVatPham), "ButtonGhepMot"),
             ("inputUI/inputList/napthe/submitCard", typeof(NapTheInput), "Submit"),
+            ("inputUI/inputList/kigui/submitKiGui", typeof(KiGuiInput), "Submit"),
             ("inputUI/inputList/napthe/submitMoMo", typeof(NapTheInput), "SubmitMoMo"),
 
             // clicks for the jobs: clan, quests, events, wheel, dice

@@ -120,6 +120,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PuttingAChestItemUpSendsItWithThePriceTyped()
+        {
+            GameSession.Instance.EnterMap();
+            CallUI.OpenBox("kigui", "ruongdo");
+            KiGuiRuongDo.Instance.CallData("e1"); // the preview's "kigui" action on a chest item
+            var input = At("inputUI/inputList/kigui");
+            Assert.True(input.gameObject.activeInHierarchy, "price input not open");
+            input.Find("inputBeri").GetComponent<TMP_InputField>().text = "2500";
+            int mark = Mark();
+            input.Find("submitKiGui").GetComponent<Button>().onClick.Invoke();
+            Assert.True(SentSince(mark, "42[\"-15\",[1,[\"e1\",2500]]]"), "put up not sent");
+            Assert.False(input.gameObject.activeInHierarchy);
+            CallUI.CloseBox();
+        }
+
+        [Fact]
         public void TopUpCardIsSentAndTheUnpaidAnswerIsShown()
         {
             GameSession.Instance.EnterMap();
