@@ -117,6 +117,13 @@ namespace Host
             ("centerSkill/0/pctext", null, true, new Type[0]),
             ("centerSkill/0/pctext/number", null, true, new[] { typeof(TextMeshProUGUI) }),
             ("autoAttack", null, true, new[] { typeof(MenuAutoAttackController), typeof(Button) }),
+            ("caibong", null, true, new Type[0]),
+            ("Main Camera", "MainCamera", true, new[] { typeof(KeoManHinh) }),
+            ("tabMenu/Data/content/btnDoSat", null, true, new[] { typeof(Button), typeof(Script.Main.Screen.TabMenuLeft.ButtonMenu), typeof(DoSat) }),
+            ("tabMenu/Data/content/btnDeoCo", null, true, new[] { typeof(Button), typeof(Script.Main.Screen.TabMenuLeft.ButtonMenu), typeof(DeoCo) }),
+            ("settingUI/settingList/deoco", null, false, new[] { typeof(SetiingUIDeoCo) }),
+            ("settingUI/settingList/deoco/prefab", null, true, new[] { typeof(UIChildCoDataControllers) }),
+            ("settingUI/settingList/deoco/thao", null, true, new[] { typeof(UIChildCoDataControllers) }),
 
             // objects for the jobs: chat, messages, friends, party
             ("chatTheGioi", null, true, new[] { typeof(Button), typeof(ButtonMenu), typeof(ChatTheGioi) }),
@@ -489,6 +496,8 @@ namespace Host
             // clicks for the jobs: movement and fight
             ("centerSkill/0", typeof(IconSkillController), "ClickEvent"),
             ("autoAttack", typeof(MenuAutoAttackController), "Click"),
+            ("tabMenu/Data/content/btnDoSat", typeof(Script.Main.Screen.TabMenuLeft.ButtonMenu), "Click"),
+            ("tabMenu/Data/content/btnDeoCo", typeof(Script.Main.Screen.TabMenuLeft.ButtonMenu), "Click"),
 
             // clicks for the jobs: chat, messages, friends, party
             ("chatTheGioi", typeof(ButtonMenu), "Click"),
@@ -550,7 +559,21 @@ namespace Host
             ("res/clone/spriteSheet", "body/toc", new[] { typeof(SpriteRenderer), typeof(SheetPlayerObject) }),
             ("res/clone/spriteSheet", "body/non", new[] { typeof(SpriteRenderer), typeof(SheetPlayerObject) }),
             ("res/clone/spriteAnimation", "", new[] { typeof(PlayerAnimation) }),
+            ("res/clone/caibong", "", new[] { typeof(SpriteRenderer), typeof(CaiBongController) }),
         };
+
+        // Prefabs the game loads from asset bundles by asset name (effects, texts, boats), dressed the same way when
+        // first loaded (Placeholder.Dress); they sit on an inactive shelf so that, as assets, their scripts do not wake.
+        private static readonly (string name, Type[] scripts)[] BundlePrefabs =
+        {
+            ("hp", new[] { typeof(Script.Main.SkillScript.TextSkill.HpTextSkill) }),
+            ("conghp", new[] { typeof(Script.Main.SkillScript.TextSkill.CongHpTextSkill) }),
+            ("congexp", new[] { typeof(Script.Main.SkillScript.TextSkill.CongExpTextSkill) }),
+            ("thuyenbuom", new[] { typeof(ThuyenPlayerSea) }),
+            ("thuyenmove", new[] { typeof(SpriteRenderer), typeof(ThuyenDataMoveSea) }),
+        };
+        // Fields the prefabs left empty for the code to fill ("Script.field").
+        private static readonly string[] LeftEmpty = { "PlayerBase.caiBong" };
 
         // What the scene put where a field names an abstract engine type.
         private static readonly Dictionary<Type, Type> Concrete = new Dictionary<Type, Type>
@@ -566,6 +589,7 @@ namespace Host
             { "ItemPreViewController.demoButton", "Button" },
             { "ItemPreViewController.demoLeft", "demo_left" },
             { "ItemPreViewController.demoCenter", "demo_center" },
+            { "KeoManHinh.virtualCamera", "camera" },
         };
 
         private const int MaxDepth = 4;
@@ -618,6 +642,15 @@ namespace Host
                 parts.AddRange(types.Select(t => holder.gameObject.AddComponent(t)));
             }
             foreach (var c in parts) Fill(c, 0, true);
+            var shelf = new GameObject("bundlePrefabs");
+            shelf.SetActive(false);
+            UnityEngine.Object.DontDestroyOnLoad(shelf);
+            Placeholder.Dress = prefab =>
+            {
+                if (BundlePrefabs.All(p => p.name != prefab.name)) return;
+                prefab.transform.SetParent(shelf.transform, false);
+                foreach (var c in BundlePrefabs.First(p => p.name == prefab.name).scripts.Select(prefab.AddComponent).ToList()) Fill(c, 0, true);
+            };
             foreach (var (path, script, method) in Clicks)
             {
                 // The button's own script if it has one; a handler taking an object is given the button's.
@@ -641,6 +674,7 @@ namespace Host
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsNotSerialized || f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+                    if (own && LeftEmpty.Contains(type.Name + "." + f.Name)) continue;
                     if (f.GetValue(owner) == null) f.SetValue(owner, Blank(f.FieldType, f.Name, owner, depth, own));
                 }
             }

@@ -33,8 +33,11 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true };
     }
 
-    internal static class Placeholder
+    public static class Placeholder
     {
+        // Stand-in only: lets the host dress a blank GameObject asset by its name (scripts, named parts) when first made.
+        public static Action<GameObject> Dress;
+
         // A blank asset of the type: a bare GameObject kept out of the scene, or a new instance; null for a component
         // or a type with no parameterless constructor.
         internal static Object Make(Type type, string name)
@@ -43,7 +46,8 @@ namespace UnityEngine
             if (type == typeof(GameObject) || type == typeof(Object))
             {
                 var go = new GameObject(name);
-                GameObject.All.Remove(go);
+                Dress?.Invoke(go);
+                foreach (var part in go.GetComponentsInChildren<Transform>(true)) GameObject.All.Remove(part.gameObject);
                 o = go;
             }
             else if (typeof(Component).IsAssignableFrom(type) ||
