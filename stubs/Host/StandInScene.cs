@@ -561,7 +561,7 @@ namespace Host
         // scripts. Their parts are their own, not shared with the scene.
         private static readonly (string path, string part, Type[] scripts)[] Prefabs =
         {
-            ("res/clone/spriteSheet", "", new[] { typeof(BoxCollider2D), typeof(SheetPlayer) }),
+            ("res/clone/spriteSheet", "", new[] { typeof(BoxCollider2D), typeof(SheetPlayer), typeof(PlayerInfoClickShowButton) }),
             ("res/clone/spriteSheet", "body", new Type[0]),
             ("res/clone/spriteSheet", "body/quan", new[] { typeof(SpriteRenderer), typeof(SheetPlayerObject) }),
             ("res/clone/spriteSheet", "body/ao", new[] { typeof(SpriteRenderer), typeof(SheetPlayerObject) }),

@@ -1,3 +1,4 @@
+using Newtonsoft.Json;
 using System.Linq;
 using Script;
 using Script.Main.Message;
@@ -200,6 +201,27 @@ namespace Game.Tests
             var bubble = npc.GetComponentsInChildren<Transform>(true).First(t => t.name == "Chat");
             Assert.Equal("Welcome aboard", bubble.Find("textChat").GetComponent<TMP_Text>().text);
             Assert.DoesNotContain(SmsListControllers.Instance.GetList(), m => m.content == "Welcome aboard");
+        }
+
+        [Fact]
+        public void ClickingAnotherPlayerOnTheMapOffersItsMenuAndInvitesItToTheParty()
+        {
+            GameSession.Instance.EnterMap();
+            GameSession.ClosePanels();
+            GameSession.ServerSends("42[\"pl_join\",[" + JsonConvert.ToString(JsonConvert.SerializeObject(new
+            {
+                id = "p9", name = "Other_p9", pos = new { map = "1", zone = "1", x = 2, y = 0 },
+                info = new { chiso = new { hp = 100, hpmax = 100, mp = 10, mpmax = 10, speed = 400, nhaylen = 280 } },
+            })) + "]]");
+            Assert.True(GameSession.Until(() => CacheGameObject.Players.ContainsKey("p9")), "player not shown");
+            CacheGameObject.Players["p9"].SendMessage("OnMouseDown"); // the engine's message for a click on its collider
+
+            var invite = GameSession.Find("menuUI").GetComponentsInChildren<MenuBoxChildrenUI>()
+                .Single(m => m.transform.Find("nameString").GetComponent<TMP_Text>().text == Msg.Sub("gr_moi_bt"));
+            invite.ClickBtnChildMenu();
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-9") == "42[\"-9\",[2,\"p9\"]]"), "invite not sent");
+            CallUI.CloseNotice();
+            GameSession.ServerSends("42[\"pl_lea\",[\"p9\"]]");
         }
     }
 }
