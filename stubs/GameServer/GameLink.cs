@@ -127,28 +127,7 @@ public sealed class GameLink
         Last = this;
     }
 
-    public async Task Run()
-    {
-        var buffer = new byte[64 * 1024];
-        var text = new MemoryStream();
-        while (_ws.State == WebSocketState.Open)
-        {
-            WebSocketReceiveResult r;
-            try { r = await _ws.ReceiveAsync(buffer, CancellationToken.None); }
-            catch (WebSocketException) { break; }
-            if (r.MessageType == WebSocketMessageType.Close)
-            {
-                try { await _ws.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None); } catch { }
-                break;
-            }
-            text.Write(buffer, 0, r.Count);
-            if (!r.EndOfMessage) continue;
-            string message = Encoding.UTF8.GetString(text.ToArray());
-            text.SetLength(0);
-            try { await OnMessage(message); }
-            catch (Exception e) { Console.WriteLine("[game] could not answer " + Short(message) + ": " + e.Message); }
-        }
-    }
+    public Task Run() => Program.ReceiveTexts(_ws, "game", OnMessage);
 
     async Task OnMessage(string message)
     {

@@ -17,28 +17,7 @@ public sealed class ImageLink
 
     public ImageLink(WebSocket ws) => _ws = ws;
 
-    public async Task Run()
-    {
-        var buffer = new byte[16 * 1024];
-        var text = new MemoryStream();
-        while (_ws.State == WebSocketState.Open)
-        {
-            WebSocketReceiveResult r;
-            try { r = await _ws.ReceiveAsync(buffer, CancellationToken.None); }
-            catch (WebSocketException) { break; }
-            if (r.MessageType == WebSocketMessageType.Close)
-            {
-                try { await _ws.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None); } catch { }
-                break;
-            }
-            text.Write(buffer, 0, r.Count);
-            if (!r.EndOfMessage) continue;
-            string message = Encoding.UTF8.GetString(text.ToArray());
-            text.SetLength(0);
-            try { await OnMessage(message); }
-            catch (Exception e) { Console.WriteLine("[images] could not answer " + message + ": " + e.Message); }
-        }
-    }
+    public Task Run() => Program.ReceiveTexts(_ws, "images", OnMessage);
 
     async Task OnMessage(string message)
     {

@@ -112,6 +112,30 @@ public static class Program
         Reply(ctx, 200, ContentType(rel), body, ctx.Request.HttpMethod == "HEAD");
     }
 
+    /// <summary>Reads a link's text frames (joined across fragments) and answers each, until the link closes.</summary>
+    public static async Task ReceiveTexts(System.Net.WebSockets.WebSocket ws, string link, Func<string, Task> onMessage)
+    {
+        var buffer = new byte[64 * 1024];
+        var text = new MemoryStream();
+        while (ws.State == System.Net.WebSockets.WebSocketState.Open)
+        {
+            System.Net.WebSockets.WebSocketReceiveResult r;
+            try { r = await ws.ReceiveAsync(buffer, CancellationToken.None); }
+            catch (System.Net.WebSockets.WebSocketException) { break; }
+            if (r.MessageType == System.Net.WebSockets.WebSocketMessageType.Close)
+            {
+                try { await ws.CloseOutputAsync(System.Net.WebSockets.WebSocketCloseStatus.NormalClosure, "", CancellationToken.None); } catch { }
+                break;
+            }
+            text.Write(buffer, 0, r.Count);
+            if (!r.EndOfMessage) continue;
+            string message = Encoding.UTF8.GetString(text.ToArray());
+            text.SetLength(0);
+            try { await onMessage(message); }
+            catch (Exception e) { Console.WriteLine($"[{link}] could not answer {(message.Length <= 160 ? message : message[..160] + "...")}: {e.Message}"); }
+        }
+    }
+
     public static string BlankPng => Path.Combine(DataDir, "http", "evtavel", "blank.png");
 
     /// <summary>Reads data/http/REL, or null when it is missing or leaves the folder.</summary>
