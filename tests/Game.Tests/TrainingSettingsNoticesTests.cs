@@ -206,6 +206,21 @@ namespace Game.Tests
             BackIn();
         }
 
+        [Fact]
+        public void ArrowKeysDoNotMoveThePlayerWhileTheSettingsAreOpen()
+        {
+            GameSession.Instance.EnterMap();
+            GameSession.ClosePanels();
+            CacheGameObject.SettingController.Open("amthanh");
+            int before = GameServer.GameLink.Received.Count(m => m.StartsWith("42[\"-8\""));
+            StandInInput.Press(KeyCode.RightArrow);
+            GameSession.Until(() => false, 1);
+            StandInInput.Release(KeyCode.RightArrow);
+            GameSession.Until(() => false, 1);
+            CacheGameObject.SettingController.Close();
+            Assert.Equal(before, GameServer.GameLink.Received.Count(m => m.StartsWith("42[\"-8\"")));
+        }
+
         // Back in, so the shared session stays usable.
         private static void BackIn()
         {

@@ -40,7 +40,7 @@ namespace Script.Main.SettingUI
             // All tabs are hidden first, so at most one tab is open; an unknown name leaves all of
             // them hidden.
             CloseAll();
-            CallUI.UI("settingUI");
+            CallUI.UI("settingUI", true);
             gameObject.SetActive(true);
             Transform t = settingList.transform.Find(nameUI);
             if (t)
@@ -60,7 +60,7 @@ namespace Script.Main.SettingUI
         {
             UpdateLanguage();
             CloseAll();
-            CallUI.UI("settingUI");
+            CallUI.UI("settingUI", true);
             gameObject.SetActive(true);
             Transform t = settingList.transform.Find(nameUI);
             if (t)
