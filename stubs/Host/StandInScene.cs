@@ -109,6 +109,8 @@ namespace Host
 
             // objects for the jobs: movement and fight
             ("Main Camera/moveJoystick", null, true, new[] { typeof(FixedJoystick) }),
+            ("dynamicJoystick", null, true, new[] { typeof(DynamicJoystick) }),
+            ("floatingJoystick", null, true, new[] { typeof(FloatingJoystick) }),
             ("centerSkill", null, true, new[] { typeof(CenterMenuAllSkill) }),
             ("centerSkill/0", null, true, new[] { typeof(IconSkillController), typeof(Button) }),
             ("centerSkill/0/click", null, false, new Type[0]),
