@@ -206,7 +206,7 @@ public static class Move
         return distance / speed;
     }
 
-    private static Task Play(Tween tween, Ease ease, Action onComplete, Action onUpdate)
+    internal static Task Play(Tween tween, Ease ease, Action onComplete, Action onUpdate)
     {
         TaskCompletionSource<bool> tcs = new TaskCompletionSource<bool>();
         tween.SetEase(ease).OnComplete(() =>

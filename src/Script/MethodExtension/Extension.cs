@@ -9,7 +9,7 @@ namespace Script.MethodExtension
 {
     /// <summary>
     /// Short call forms of the shared helpers: JToken reads through Cover, number formatting through Function,
-    /// name shortening through Msg, images through Evtavel, local slides through DOTween.
+    /// name shortening through Msg, images through Evtavel, local slides through Move.
     /// </summary>
     public static class Extension
     {
@@ -39,16 +39,9 @@ namespace Script.MethodExtension
         }
 
         public static Task AwaitLocalX(this GameObject obj, float x, float time = 0.5f) =>
-            Await(obj.transform.DOLocalMoveX(x, time));
+            Move.Play(obj.transform.DOLocalMoveX(x, time), Ease.Linear, null, null);
 
         public static Task AwaitLocalY(this GameObject obj, float y, float time = 0.5f) =>
-            Await(obj.transform.DOLocalMoveY(y, time));
-
-        private static Task Await(Tween tween)
-        {
-            var done = new TaskCompletionSource<bool>();
-            tween.SetEase(Ease.Linear).OnComplete(() => done.TrySetResult(true)).OnKill(() => done.TrySetResult(false));
-            return done.Task;
-        }
+            Move.Play(obj.transform.DOLocalMoveY(y, time), Ease.Linear, null, null);
     }
 }
