@@ -17,8 +17,6 @@ namespace Game.Tests
         private static void Fill(string panel, string field, string text) =>
             GameSession.Find(panel).transform.Find(field).GetComponent<TMP_InputField>().text = text;
 
-        private static void Click(string name) => GameSession.Find(name).GetComponent<Button>().onClick.Invoke();
-
         private static string Notice() => GameSession.Find("noticeUI").activeSelf
             ? GameSession.Find("noticeUI").GetComponentsInChildren<TMP_Text>(true).First(t => t.name == "TextNoticeUI").text : null;
 
@@ -29,7 +27,7 @@ namespace Game.Tests
             GameSession.Instance.StartToLogin();
             Fill("loginUI", "inputUsername", "maker");
             Fill("loginUI", "inputPassword", "secret");
-            Click("btnLogin");
+            GameSession.Click("btnLogin");
             Assert.True(GameSession.Until(() => GameSession.Find("playerUI").activeSelf), "character list not shown");
         }
 
@@ -49,7 +47,7 @@ namespace Game.Tests
             Assert.True(GameSession.Until(() => captcha.sprite != null, 5), "captcha not shown");
             foreach (var (field, text) in new[] { ("username", "newbie"), ("password", "pass12"), ("rePassword", "pass12"), ("email", "a@b.c"), ("captcha", "x7k") })
                 Fill("RegUI", field, text);
-            Click("btnReg");
+            GameSession.Click("btnReg");
 
             Assert.True(Sent("-1", "42[\"-1\",[7,\"newbie\",\"pass12\",\"a@b.c\",\"x7k\"]]"));
             Assert.True(GameSession.Until(() => !GameSession.Find("RegUI").activeSelf), "form not closed");
@@ -66,7 +64,7 @@ namespace Game.Tests
             Assert.True(GameSession.Find("password").activeInHierarchy);
             Fill("password", "passOld", "secret");
             Fill("password", "passNew", "better1");
-            Click("btnPassword");
+            GameSession.Click("btnPassword");
             GameSession.Find("noticeUI").GetComponent<NoticeUI>().ButtonClick1();
 
             Assert.True(Sent("-30", "42[\"-30\",[\"_0x5e|secret|better1\"]]"));
@@ -80,12 +78,12 @@ namespace Game.Tests
         public void CreatingACharacterSendsNameAndLookThenPlaysTheNewOne()
         {
             LogIn();
-            Click("newPlayer");
+            GameSession.Click("newPlayer");
             Assert.True(GameSession.Until(() => GameSession.Find("newPlayerUI").transform.Find("sprite").gameObject.activeSelf && !GameSession.Find("noticeUI").activeSelf), "looks not loaded");
             GameSession.Press(KeyCode.DownArrow);
             GameSession.Press(KeyCode.DownArrow);
             Fill("newPlayerUI", "inputName", "Maker02");
-            Click("btnCreate");
+            GameSession.Click("btnCreate");
 
             Assert.True(GameSession.Until(() => GameSession.LastSent("-1")?.StartsWith("42[\"-1\",[3,[\"Maker02\",") == true, 5));
             Assert.True(GameSession.Until(() => Cache.My != null && Cache.My.My.name == "Maker02"), "new character not played");
@@ -97,11 +95,11 @@ namespace Game.Tests
         public void ATakenNameIsRefusedByTheServerAndTheFormStays()
         {
             LogIn();
-            Click("newPlayer");
+            GameSession.Click("newPlayer");
             Assert.True(GameSession.Until(() => GameSession.Find("newPlayerUI").transform.Find("sprite").gameObject.activeSelf && !GameSession.Find("noticeUI").activeSelf));
             GameSession.Press(KeyCode.DownArrow);
             Fill("newPlayerUI", "inputName", "Tester01");
-            Click("btnCreate");
+            GameSession.Click("btnCreate");
 
             Assert.True(GameSession.Until(() => GameSession.LastSent("-1")?.StartsWith("42[\"-1\",[3,[\"Tester01\",") == true, 5));
             Assert.True(GameSession.Until(() => Notice() == Msg.Sub("new_exits"), 5), "refusal not shown");

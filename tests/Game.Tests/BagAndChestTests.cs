@@ -48,8 +48,6 @@ namespace Game.Tests
 
         private static GameObject PreviewButton(int i) => GameSession.Find("ItemPreview").transform.Find("dataListButton/button_item_" + i).gameObject;
 
-        private static void Click(string name) => GameSession.Find(name).GetComponent<Button>().onClick.Invoke();
-
         private static string[] PreviewLines() => GameSession.Find("dataList").GetComponentsInChildren<TMP_Text>()
             .Where(t => t.name == "cloneInt").Select(t => t.text).ToArray();
 
@@ -76,7 +74,7 @@ namespace Game.Tests
         {
             Start();
             ServerBag("{\"id\":\"p1\",\"item\":\"1\",\"soluong\":3,\"active\":\"hanhtrang\"}");
-            Click("btnBag");
+            GameSession.Click("btnBag");
             Assert.True(GameSession.Until(() => Shows("bag", "3")), "bag not shown");
 
             ClickCell("bag", 0);
@@ -101,7 +99,7 @@ namespace Game.Tests
             Server("m-i-o", "[]");
             Assert.True(GameSession.Until(() => Shown(GameSession.Find("vukhi"))), "worn item not shown");
 
-            Click("vukhi");
+            GameSession.Click("vukhi");
             StandInLoop.RunFrame();
             Assert.Equal("item_out", Text(PreviewButton(0), "textShow"));
             GameSession.Press(KeyCode.Return);
@@ -126,7 +124,7 @@ namespace Game.Tests
         {
             Start();
             ServerBag("{\"id\":\"p2\",\"item\":\"1\",\"soluong\":5,\"active\":\"hanhtrang\"}");
-            Click("btnBag");
+            GameSession.Click("btnBag");
             Assert.True(GameSession.Until(() => Shows("bag", "5")), "bag not shown");
             ClickCell("bag", 0);
             PreviewButton(1).GetComponent<ItemButtonClickController>().ClickBtn();
@@ -141,7 +139,7 @@ namespace Game.Tests
         {
             Start();
             ServerBag("{\"id\":\"p3\",\"item\":\"1\",\"soluong\":4,\"active\":\"hanhtrang\"}");
-            Click("btnBag");
+            GameSession.Click("btnBag");
             Tab("khohanhtrang").GetComponent<Button>().onClick.Invoke();
             Assert.True(GameSession.Until(() => Shows("khohanhtrang", "4")), "bag side not shown");
             ClickCell("khohanhtrang", 0);

@@ -15,7 +15,6 @@ namespace Game.Tests
 {
     public class ChatMessagesFriendsPartyTests
     {
-        private static void Click(string name) => GameSession.Find(name).GetComponent<Button>().onClick.Invoke();
 
         private const string Skin = "{\"ao\":\"\",\"quan\":\"\",\"tay\":\"\",\"dau\":\"\",\"lung\":\"\",\"toc\":\"\",\"non\":\"\",\"id\":\"\"}";
 
@@ -23,7 +22,7 @@ namespace Game.Tests
         private static void MenuRow(string name)
         {
             GameSession.Until(() => Resources.FindObjectsOfTypeAll<ParentMenu>().All(m => m.CheckClick()));
-            Click(name);
+            GameSession.Click(name);
         }
 
         private static void Frames(float seconds) => GameSession.Until(() => false, (int)System.Math.Ceiling(seconds));
@@ -37,7 +36,7 @@ namespace Game.Tests
             var box = GameSession.Find("chatWorld");
             Assert.True(box.activeInHierarchy);
             box.transform.Find("input").GetComponent<TMP_InputField>().text = "hello world";
-            Click("sendBeri");
+            GameSession.Click("sendBeri");
             Assert.True(GameSession.Until(() => GameSession.LastSent("-1")?.Contains("hello world") == true));
             Assert.Equal("42[\"-1\",[30,1,\"hello world\"]]", GameSession.LastSent("-1"));
             Assert.False(box.activeInHierarchy);
@@ -58,7 +57,7 @@ namespace Game.Tests
             MenuRow("chatTheGioi");
             var box = GameSession.Find("chatWorld");
             box.transform.Find("input").GetComponent<TMP_InputField>().text = "poor man's shout";
-            Click("sendRuby");
+            GameSession.Click("sendRuby");
             Frames(1);
 
             Assert.DoesNotContain(GameServer.GameLink.Received, m => m.Contains("poor man's shout"));
@@ -77,7 +76,7 @@ namespace Game.Tests
             Assert.True(GameSession.Until(() => notice.activeSelf));
             Assert.Equal("hi there", notice.transform.Find("content").GetComponent<TMP_Text>().text);
 
-            Click("SmsShowNewData");
+            GameSession.Click("SmsShowNewData");
             var view = GameSession.Find("sms").transform.Find("viewsms").GetComponent<SmsReadMessageControllers>();
             Assert.True(view.gameObject.activeInHierarchy);
             var shown = view.transform.Find("content/content");
@@ -86,7 +85,7 @@ namespace Game.Tests
             Assert.EndsWith("): hi there", shown.GetChild(0).GetComponentInChildren<TMP_Text>().text);
 
             view.transform.Find("input").GetComponent<TMP_InputField>().text = "hello Ann";
-            Click("send");
+            GameSession.Click("send");
             Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[28,\"u77\",\"hello Ann\"]]"));
             Assert.Equal("hello Ann", shown.GetChild(1).GetComponentInChildren<TMP_Text>().text);
             CallUI.CloseBox();
@@ -99,10 +98,10 @@ namespace Game.Tests
             CallUI.OpenBox("sms", "viewsms", "u91");
             var view = GameSession.Find("sms").transform.Find("viewsms");
             view.Find("input").GetComponent<TMP_InputField>().text = "are you there?";
-            Click("send");
+            GameSession.Click("send");
             CallUI.CloseBox();
 
-            Click("openSms");
+            GameSession.Click("openSms");
             Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[29,[\"u91\"]]]"));
             GameSession.ServerSends("42[\"smsp\",[[[\"u91\",\"Cid\"]]]]");
             var rows = GameSession.Find("sms").transform.Find("listsms/Content");
@@ -121,7 +120,7 @@ namespace Game.Tests
             var panel = GameSession.Find("friends").transform.Find("listfriend");
             Assert.True(panel.gameObject.activeInHierarchy);
             panel.Find("textName").GetComponent<TMP_InputField>().text = "Eve";
-            Click("add");
+            GameSession.Click("add");
             Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[31,1,\"Eve\"]]"));
 
             GameSession.ServerSends("42[\"jonewf\",[{\"id\":\"u50\",\"name\":\"Eve\",\"skin\":" + Skin + ",\"online\":true}]]");

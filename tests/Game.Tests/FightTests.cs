@@ -14,13 +14,6 @@ namespace Game.Tests
     {
         private static string Me => Cache.Id;
 
-        private static void InMap()
-        {
-            GameSession.Instance.EnterMap();
-            GameSession.Press(KeyCode.Escape);
-            GameSession.ClosePanels();
-        }
-
         private static void Send(string name, string payload) => GameSession.ServerSends("42[\"" + name + "\"," + payload.Replace("ME", Me) + "]");
 
         // The left menu takes clicks once its slide has ended, as a player waits for it.
@@ -35,7 +28,7 @@ namespace Game.Tests
         [Fact]
         public void DamageHealAndExpTextsRiseOverThePlayer()
         {
-            InMap();
+            GameSession.Instance.InMap();
             var hp = Cache.My.My.info.chiso["hp"];
             var mp = Cache.My.My.info.chiso["mp"];
             long exp = Cache.My.My.info.coban.exp, renluyen = Cache.My.My.info.coban.renluyen;
@@ -56,7 +49,7 @@ namespace Game.Tests
         [Fact]
         public void AMobTheServerKillsHasNoHpLeft()
         {
-            InMap();
+            GameSession.Instance.InMap();
             Send("revice_mob_w", "[[{\"id\":\"m9\",\"uid\":\"u9\",\"x\":2,\"y\":0,\"info\":{\"chiso\":{\"hp\":50,\"hpmax\":50}},\"eff\":[]," +
                                  "\"data\":{\"name\":\"Slime\",\"script\":{\"type\":\"img\"},\"coban\":{\"level\":1}}}]]");
             Assert.True(GameSession.Until(() => CacheGameObject.Players.ContainsKey("m9")), "mob not shown");
@@ -70,7 +63,7 @@ namespace Game.Tests
         [Fact]
         public void PkAsksFirstThenSendsModeNineAndTheServersFlagShows()
         {
-            InMap();
+            GameSession.Instance.InMap();
             Click("btnDoSat");
             Assert.True(GameSession.Find("noticeUI").activeSelf, "no confirmation");
             GameSession.Find("noticeUI").GetComponent<NoticeUI>().ButtonClick1();
@@ -84,7 +77,7 @@ namespace Game.Tests
         [Fact]
         public void TheFlagPanelListsTenFlagsAndTheOneChosenIsSent()
         {
-            InMap();
+            GameSession.Instance.InMap();
             Click("btnDeoCo");
             var panel = GameSession.Find("deoco");
             Assert.True(panel.activeInHierarchy, "flag panel not shown");
@@ -104,7 +97,7 @@ namespace Game.Tests
         [Fact]
         public void DraggingTheScreenMovesTheCameraOffThePlayerUntilReleased()
         {
-            InMap();
+            GameSession.Instance.InMap();
             var drag = GameSession.Find("Main Camera").GetComponent<KeoManHinh>();
             var camera = CameraGame.Instance.GetCameraVirtual();
             StandInInput.MoveMouse(new Vector3(300, 300));
@@ -120,7 +113,7 @@ namespace Game.Tests
         [Fact]
         public void OnASeaMapThePlayerSailsABoatThatIsGoneOnLand()
         {
-            InMap();
+            GameSession.Instance.InMap();
             CallUI.Goto("2", null, 3, 0);
             Assert.True(GameSession.Until(() => GameSession.LastSent("-2")?.StartsWith("42[\"-2\",[1,[\"2\"") == true, 5));
             Assert.True(GameSession.Until(() => Cache.Map[Cache.IndexMap].sea && !GameSession.Find("LoadingUI").activeSelf), "sea map not entered");

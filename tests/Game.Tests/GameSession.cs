@@ -75,6 +75,15 @@ namespace Game.Tests
                 "still open: " + string.Join(",", Script.Evtavel.Cache.UI.Where(u => u.Value).Select(u => u.Key)));
         }
 
+        /// <summary>In the map, with what opened on entering it or was left open closed.</summary>
+        public void InMap()
+        {
+            EnterMap();
+            ClosePanels();
+        }
+
+        public static void Click(string name) => Find(name).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+
         /// <summary>Logs in and plays the account's first character, once, as LoginTests does step by step.</summary>
         public void EnterMap()
         {

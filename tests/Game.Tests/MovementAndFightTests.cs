@@ -9,20 +9,12 @@ namespace Game.Tests
 {
     public class MovementAndFightTests
     {
-        // In the map with the events panel, which opens on entering, and any notice left open, closed as a player would.
-        private static void InMap()
-        {
-            GameSession.Instance.EnterMap();
-            GameSession.Press(KeyCode.Escape);
-            GameSession.ClosePanels();
-        }
-
         private static int Sent(string name) => System.Linq.Enumerable.Count(GameServer.GameLink.Received, m => m.StartsWith("42[\"" + name + "\""));
 
         [Fact]
         public void HoldingRightArrowSendsTheKeysDownThenUp()
         {
-            InMap();
+            GameSession.Instance.InMap();
             StandInInput.Press(KeyCode.RightArrow);
             Assert.True(GameSession.Until(() => GameSession.LastSent("-8") == "42[\"-8\",\"1,2,1,1\"]", 3), GameSession.LastSent("-8"));
             StandInInput.Release(KeyCode.RightArrow);
@@ -32,7 +24,7 @@ namespace Game.Tests
         [Fact]
         public void DraggingTheJoystickRightSendsTheKeysDownThenUpOnRelease()
         {
-            InMap();
+            GameSession.Instance.InMap();
             var joystick = GameSession.Find("moveJoystick").GetComponent<FixedJoystick>();
             ((RectTransform)joystick.transform.Find("background")).sizeDelta = new Vector2(200, 200);
             joystick.OnPointerDown(new PointerEventData(EventSystem.current) { position = new Vector2(80, 0) });
@@ -44,7 +36,7 @@ namespace Game.Tests
         [Fact]
         public void ClickingTheSkillIconSendsItsUseAndTheServersCooldownShowsOnTheIcon()
         {
-            InMap();
+            GameSession.Instance.InMap();
             var icon = GameSession.Find("centerSkill").transform.Find("0");
             Assert.True(GameSession.Until(() => Cache.My.My.skill[0][2].ToObject<long>() <= Function.DateNow(), 5), "skill still cooling down");
             int before = Sent("-4");
@@ -62,7 +54,7 @@ namespace Game.Tests
         [Fact]
         public void ClickingAutoTurnsAutoPlayOnAndAnArrowKeyTurnsItOff()
         {
-            InMap();
+            GameSession.Instance.InMap();
             var animator = GameSession.Find("autoAttack").transform.Find("animator1").GetComponent<Animator>();
             GameSession.Find("autoAttack").GetComponent<Button>().onClick.Invoke();
             GameSession.Until(() => false, 1);

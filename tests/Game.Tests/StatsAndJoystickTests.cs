@@ -13,12 +13,6 @@ namespace Game.Tests
 {
     public class StatsAndJoystickTests : System.IDisposable
     {
-        private static void InMap()
-        {
-            GameSession.Instance.EnterMap();
-            GameSession.ClosePanels();
-        }
-
         public void Dispose()
         {
             CallUI.ClosePreView();
@@ -49,7 +43,7 @@ namespace Game.Tests
         [Fact]
         public void TheStatsTabShowsTheServersStatsAndAServerUpdateChangesThem()
         {
-            InMap();
+            GameSession.Instance.InMap();
             string before = JsonConvert.SerializeObject(Cache.My.My.info.chiso);
             var content = Panel("info/content");
             try
@@ -74,7 +68,7 @@ namespace Game.Tests
         [Fact]
         public void TheSkillsTabShowsTheLearnedSkillsAndReturnOpensOne()
         {
-            InMap();
+            GameSession.Instance.InMap();
             OpenTab("skill");
             var content = Panel("skill/content");
             var row = content.Find("skill_0");
@@ -95,7 +89,7 @@ namespace Game.Tests
         [InlineData("floatingJoystick", 0)]
         public void ThePressShowsTheBackgroundUnderTheTouchAndReleaseHidesIt(string name, float slide)
         {
-            InMap();
+            GameSession.Instance.InMap();
             var joystick = GameSession.Find(name).GetComponent<Joystick>();
             var background = (RectTransform)joystick.transform.Find("background");
             Assert.False(background.gameObject.activeSelf);

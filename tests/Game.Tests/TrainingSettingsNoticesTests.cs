@@ -26,7 +26,7 @@ namespace Game.Tests
             Assert.All(steps, b => Assert.False(b.gameObject.activeSelf));
 
             GameSession.ServerSends("42[\"m_r_l_u\",[{\"coban\":{\"he\":1,\"level\":1,\"renluyen\":50,\"renLuyenAll\":50}," +
-                "\"chiso\":{\"hp\":100,\"hpmax\":100,\"mp\":50,\"mpmax\":50,\"speed\":400,\"nhaylen\":280}," +
+                "\"chiso\":" + ChiSo + "," +
                 "\"renluyen\":{\"sucmanh\":3}},\"" + Cache.Id + "\"]]");
             Assert.True(GameSession.Until(() => Cache.My.My.info.coban.renluyen == 50));
             Assert.Equal(new[] { true, true, false, false }, steps.Select(b => b.gameObject.activeSelf));
@@ -36,7 +36,8 @@ namespace Game.Tests
             Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[38,0,1]]"));
         }
 
-        private const string ChiSo = "{\"hp\":100,\"hpmax\":100,\"mp\":50,\"mpmax\":50,\"speed\":400,\"nhaylen\":280}";
+        // The player's stats as the server has them: the server's answers carry them whole.
+        private static string ChiSo => Newtonsoft.Json.JsonConvert.SerializeObject(Cache.My.My.info.chiso);
 
         private static LearnSkillChildControllers[] SkillRows() =>
             LearnSkillControllers.Instance.GetComponentsInChildren<LearnSkillChildControllers>().Where(r => r.name != "prefab").ToArray();
