@@ -55,7 +55,7 @@ namespace Host
         }
 
         // "key Return" presses a key for one frame; "type NAME text" fills the input field on the object NAME;
-        // "click NAME" clicks the button on the object NAME.
+        // "click NAME" clicks the button on the object NAME; "touch NAME" clicks the collider of the object NAME (a character).
         private static void Act(string line, List<KeyCode> released)
         {
             var words = line.Split(' ', 3);
@@ -72,8 +72,10 @@ namespace Host
                 target.GetComponent<Button>().Select(); // a click selects the button first, as in the engine
                 target.GetComponent<Button>().onClick.Invoke();
             }
+            else if (words[0] == "touch" && target != null && target.GetComponent<Collider2D>() != null)
+                target.SendMessage("OnMouseDown"); // the engine's message for a click on its collider
             else
-                Console.WriteLine("? key KEYCODE | type OBJECT TEXT | click OBJECT");
+                Console.WriteLine("? key KEYCODE | type OBJECT TEXT | click OBJECT | touch OBJECT");
         }
 
         private static GameObject FindAny(string name) =>
