@@ -121,6 +121,7 @@ namespace Game.Tests
             Assert.True(GameSession.Until(() => (boat = CacheGameObject.LopChuaKiNang.GetComponentsInChildren<ThuyenPlayerSea>().FirstOrDefault()) != null, 5), "no boat");
 
             CallUI.Goto("1");
+            Assert.True(GameSession.Until(() => GameSession.Find("LoadingUI").activeSelf, 5), "land not loading");
             Assert.True(GameSession.Until(() => !Cache.Map[Cache.IndexMap].sea && !GameSession.Find("LoadingUI").activeSelf), "land not entered");
             Assert.True(GameSession.Until(() => !boat || !boat.gameObject.activeInHierarchy, 5), "boat still sailing");
             GameSession.ClosePanels();

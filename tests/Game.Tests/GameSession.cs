@@ -67,6 +67,7 @@ namespace Game.Tests
         /// Escape on a panel), until moving is allowed again.</summary>
         public static void ClosePanels()
         {
+            Until(() => !CallUI.UI("LoadingUI"));
             if (CallUI.UI("BoxUI")) CallUI.CloseBox();
             if (CallUI.UI("inputUI")) CallUI.CloseInput();
             for (int i = 0; i < 8 && !Script.Evtavel.Cache.CheckKeyDown("move"); i++)
