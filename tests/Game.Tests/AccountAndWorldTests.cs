@@ -175,6 +175,7 @@ namespace Game.Tests
             GameSession.Press(KeyCode.RightArrow);
             GameSession.Press(KeyCode.Return);
             Assert.True(GameSession.Until(() => GameSession.LastSent("-2")?.StartsWith("42[\"-2\",[1,[\"1\",\"" + (from == "1" ? "2" : "1") + "\"") == true, 5));
+            Assert.True(GameSession.Until(() => GameSession.Find("LoadingUI").activeSelf, 5), "zone not loading");
             Assert.True(GameSession.Until(() => Cache.My.My.pos.zone != from && !GameSession.Find("LoadingUI").activeSelf), "zone not changed");
             Assert.False(GameSession.Find("settingUI").activeSelf);
         }

@@ -140,6 +140,8 @@ namespace Game.Tests
             Start();
             ServerBag("{\"id\":\"p3\",\"item\":\"1\",\"soluong\":4,\"active\":\"hanhtrang\"}");
             GameSession.Click("btnBag");
+            // A look at the chest first: its panel takes the server's chest answers once it has been opened.
+            Tab("khodo").GetComponent<Button>().onClick.Invoke();
             Tab("khohanhtrang").GetComponent<Button>().onClick.Invoke();
             Assert.True(GameSession.Until(() => Shows("khohanhtrang", "4")), "bag side not shown");
             ClickCell("khohanhtrang", 0);

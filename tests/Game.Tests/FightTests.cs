@@ -116,6 +116,7 @@ namespace Game.Tests
             GameSession.Instance.InMap();
             CallUI.Goto("2", null, 3, 0);
             Assert.True(GameSession.Until(() => GameSession.LastSent("-2")?.StartsWith("42[\"-2\",[1,[\"2\"") == true, 5));
+            Assert.True(GameSession.Until(() => GameSession.Find("LoadingUI").activeSelf, 5), "sea map not loading");
             Assert.True(GameSession.Until(() => Cache.Map[Cache.IndexMap].sea && !GameSession.Find("LoadingUI").activeSelf), "sea map not entered");
             ThuyenPlayerSea boat = null;
             Assert.True(GameSession.Until(() => (boat = CacheGameObject.LopChuaKiNang.GetComponentsInChildren<ThuyenPlayerSea>().FirstOrDefault()) != null, 5), "no boat");

@@ -33,9 +33,10 @@ namespace Game.Tests
         [Fact]
         public void TheMenuScrollsToTheRowChosenWithTheArrowKeys()
         {
-            GameSession.Instance.EnterMap();
+            GameSession.Instance.InMap();
             var rows = Enumerable.Range(0, 6).Select(i => new ArrayList { "row " + i, null }).ToList();
             CallUI.OpenMenu("menu", rows);
+            StandInLoop.RunFrame(); // rows of an earlier menu go at the end of the frame, as in the engine
             var list = GameSession.Find("menuUI").transform.Find("list").GetComponent<ScrollRect>();
             // The stand-in lays nothing out: the rows are put one under another, 100 high, as the layout would.
             for (int i = 0; i < 6; i++)
