@@ -60,7 +60,9 @@ namespace Game.Tests
         public void ChangingThePasswordSendsBothOnceConfirmedAndShowsTheAnswer()
         {
             GameSession.Instance.EnterMap();
-            CallUI.OpenInput("password");
+            GameSession.MenuRow("caiDat");
+            GameSession.Press(KeyCode.DownArrow);
+            GameSession.Press(KeyCode.Return);
             Assert.True(GameSession.Find("password").activeInHierarchy);
             Fill("password", "passOld", "secret");
             Fill("password", "passNew", "better1");

@@ -19,12 +19,6 @@ namespace Game.Tests
         private const string Skin = "{\"ao\":\"\",\"quan\":\"\",\"tay\":\"\",\"dau\":\"\",\"lung\":\"\",\"toc\":\"\",\"non\":\"\",\"id\":\"\"}";
 
         // A row of the side menu: the menu refuses clicks while its closing slide runs.
-        private static void MenuRow(string name)
-        {
-            GameSession.Until(() => Resources.FindObjectsOfTypeAll<ParentMenu>().All(m => m.CheckClick()));
-            GameSession.Click(name);
-        }
-
         private static void Frames(float seconds) => GameSession.Until(() => false, (int)System.Math.Ceiling(seconds));
 
         [Fact]
@@ -32,7 +26,7 @@ namespace Game.Tests
         {
             GameSession.Instance.EnterMap();
             Cache.My.My.tien.beri = 600000;
-            MenuRow("chatTheGioi");
+            GameSession.MenuRow("chatTheGioi");
             var box = GameSession.Find("chatWorld");
             Assert.True(box.activeInHierarchy);
             box.transform.Find("input").GetComponent<TMP_InputField>().text = "hello world";
@@ -54,7 +48,7 @@ namespace Game.Tests
         {
             GameSession.Instance.EnterMap();
             Cache.My.My.tien.ruby = 4;
-            MenuRow("chatTheGioi");
+            GameSession.MenuRow("chatTheGioi");
             var box = GameSession.Find("chatWorld");
             box.transform.Find("input").GetComponent<TMP_InputField>().text = "poor man's shout";
             GameSession.Click("sendRuby");
@@ -116,7 +110,7 @@ namespace Game.Tests
         public void AFriendAddedByNameJoinsTheOpenFriendList()
         {
             GameSession.Instance.EnterMap();
-            MenuRow("banBe");
+            GameSession.MenuRow("banBe");
             var panel = GameSession.Find("friends").transform.Find("listfriend");
             Assert.True(panel.gameObject.activeInHierarchy);
             panel.Find("textName").GetComponent<TMP_InputField>().text = "Eve";
@@ -137,7 +131,7 @@ namespace Game.Tests
         {
             GameSession.Instance.EnterMap();
             GameSession.ServerSends("42[\"jonewf\",[{\"id\":\"u60\",\"name\":\"Fay\",\"skin\":" + Skin + ",\"online\":false}]]");
-            MenuRow("banBe");
+            GameSession.MenuRow("banBe");
             var rows = GameSession.Find("friends").transform.Find("listfriend/content/content");
             Assert.True(GameSession.Until(() => rows.GetComponentsInChildren<FriendsChildControllers>().Any(r =>
                 r.transform.Find("nameText").GetComponent<TMP_Text>().text == "Fay")));

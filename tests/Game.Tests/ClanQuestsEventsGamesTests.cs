@@ -118,12 +118,13 @@ namespace Game.Tests
         {
             GameSession.Instance.EnterMap();
             Answer("42[\"pt_Data\",[" + ClanData(3, "Newbie") + "]]", () => Clan.HaveClan() && Clan.GetData().join.Count == 1);
-            CallUI.OpenBox("clanpanel", "clanmen");
+            GameSession.Letter(KeyCode.C);
+            GameSession.ClickTab("clanpanel", "clanmen");
             Assert.Equal(2, Rows<ClanIndexMenberChild>("clanmen").Length);
             var mate = Rows<ClanIndexMenberChild>("clanmen").Single(r => r.GetID() == "m2");
             Answer("42[\"clan_upRole\",[2,\"m2\"]]", () => Field(mate, "textRole") == Msg.Sub("clan_role_2"));
 
-            CallUI.OpenBox("clanpanel", "clanmen_xin");
+            GameSession.ClickTab("clanpanel", "clanmen_xin");
             var request = Rows<ClanIndexMenberXinChild>("clanmen_xin").Single();
             Assert.Equal("Newbie", Field(request, "textName"));
             var before = GameSession.LastSent("-7");
@@ -138,9 +139,9 @@ namespace Game.Tests
         {
             GameSession.Instance.EnterMap();
             Answer("42[\"pt_Data\",[" + ClanData(2) + "]]", () => Clan.HaveClan());
-            CallUI.OpenBox("clanpanel", "clanindex");
+            GameSession.Letter(KeyCode.C);
             Assert.Equal("Pirates", Text("clanindex", "nameCLan"));
-            ClanIndexPanelControllers.Instance.ButtonClickChangeNotice();
+            Click("btnEditNotice");
             Type("formEditNotice", "input", "Ahoy");
             var before = GameSession.LastSent("-7");
             Click("btnNotice");
@@ -153,7 +154,8 @@ namespace Game.Tests
         {
             GameSession.Instance.EnterMap();
             Answer("42[\"pt_Data\",[" + ClanData(3) + "]]", () => Clan.HaveClan());
-            CallUI.OpenBox("clanpanel", "clantiemnang");
+            GameSession.Letter(KeyCode.C);
+            GameSession.ClickTab("clanpanel", "clantiemnang");
             var row = Rows<ClanTiemNangChild>("clantiemnang").Single();
             Assert.Equal("0", Field(row, "textLevel"));
             var before = GameSession.LastSent("-7");
@@ -171,7 +173,8 @@ namespace Game.Tests
             Answer("42[\"questNext\",[\"" + Me + "\",{\"index\":0,\"index2\":1,\"have\":0}]]",
                 () => CacheGameObject.Question.text == "- q_1_kill (0/10)");
             Answer("42[\"up_questHave\",[3]]", () => CacheGameObject.Question.text == "- q_1_kill (3/10)");
-            CallUI.OpenBox("nhiemvu", "quest");
+            GameSession.Letter(KeyCode.B);
+            GameSession.ClickTab("hanhtrang", "quest");
             Assert.Contains(Rows<TMP_Text>("quest"), t => t.text == "- q_1_kill (3/10)");
             Answer("42[\"finishQuest\",[\"" + Me + "\"]]",
                 () => Cache.My.GetComponentsInChildren<TMP_Text>(true).Any(t => t.text == Msg.Sub("finishQuest")));
@@ -182,7 +185,7 @@ namespace Game.Tests
         {
             GameSession.Instance.EnterMap();
             Answer("42[\"res_evt\",[{\"data\":{\"hoa\":25},\"gift\":{\"hoa\":[0]}}]]", () => Cache.My.My.events.data.ContainsKey("hoa"));
-            EventMainControllers.Static.OpenMenu();
+            GameSession.MenuRow("suKien");
             Assert.True(GameSession.Until(() => Rows<EventButtonDoiQua>("EventUI", "rows").Length == 1));
             var row = Rows<EventButtonDoiQua>("EventUI", "rows")[0];
             Assert.Equal("(0/2)", Field(row, "textDadoi"));
@@ -242,7 +245,7 @@ namespace Game.Tests
             GameSession.Instance.EnterMap();
             Answer("42[\"U-amount\",[\"" + Me + "\",{\"ruby\":0,\"beri\":100000,\"exo\":0}]]", () => Cache.My.My.tien.beri == 100000);
             var game = DiceGame.GetComponent<TaiXiuGameControllers>();
-            GameSession.Find("boxOpengame").GetComponent<MenuBoxChooseGame>().OpenButton();
+            GameSession.MenuRow("miniGame");
             var before = GameSession.LastSent("game");
             var open = GameSession.Find("boxOpengame").transform.Find("taixiu").GetComponent<Button>();
             open.Select();

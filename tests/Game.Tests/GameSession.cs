@@ -68,8 +68,9 @@ namespace Game.Tests
         public static void ClosePanels()
         {
             Until(() => !CallUI.UI("LoadingUI"));
-            if (CallUI.UI("BoxUI")) CallUI.CloseBox();
-            if (CallUI.UI("inputUI")) CallUI.CloseInput();
+            if (CallUI.UI("BoxUI")) Click("closeBox");
+            if (CallUI.UI("inputUI")) Click("closeInput");
+            if (CallUI.UI("noticeUI")) CallUI.CloseNotice(); // a wait notice whose answer a test did not play
             for (int i = 0; i < 8 && !Script.Evtavel.Cache.CheckKeyDown("move"); i++)
                 Press(Find("noticeUI").activeSelf ? KeyCode.Return : KeyCode.Escape);
             Assert.True(Script.Evtavel.Cache.CheckKeyDown("move"),
@@ -84,6 +85,25 @@ namespace Game.Tests
         }
 
         public static void Click(string name) => Find(name).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+
+        /// <summary>Clicks a tab of the box's tab bar.</summary>
+        public static void ClickTab(string box, string tab) => Find(box).transform.Find("tab/" + tab).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+
+        /// <summary>Opens the left menu with its letter, as a player does, and clicks its entry once the slide is over.</summary>
+        public static void MenuRow(string name)
+        {
+            ClosePanels();
+            Press(KeyCode.T);
+            Until(() => Resources.FindObjectsOfTypeAll<Script.Main.Screen.TabMenuLeft.ParentMenu>().All(m => m.CheckClick()));
+            Click(name);
+        }
+
+        /// <summary>Opens a side-menu entry with its letter, with nothing else open.</summary>
+        public static void Letter(KeyCode key)
+        {
+            ClosePanels();
+            Press(key);
+        }
 
         /// <summary>Logs in and plays the account's first character, once, as LoginTests does step by step.</summary>
         public void EnterMap()

@@ -44,6 +44,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALeftMenuEntryOpensItsPanelAndTheCloseButtonShutsIt()
+        {
+            Start();
+            GameSession.MenuRow("napTien");
+            Assert.True(GameSession.Find("napthe").activeInHierarchy, "top-up input not opened");
+            GameSession.Click("closeInput");
+            Assert.False(CallUI.UI("inputUI"));
+        }
+
+        [Fact]
         public void TheThemeEntrySwitchesOnceConfirmedAndTheKeyHintsFollow()
         {
             Start();

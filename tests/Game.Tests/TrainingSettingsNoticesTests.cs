@@ -17,9 +17,10 @@ namespace Game.Tests
         public void TrainingAnswerShowsTheAffordableStepsAndAStepGoesToTheServer()
         {
             GameSession.Instance.EnterMap();
-            CallUI.OpenBox("renluyen", "renluyen");
+            GameSession.Letter(KeyCode.B);
+            GameSession.ClickTab("hanhtrang", "renluyen");
             StandInLoop.RunFrame();
-            var box = GameSession.Find("renluyen").transform.Find("renluyen");
+            var box = GameSession.Find("hanhtrang").transform.Find("renluyen");
             Assert.True(box.gameObject.activeSelf);
             var steps = box.GetComponentsInChildren<RenLuyenChildButtonUpController>(true);
             Assert.Equal(4, steps.Length);
@@ -46,7 +47,8 @@ namespace Game.Tests
         public void LearningASkillAsksTheServerAndItsAnswerClosesTheBoxAndEmptiesTheList()
         {
             GameSession.Instance.EnterMap();
-            CallUI.OpenBox("learnskill", "learnskill");
+            GameSession.Letter(KeyCode.B);
+            GameSession.ClickTab("hanhtrang", "learnskill");
             var row = Assert.Single(SkillRows()); // s1 is known already, s2 is for another class
             Assert.Equal("s3", Text(row.transform.Find("nameSkill")));
 
@@ -56,7 +58,8 @@ namespace Game.Tests
             Assert.True(GameSession.Until(() => !GameSession.Find("BoxUI").activeSelf && MyAction.HaveSkill("s3")));
             Assert.Contains(GameSession.Find("noticeUI").GetComponentsInChildren<TMP_Text>(true), t => t.text == Msg.Sub("skill_lert_ok"));
 
-            CallUI.OpenBox("learnskill", "learnskill");
+            GameSession.Letter(KeyCode.B);
+            GameSession.ClickTab("hanhtrang", "learnskill");
             StandInLoop.RunFrame();
             Assert.Empty(SkillRows());
             Assert.Contains(LearnSkillControllers.Instance.GetComponentsInChildren<TMP_Text>(), t => t.text == Msg.Sub("no_skill_lern"));
