@@ -46,7 +46,7 @@ namespace Host
             ("noticeUI", null, false, new[] { typeof(NoticeUI) }),
             ("Game", null, true, new[] { typeof(MapGameController), typeof(GroupLoop) }),
             ("Map", "map", true, new[] { typeof(CullingMap) }),
-            ("LopNhanVat", "lopnhanvat", true, new Type[0]),
+            ("player", "lopnhanvat", true, new Type[0]),
             ("LopSkill", "lopskill", true, new Type[0]),
             ("lopzone", null, true, new Type[0]),
             ("BoxUI", null, false, new[] { typeof(BoxUiController) }),
@@ -174,13 +174,13 @@ namespace Host
             ("BoxUI/body/players/tab/skill/click", null, false, new Type[0]),
             ("BoxUI/body/players/use", null, false, new[] { typeof(ViewInfoPlayersUseControllers) }),
             ("BoxUI/body/players/use/Sprite", null, true, new[] { typeof(SpriteUI) }),
-            ("BoxUI/body/players/use/Sprite/ao", null, true, new[] { typeof(TypeSpriteUI) }),
-            ("BoxUI/body/players/use/Sprite/quan", null, true, new[] { typeof(TypeSpriteUI) }),
-            ("BoxUI/body/players/use/Sprite/tay", null, true, new[] { typeof(TypeSpriteUI) }),
-            ("BoxUI/body/players/use/Sprite/dau", null, true, new[] { typeof(TypeSpriteUI) }),
-            ("BoxUI/body/players/use/Sprite/lung", null, true, new[] { typeof(TypeSpriteUI) }),
-            ("BoxUI/body/players/use/Sprite/toc", null, true, new[] { typeof(TypeSpriteUI) }),
-            ("BoxUI/body/players/use/Sprite/non", null, true, new[] { typeof(TypeSpriteUI) }),
+            ("BoxUI/body/players/use/Sprite/ao", null, true, new[] { typeof(SpriteRenderer), typeof(TypeSpriteUI) }),
+            ("BoxUI/body/players/use/Sprite/quan", null, true, new[] { typeof(SpriteRenderer), typeof(TypeSpriteUI) }),
+            ("BoxUI/body/players/use/Sprite/tay", null, true, new[] { typeof(SpriteRenderer), typeof(TypeSpriteUI) }),
+            ("BoxUI/body/players/use/Sprite/dau", null, true, new[] { typeof(SpriteRenderer), typeof(TypeSpriteUI) }),
+            ("BoxUI/body/players/use/Sprite/lung", null, true, new[] { typeof(SpriteRenderer), typeof(TypeSpriteUI) }),
+            ("BoxUI/body/players/use/Sprite/toc", null, true, new[] { typeof(SpriteRenderer), typeof(TypeSpriteUI) }),
+            ("BoxUI/body/players/use/Sprite/non", null, true, new[] { typeof(SpriteRenderer), typeof(TypeSpriteUI) }),
             ("BoxUI/body/players/info", null, false, new[] { typeof(ViewInfoPlayersInfoControllers) }),
             ("BoxUI/body/players/info/textDemo", null, true, new[] { typeof(TextMeshProUGUI) }),
             ("BoxUI/body/players/bag", null, false, new[] { typeof(ViewInfoPlayersBagControllers) }),
@@ -482,6 +482,22 @@ namespace Host
             ("RightUIGroup/clone", null, false, new[] { typeof(RightUIGroupButton) }),
             ("RightUIGroup/clone/button", null, true, new[] { typeof(Button), typeof(Image) }),
 
+            // objects for the jobs: scene objects the code looks up
+            ("MenuPlayerMmo", null, true, new[] { typeof(MenuPlayerMmo) }),
+            ("GroupPlayers", null, true, new[] { typeof(GroupPlayers) }),
+            ("GroupPlayers/demo", null, true, new[] { typeof(GroupInfoPlayers), typeof(Button) }),
+            ("textQuest", null, true, new[] { typeof(TextMeshProUGUI) }),
+            ("BoxUI/body/players/bag/demo/avatar", null, false, new[] { typeof(Image) }),
+            ("EventUI/rows/eventButtonDoiQua/boxItemShow/avatar", null, false, new[] { typeof(Image) }),
+            ("EventUI/rows/EventDoiQuaFollowX/boxItemShow/avatar", null, false, new[] { typeof(Image) }),
+            ("LuckyWheelUI/imagesLucky/slot0/avatar", null, false, new[] { typeof(Image) }),
+            ("LuckyWheelUI/imagesLucky/slot1/avatar", null, false, new[] { typeof(Image) }),
+            ("LuckyWheelUI/imagesLucky/slot2/avatar", null, false, new[] { typeof(Image) }),
+            ("LuckyWheelUI/imagesLucky/slot3/avatar", null, false, new[] { typeof(Image) }),
+            ("LuckyWheelUI/imagesLucky/slot4/avatar", null, false, new[] { typeof(Image) }),
+            ("LuckyWheelUI/imagesLucky/slot5/avatar", null, false, new[] { typeof(Image) }),
+            ("boxLuckyUI/prefab/avatar", null, false, new[] { typeof(Image) }),
+
             ("Main", null, true, new[] { typeof(MainController) }),
         };
 
@@ -553,6 +569,9 @@ namespace Host
 
             // clicks for the jobs: side menu
             ("RightUIGroup/clone/button", typeof(RightUIGroupButton), "ButtonClick"),
+
+            // clicks for the jobs: scene objects the code looks up
+            ("GroupPlayers/demo", typeof(GroupInfoPlayers), "ClickData"),
         };
 
         // Prefabs the game loads from Resources by path: the repo has none, so the blank ones are dressed with their
@@ -601,6 +620,8 @@ namespace Host
             { "ItemPreViewController.demoCenter", "demo_center" },
             { "KeoManHinh.virtualCamera", "camera" },
         };
+        // Fields the scene pointed at an object of its own elsewhere, not under the field's owner ("Script.field").
+        private static readonly string[] Elsewhere = { "InsertToCacheGameObject.textQuest" };
 
         private const int MaxDepth = 4;
         private static readonly Dictionary<Type, Component> Shared = new Dictionary<Type, Component>();
@@ -704,10 +725,11 @@ namespace Host
                 return list;
             }
             // A template field "demoX" may hold the child the scene named "X" (the name its panel keeps when clearing);
-            // a field may also name the object the owner sits in (a menu that lists its siblings).
+            // a field may also name the object the owner sits in (a menu that lists its siblings), or one elsewhere (Elsewhere).
             var sceneName = SceneNames.TryGetValue(owner.GetType().Name + "." + name, out var n) ? n : name.TrimStart('_');
             var named = owner.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => (t.name == sceneName || "demo" + t.name == name) && t != owner.transform) ??
-                (owner.transform.parent != null && owner.transform.parent.name == sceneName && !typeof(Component).IsAssignableFrom(type) ? owner.transform.parent : null);
+                (owner.transform.parent != null && owner.transform.parent.name == sceneName && !typeof(Component).IsAssignableFrom(type) ? owner.transform.parent : null) ??
+                (Elsewhere.Contains(owner.GetType().Name + "." + name) ? Made.Select(m => m.go.transform).First(t => t.name == sceneName) : null);
             if (type == typeof(GameObject)) return (named ?? Child(owner, name)).gameObject;
             if (type == typeof(Transform) || type == typeof(RectTransform)) return named ?? Child(owner, name);
             if (named != null && typeof(Component).IsAssignableFrom(type)) return named.GetComponent(type) ?? named.gameObject.AddComponent(type);

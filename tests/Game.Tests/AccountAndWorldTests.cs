@@ -1,5 +1,4 @@
 using System.Linq;
-using Newtonsoft.Json;
 using Script.Evtavel;
 using Script.Main.Guest;
 using Script.Main.Loading;
@@ -30,12 +29,6 @@ namespace Game.Tests
             GameSession.Click("btnLogin");
             Assert.True(GameSession.Until(() => GameSession.Find("playerUI").activeSelf), "character list not shown");
         }
-
-        private static string Other(string id, float x) => JsonConvert.ToString(JsonConvert.SerializeObject(new
-        {
-            id, name = "Other_" + id, pos = new { map = "1", zone = "1", x, y = 0 },
-            info = new { chiso = new { hp = 100, hpmax = 100, mp = 10, mpmax = 10, speed = 400, nhaylen = 280 } },
-        }));
 
         [Fact]
         public void RegisteringSendsTheFormAndTheServersYesClosesTheForm()
@@ -113,7 +106,7 @@ namespace Game.Tests
         public void OtherPlayersJoinMoveByPositionAndKeysAndLeave()
         {
             GameSession.Instance.EnterMap();
-            GameSession.ServerSends("42[\"pl_join\",[" + Other("p2", 3) + "]]");
+            GameSession.PlayerJoins("p2", 3);
             Assert.True(GameSession.Until(() => CacheGameObject.Players.ContainsKey("p2")), "player not shown");
             var other = CacheGameObject.Players["p2"];
             Assert.Same(CacheGameObject.LopNhanVat.transform, other.transform.parent);
@@ -149,7 +142,7 @@ namespace Game.Tests
         public void APlayerMovedOutOfTheCamerasReachIsHiddenAndShownWhenBack()
         {
             GameSession.Instance.EnterMap();
-            GameSession.ServerSends("42[\"pl_join\",[" + Other("p3", 1) + "]]");
+            GameSession.PlayerJoins("p3", 1);
             Assert.True(GameSession.Until(() => CacheGameObject.Players.ContainsKey("p3")), "player not shown");
             var other = CacheGameObject.Players["p3"];
 

@@ -1,4 +1,3 @@
-using Newtonsoft.Json;
 using System.Linq;
 using Script;
 using Script.Main.Message;
@@ -182,10 +181,50 @@ namespace Game.Tests
             GameSession.ServerSends("42[\"group\",[3,\"Gus\",\"u70\"]]");
             Assert.True(GameSession.Until(() => !party.HaveInGroup("u70")));
             Frames(0.1f);
-            Assert.Single(party.GetComponentsInChildren<GroupInfoPlayers>(true));
+            Assert.Single(party.GetComponentsInChildren<GroupInfoPlayers>());
 
             GameSession.ServerSends("42[\"group\",[0]]");
             Assert.True(GameSession.Until(() => !party.HaveInGroup(Cache.Id)));
+        }
+
+        private static string[] PartyShown() => GroupPlayers.Instance.GetComponentsInChildren<GroupInfoPlayers>()
+            .Select(r => r.transform.Find("namePlayers").GetComponent<TMP_Text>().text).ToArray();
+
+        [Fact]
+        public void APartyMemberSeesTheMembersOnScreenAndLeavesFromItsOwnRow()
+        {
+            GameSession.Instance.InMap();
+            GameSession.ServerSends("42[\"group\",[1,[{\"uid\":\"u71\",\"name\":\"Hal\",\"role\":1},{\"uid\":\"" + Cache.Id + "\",\"name\":\"me\",\"role\":0}]]]");
+            Assert.True(GameSession.Until(() => PartyShown().Length == 2), "party not shown");
+            Assert.Equal(new[] { "Hal", "me" }, PartyShown());
+
+            // The row's click, as the scene wires it on the rows' template.
+            GroupPlayers.Instance.GetComponentsInChildren<GroupInfoPlayers>().Last().ClickData();
+            GameSession.Find("menuUI").GetComponentsInChildren<MenuBoxChildrenUI>()
+                .Single(m => m.transform.Find("nameString").GetComponent<TMP_Text>().text == Msg.Sub("btn_roi")).ClickBtnChildMenu();
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-9") == "42[\"-9\",[4]]"), "leave not sent");
+            GameSession.ServerSends("42[\"group\",[0]]");
+            Assert.True(GameSession.Until(() => PartyShown().Length == 0), "party still shown");
+        }
+
+        [Fact]
+        public void AnotherPlayersGearOpensFromItsMenuWithoutAnException()
+        {
+            GameSession.Instance.InMap();
+            int before = StandInLoop.Exceptions.Count;
+            GameSession.PlayerJoins("p10", 2);
+            Assert.True(GameSession.Until(() => CacheGameObject.Players.ContainsKey("p10")), "player not shown");
+            CacheGameObject.Players["p10"].SendMessage("OnMouseDown");
+            GameSession.Find("menuUI").GetComponentsInChildren<MenuBoxChildrenUI>()
+                .Single(m => m.transform.Find("nameString").GetComponent<TMP_Text>().text == Msg.Sub("player_viewinfo_d")).ClickBtnChildMenu();
+
+            var use = GameSession.Find("players").transform.Find("use");
+            Assert.True(GameSession.Until(() => use.gameObject.activeInHierarchy), "gear not shown");
+            Frames(1);
+            Assert.Equal("Other_p10", use.Find("namePlayer").GetComponent<TMP_Text>().text);
+            Assert.Empty(StandInLoop.Exceptions.Skip(before));
+            CallUI.CloseBox();
+            GameSession.ServerSends("42[\"pl_lea\",[\"p10\"]]");
         }
 
         [Fact]
@@ -207,11 +246,7 @@ namespace Game.Tests
         {
             GameSession.Instance.EnterMap();
             GameSession.ClosePanels();
-            GameSession.ServerSends("42[\"pl_join\",[" + JsonConvert.ToString(JsonConvert.SerializeObject(new
-            {
-                id = "p9", name = "Other_p9", pos = new { map = "1", zone = "1", x = 2, y = 0 },
-                info = new { chiso = new { hp = 100, hpmax = 100, mp = 10, mpmax = 10, speed = 400, nhaylen = 280 } },
-            })) + "]]");
+            GameSession.PlayerJoins("p9", 2);
             Assert.True(GameSession.Until(() => CacheGameObject.Players.ContainsKey("p9")), "player not shown");
             CacheGameObject.Players["p9"].SendMessage("OnMouseDown"); // the engine's message for a click on its collider
 

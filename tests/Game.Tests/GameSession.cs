@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
@@ -58,6 +59,13 @@ namespace Game.Tests
 
         /// <summary>The server's side, played by a test: sends a frame ("42[...]") to the game over the link.</summary>
         public static void ServerSends(string frame) => GameServer.GameLink.Last.SendRaw(frame).Wait();
+
+        /// <summary>The server's side: another player, "Other_" + id, appears in the map at x.</summary>
+        public static void PlayerJoins(string id, float x) => ServerSends("42[\"pl_join\",[" + JsonConvert.ToString(JsonConvert.SerializeObject(new
+        {
+            id, name = "Other_" + id, pos = new { map = "1", zone = "1", x, y = 0 },
+            info = new { chiso = new { hp = 100, hpmax = 100, mp = 10, mpmax = 10, speed = 400, nhaylen = 280 } },
+        })) + "]]");
 
         /// <summary>The newest frame the game sent with that event name, or null.</summary>
         public static string LastSent(string name) =>

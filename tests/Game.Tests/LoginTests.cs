@@ -1,3 +1,4 @@
+using System.Linq;
 using Script.Evtavel;
 using Script.Main.Guest;
 using Script.Main.Message;
@@ -49,6 +50,19 @@ namespace Game.Tests
             Assert.True(Cache.My.gameObject.activeInHierarchy);
             Assert.Same(CacheGameObject.LopNhanVat.transform, Cache.My.transform.parent);
             Assert.False(GameSession.Find("playerUI").activeSelf);
+        }
+
+        [Fact]
+        public void EnteringTheMapOpensTheEventsScreenWithoutAnException()
+        {
+            GameSession.Instance.EnterMap();
+            GameSession.Click("exitGame");
+            Assert.True(GameSession.Until(() => Cache.My == null), "still in the map");
+            int before = StandInLoop.Exceptions.Count;
+            GameSession.Instance.EnterMap();
+            GameSession.Until(() => false, 1);
+            Assert.True(GameSession.Find("EventUI").activeSelf);
+            Assert.Empty(StandInLoop.Exceptions.Skip(before));
         }
     }
 }

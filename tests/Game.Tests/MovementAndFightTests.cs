@@ -1,3 +1,4 @@
+using System;
 using Script.Evtavel;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -42,13 +43,29 @@ namespace Game.Tests
             int before = Sent("-4");
             icon.GetComponent<Button>().onClick.Invoke();
             Assert.True(GameSession.Until(() => Sent("-4") > before, 3), "no -4 sent");
-            Assert.Equal("42[\"-4\",[2,[\"s1\",\"right\",\"\"]]]", GameSession.LastSent("-4"));
+            // The target is what the game has selected (MenuPlayerMmo picks the nearest in reach), or none.
+            Assert.Equal("42[\"-4\",[2,[\"s1\",\"right\",\"" + Cache.ClickId + "\"]]]", GameSession.LastSent("-4"));
 
             GameSession.ServerSends("42[\"-15\",[\"s1\"," + (Function.DateNow() + 1500) + ",0,45]]");
             var text = icon.Find("text").GetComponent<TextMeshProUGUI>();
             Assert.True(GameSession.Until(() => text.gameObject.activeSelf && icon.Find("block").gameObject.activeSelf, 3), "cooldown not shown");
             Assert.InRange(double.Parse(text.text), 0, 1.5);
             Assert.Equal(45, Cache.My.My.info.chiso["mp"]);
+        }
+
+        [Fact]
+        public void AutoPlayAttacksAMobBesideThePlayer()
+        {
+            GameSession.Instance.InMap();
+            var at = Cache.My.transform.position;
+            GameSession.ServerSends(FormattableString.Invariant($"42[\"revice_mob_w\",[[{{\"id\":\"m5\",\"uid\":\"u5\",\"x\":{at.x + 1},\"y\":{at.y},") +
+                                    "\"info\":{\"chiso\":{\"hp\":50,\"hpmax\":50}},\"eff\":[],\"data\":{\"name\":\"Slime\",\"script\":{\"type\":\"img\"},\"coban\":{\"level\":1}}}]]]");
+            Assert.True(GameSession.Until(() => CacheGameObject.Players.ContainsKey("m5")), "mob not shown");
+            GameSession.Click("autoAttack");
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-4")?.EndsWith(",\"m5\"]]]") == true, 5), "no attack on the mob: " + GameSession.LastSent("-4"));
+            GameSession.Press(KeyCode.LeftArrow);
+            GameSession.ServerSends("42[\"del_mob\",\"m5\"]");
+            GameSession.Until(() => false, 1); // a skill is taken again 0.3 s after the last
         }
 
         [Fact]

@@ -194,6 +194,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NoPlayerOfTheLastMapStaysAfterLeavingAndComingBack()
+        {
+            GameSession.Instance.EnterMap();
+            GameSession.PlayerJoins("p11", 2);
+            Assert.True(GameSession.Until(() => CacheGameObject.Players.ContainsKey("p11")), "player not shown");
+            var layer = CallUI.FindObjectByName("player").transform; // the layer the leaving clears
+            Assert.Same(CacheGameObject.LopNhanVat.transform, layer);
+            GameSession.Find("exitGame").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            BackIn();
+            Assert.DoesNotContain(layer.Cast<Transform>(), t => t.name == "p11");
+        }
+
+        [Fact]
         public void ADroppedLinkTellsThePlayerReturnsToLoginAndConnectsAgain()
         {
             GameSession.Instance.EnterMap();
