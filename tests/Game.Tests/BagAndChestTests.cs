@@ -90,6 +90,27 @@ namespace Game.Tests
             Assert.True(GameSession.Until(() => Text(Cell("bag", 0), "textSoLuong") == "2"), "new count not shown");
         }
 
+        private static int Sent(string name) => GameServer.GameLink.Received.Count(m => m.StartsWith("42[\"" + name + "\""));
+
+        [Fact]
+        public void ReturnOnACellShowsThePreviewEveryTimeAndSendsNothingUntilAButtonIsChosen()
+        {
+            Start();
+            ServerBag("{\"id\":\"p4\",\"item\":\"1\",\"soluong\":6,\"active\":\"hanhtrang\"}");
+            GameSession.Click("btnBag");
+            Assert.True(GameSession.Until(() => Shows("bag", "6")), "bag not shown");
+            int used = Sent("-3");
+            ClickCell("bag", 0); // the cell takes the focus, and shows a first preview
+            for (int i = 0; i < 3; i++)
+            {
+                GameSession.Press(KeyCode.LeftArrow);
+                Assert.False(GameSession.Find("preview").activeSelf);
+                GameSession.Press(KeyCode.Return);
+                Assert.True(GameSession.Find("preview").activeSelf, "preview not shown, time " + (i + 2));
+                Assert.Equal(used, Sent("-3"));
+            }
+        }
+
         [Fact]
         public void EquippingShowsTheItemInItsSlotAndTakingItOffSendsUse()
         {
@@ -134,16 +155,22 @@ namespace Game.Tests
             Assert.Equal("[\"p2\",\"item\"]", Cache.My.My.oskill[2].ToString(Formatting.None));
         }
 
-        [Fact]
-        public void StoringAnItemSendsItAndTheChestShowsItThenTakingItOutSendsIt()
+        // The chest's bag side, showing one item of the count given.
+        private static void OpenChestWith(string id, int count)
         {
             Start();
-            ServerBag("{\"id\":\"p3\",\"item\":\"1\",\"soluong\":4,\"active\":\"hanhtrang\"}");
+            ServerBag("{\"id\":\"" + id + "\",\"item\":\"1\",\"soluong\":" + count + ",\"active\":\"hanhtrang\"}");
             GameSession.Click("btnBag");
             // A look at the chest first: its panel takes the server's chest answers once it has been opened.
             Tab("khodo").GetComponent<Button>().onClick.Invoke();
             Tab("khohanhtrang").GetComponent<Button>().onClick.Invoke();
-            Assert.True(GameSession.Until(() => Shows("khohanhtrang", "4")), "bag side not shown");
+            Assert.True(GameSession.Until(() => Shows("khohanhtrang", count.ToString())), "bag side not shown");
+        }
+
+        [Fact]
+        public void StoringAnItemSendsItAndTheChestShowsItThenTakingItOutSendsIt()
+        {
+            OpenChestWith("p3", 4);
             ClickCell("khohanhtrang", 0);
             Assert.Equal("kho_catvao", Text(PreviewButton(0), "textShow"));
             GameSession.Press(KeyCode.Return);
@@ -158,6 +185,20 @@ namespace Game.Tests
             Assert.Equal("kho_layra", Text(PreviewButton(0), "textShow"));
             GameSession.Press(KeyCode.Return);
             Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[36,[\"p3\",2]]]"), "take-out not sent");
+        }
+
+        [Fact]
+        public void ReturnOnAChestCellShowsThePreviewAndStoresOnlyOnceChosen()
+        {
+            OpenChestWith("p5", 2);
+            int sent = Sent("-1");
+            ClickCell("khohanhtrang", 0); // the cell takes the focus, and shows a first preview
+            GameSession.Press(KeyCode.LeftArrow);
+            GameSession.Press(KeyCode.Return);
+            Assert.True(GameSession.Find("preview").activeSelf, "preview not shown");
+            Assert.Equal(sent, Sent("-1"));
+            GameSession.Press(KeyCode.Return);
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[36,[\"p5\",1]]]"), "store not sent");
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in only: the frame loop that Unity's player runs. It is not part of Unity's API: the host and the tests
 // call StandInLoop.RunFrame(s) to run frames. Each frame: queued await continuations, Start for new scripts, Update,
 // coroutines and Invoke, the per-frame ticks (tweens, sockets), LateUpdate, then the objects destroyed in the frame.
+// A script turned on during a pass of Update, FixedUpdate or LateUpdate is first called in the next frame's pass.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -103,10 +104,12 @@ namespace UnityEngine
 
         private static bool Live(Behaviour b) => !b.destroyed && b.gameObject != null && b.isActiveAndEnabled;
 
+        // As in the engine, a pass reaches only the scripts live when it begins: one enabled during the pass (a panel
+        // opened by a key press) gets its first call in the next pass, so it does not also take that same press.
         private static void Call(string message)
         {
-            foreach (var s in Scripts.ToList())
-                if (s is MonoBehaviour mb && mb.started && Live(mb)) mb.InvokeMessage(message, null);
+            foreach (var mb in Scripts.OfType<MonoBehaviour>().Where(mb => mb.started && Live(mb)).ToList())
+                if (Live(mb)) mb.InvokeMessage(message, null);
             Scripts.RemoveAll(s => s.destroyed);
             Registered.RemoveWhere(s => s.destroyed);
         }
