@@ -6,14 +6,17 @@
 // There is no keyboard, mouse or screen here: lines typed on standard input stand for them (see Act), and what the
 // screens show is printed (see Watch).
 using System;
+using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using Script.Evtavel;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host
@@ -55,11 +58,15 @@ namespace Host
         }
 
         // "key Return" presses a key for one frame; "type NAME text" fills the input field on the object NAME;
-        // "click NAME" clicks the button on the object NAME; "touch NAME" clicks the collider of the object NAME (a character).
+        // "click NAME" clicks the button on the object NAME, or else the button showing the text NAME (rows copied from one
+        // template share a name); "touch NAME" clicks the collider of the object NAME (a character); "set NAME VALUE" sets
+        // the slider, toggle (on/off) or dropdown on the object NAME; "drag NAME DX DY" drags a pointer on the object NAME.
         private static void Act(string line, List<KeyCode> released)
         {
             var words = line.Split(' ', 3);
             var target = words.Length > 1 ? FindAny(words[1]) : null;
+            if (words[0] == "click" && target == null) target = FindButtonShowing(words[1]);
+            var by = words.Length > 2 ? words[2].Split(' ') : new string[0];
             if (words[0] == "key" && words.Length > 1 && Enum.TryParse(words[1], true, out KeyCode key))
             {
                 StandInInput.Press(key);
@@ -74,12 +81,65 @@ namespace Host
             }
             else if (words[0] == "touch" && target != null && target.GetComponent<Collider2D>() != null)
                 target.SendMessage("OnMouseDown"); // the engine's message for a click on its collider
+            else if (words[0] == "set" && words.Length > 2 && target?.GetComponent<Selectable>() is Selectable control &&
+                     (control is Slider || control is Toggle || control is TMP_Dropdown))
+                Set(control, words[2]);
+            else if (words[0] == "drag" && target != null && by.Length == 2)
+                Drag(target, new Vector2(Number(by[0]), Number(by[1])));
             else
-                Console.WriteLine("? key KEYCODE | type OBJECT TEXT | click OBJECT | touch OBJECT");
+                Console.WriteLine("? key KEYCODE | type OBJECT TEXT | click OBJECT | touch OBJECT | set OBJECT VALUE | drag OBJECT DX DY");
         }
 
         private static GameObject FindAny(string name) =>
             Resources.FindObjectsOfTypeAll<Transform>().FirstOrDefault(t => t.name == name && t.gameObject.activeInHierarchy)?.gameObject;
+
+        // The button nearest to an active text that reads so.
+        private static GameObject FindButtonShowing(string text)
+        {
+            var label = Resources.FindObjectsOfTypeAll<TMP_Text>().FirstOrDefault(t => t.gameObject.activeInHierarchy && t.text == text);
+            for (var up = label?.transform; up != null; up = up.parent)
+            {
+                var button = up.GetComponentInChildren<Button>();
+                if (button != null) return button.gameObject;
+            }
+            return null;
+        }
+
+        private static float Number(string text) =>
+            float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : 0f;
+
+        // Pressing the control selects it, as in the engine (handlers read the selected object), then the value is set and
+        // the control's change event fires.
+        private static void Set(Selectable control, string value)
+        {
+            control.Select();
+            if (control is Slider slider) slider.value = Number(value);
+            else if (control is Toggle toggle) toggle.isOn = value == "on";
+            else ((TMP_Dropdown)control).value = (int)Number(value);
+        }
+
+        // A pointer pressed on the object, moved by (dx, dy) and held there for half a second, then lifted; each step goes
+        // to the object's pointer handlers (its EventTrigger's entries among them), as the engine's event system sends them.
+        private static void Drag(GameObject target, Vector2 by)
+        {
+            var at = (Vector2)target.transform.position;
+            Pointer<IPointerDownHandler>(target, at, (h, e) => h.OnPointerDown(e));
+            Pointer<IDragHandler>(target, at + by, (h, e) => h.OnDrag(e));
+            EventSystem.current.StartCoroutine(Lift(target, at + by));
+        }
+
+        private static IEnumerator Lift(GameObject target, Vector2 at)
+        {
+            yield return new WaitForSeconds(0.5f);
+            Pointer<IPointerUpHandler>(target, at, (h, e) => h.OnPointerUp(e));
+        }
+
+        private static void Pointer<T>(GameObject target, Vector2 at, Action<T, PointerEventData> send)
+        {
+            StandInInput.MoveMouse(at);
+            var data = new PointerEventData(EventSystem.current) { position = at };
+            foreach (var handler in target.GetComponents<T>()) send(handler, data);
+        }
 
         private static readonly Dictionary<string, bool> Shown = new Dictionary<string, bool>();
         private static string _loadingText;

@@ -482,6 +482,27 @@ namespace Host
             ("RightUIGroup/clone", null, false, new[] { typeof(RightUIGroupButton) }),
             ("RightUIGroup/clone/button", null, true, new[] { typeof(Button), typeof(Image) }),
 
+            // objects for the jobs: settings by hand
+            ("tabMenu/Data/content/btnCaiDat", null, true, new[] { typeof(Button), typeof(ButtonMenu), typeof(CaiDat) }),
+            ("settingUI/buttonSave", null, true, new[] { typeof(Button), typeof(TextMeshProUGUI) }),
+            ("settingUI/settingList/amthanh/MusicBackground", null, true, new[] { typeof(Slider) }),
+            ("settingUI/settingList/amthanh/Music", null, true, new[] { typeof(Slider) }),
+            ("settingUI/settingList/FPS/slider", null, true, new[] { typeof(Slider) }),
+            ("settingUI/settingList/camera/bar", null, true, new[] { typeof(Slider) }),
+            ("settingUI/settingList/camera/togCauhinhThap", null, true, new[] { typeof(Toggle) }),
+            ("settingUI/settingList/camera/toPing", null, true, new[] { typeof(Toggle) }),
+            ("settingUI/settingList/camera/toFPS", null, true, new[] { typeof(Toggle) }),
+            ("settingUI/settingList/setgame/percent", null, true, new[] { typeof(Slider) }),
+            ("settingUI/settingList/setgame/notice", null, true, new[] { typeof(Slider) }),
+            ("settingUI/settingList/setgame/chat", null, true, new[] { typeof(Slider) }),
+            ("settingUI/settingList/hideObject/nonMy", null, true, new[] { typeof(Toggle) }),
+            ("settingUI/settingList/hideObject/tocMy", null, true, new[] { typeof(Toggle) }),
+            ("settingUI/settingList/hideObject/vukhiMy", null, true, new[] { typeof(Toggle) }),
+            ("settingUI/settingList/hideObject/nonLocal", null, true, new[] { typeof(Toggle) }),
+            ("settingUI/settingList/hideObject/tocLocal", null, true, new[] { typeof(Toggle) }),
+            ("settingUI/settingList/hideObject/vukhiLocal", null, true, new[] { typeof(Toggle) }),
+            ("keoManHinh", null, true, new[] { typeof(EventTrigger) }),
+
             ("Main", null, true, new[] { typeof(MainController) }),
         };
 
@@ -553,6 +574,39 @@ namespace Host
 
             // clicks for the jobs: side menu
             ("RightUIGroup/clone/button", typeof(RightUIGroupButton), "ButtonClick"),
+
+            // clicks for the jobs: settings by hand
+            ("tabMenu/Data/content/btnCaiDat", typeof(ButtonMenu), "Click"),
+            ("settingUI/buttonSave", typeof(SettingController), "Close"),
+        };
+
+        // The sliders', toggles' and dropdowns' change handlers, as the scene wired them.
+        private static readonly (string path, Type script, string method)[] ValueChanges =
+        {
+            ("settingUI/settingList/amthanh/MusicBackground", typeof(Script.Main.SettingUI.UI.AmThanh), "Change"),
+            ("settingUI/settingList/amthanh/Music", typeof(Script.Main.SettingUI.UI.AmThanh), "Change"),
+            ("settingUI/settingList/FPS/slider", typeof(Script.Main.SettingUI.UI.FPS), "ChangeElementSlier"),
+            ("settingUI/settingList/camera/bar", typeof(Script.Main.SettingUI.UI.CameraSettingUI), "UpdateDateSize"),
+            ("settingUI/settingList/camera/togCauhinhThap", typeof(Script.Main.SettingUI.UI.CameraSettingUI), "ChangeCauHinh"),
+            ("settingUI/settingList/camera/toPing", typeof(Script.Main.SettingUI.UI.CameraSettingUI), "ChangePing"),
+            ("settingUI/settingList/camera/toFPS", typeof(Script.Main.SettingUI.UI.CameraSettingUI), "ChangeFPS"),
+            ("settingUI/settingList/setgame/percent", typeof(SettingUISetGame), "ChangePercent"),
+            ("settingUI/settingList/setgame/notice", typeof(SettingUISetGame), "ChangeNotice"),
+            ("settingUI/settingList/setgame/chat", typeof(SettingUISetGame), "ChangeChat"),
+            ("settingUI/settingList/hideObject/nonMy", typeof(SettingHideObjectGraphics), "ChangeMy"),
+            ("settingUI/settingList/hideObject/tocMy", typeof(SettingHideObjectGraphics), "ChangeMy"),
+            ("settingUI/settingList/hideObject/vukhiMy", typeof(SettingHideObjectGraphics), "ChangeMy"),
+            ("settingUI/settingList/hideObject/nonLocal", typeof(SettingHideObjectGraphics), "ChangeLocal"),
+            ("settingUI/settingList/hideObject/tocLocal", typeof(SettingHideObjectGraphics), "ChangeLocal"),
+            ("settingUI/settingList/hideObject/vukhiLocal", typeof(SettingHideObjectGraphics), "ChangeLocal"),
+        };
+
+        // The pointer entries of EventTriggers (the screen's drag area), as the scene wired them.
+        private static readonly (string path, EventTriggerType id, Type script, string method)[] Triggers =
+        {
+            ("keoManHinh", EventTriggerType.PointerDown, typeof(KeoManHinh), "EventTriggerDown"),
+            ("keoManHinh", EventTriggerType.Drag, typeof(KeoManHinh), "Drag"),
+            ("keoManHinh", EventTriggerType.PointerUp, typeof(KeoManHinh), "Up"),
         };
 
         // Prefabs the game loads from Resources by path: the repo has none, so the blank ones are dressed with their
@@ -661,19 +715,26 @@ namespace Host
                 prefab.transform.SetParent(shelf.transform, false);
                 foreach (var c in BundlePrefabs.First(p => p.name == prefab.name).scripts.Select(prefab.AddComponent).ToList()) Fill(c, 0, true);
             };
-            foreach (var (path, script, method) in Clicks)
+            // Saved with the scene, so copies of a template keep them: the control's own script if it has one; a handler
+            // taking an object is given the control's.
+            Component Handler(string path, Type script) => byPath[path].GetComponent(script) ?? Shared[script];
+            foreach (var (path, script, method) in Clicks.Concat(ValueChanges))
+                Event(byPath[path]).StandInAddPersistentCall(Handler(path, script), method, byPath[path]);
+            foreach (var (path, id, script, method) in Triggers)
             {
-                // The button's own script if it has one; a handler taking an object is given the button's.
-                var handler = byPath[path].GetComponent(script) ?? Shared[script];
-                var m = script.GetMethod(method);
-                var args = m.GetParameters().Length == 1 ? new object[] { byPath[path] } : null;
-                byPath[path].GetComponent<Button>().onClick.AddListener(() => m.Invoke(handler, args));
+                var entry = new EventTrigger.Entry { eventID = id };
+                entry.callback.StandInAddPersistentCall(Handler(path, script), method);
+                byPath[path].GetComponent<EventTrigger>().triggers.Add(entry);
             }
             foreach (var (go, active) in Made.ToList())
                 if (go.transform.parent != null) go.SetActive(active);
             foreach (var (go, active) in Made.ToList())
                 if (go.transform.parent == null) go.SetActive(active);
         }
+
+        private static UnityEngine.Events.UnityEventBase Event(GameObject control) =>
+            control.GetComponent<Button>()?.onClick ?? control.GetComponent<Slider>()?.onValueChanged ??
+            control.GetComponent<Toggle>()?.onValueChanged ?? (UnityEngine.Events.UnityEventBase)control.GetComponent<TMP_Dropdown>()?.onValueChanged;
 
         // Every serialized field still empty gets what the scene would have held: a shared script of the game's
         // own type, or a child object of its own, or a blank asset.

@@ -98,15 +98,16 @@ namespace Game.Tests
         public void DraggingTheScreenMovesTheCameraOffThePlayerUntilReleased()
         {
             GameSession.Instance.InMap();
-            var drag = GameSession.Find("Main Camera").GetComponent<KeoManHinh>();
+            // The screen's drag area passes the pointer to KeoManHinh through its EventTrigger entries.
+            var drag = GameSession.Find("keoManHinh").GetComponent<UnityEngine.EventSystems.EventTrigger>();
             var camera = CameraGame.Instance.GetCameraVirtual();
             StandInInput.MoveMouse(new Vector3(300, 300));
-            drag.EventTriggerDown();
+            drag.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null));
             Assert.NotSame(Cache.My.transform, camera.Follow);
             // The stand-in map has no size box (its edges are all 0), so Drag keeps the camera where it is.
             StandInInput.MoveMouse(new Vector3(200, 300));
-            drag.Drag();
-            drag.Up();
+            drag.OnDrag(new UnityEngine.EventSystems.PointerEventData(null));
+            drag.OnPointerUp(new UnityEngine.EventSystems.PointerEventData(null));
             Assert.Same(Cache.My.transform, camera.Follow);
         }
 

@@ -25,9 +25,11 @@ namespace Game.Tests
         public void DraggingTheJoystickRightSendsTheKeysDownThenUpOnRelease()
         {
             GameSession.Instance.InMap();
+            // As the host's "drag moveJoystick 40 0": pressed on the joystick, moved right, held, lifted.
             var joystick = GameSession.Find("moveJoystick").GetComponent<FixedJoystick>();
-            ((RectTransform)joystick.transform.Find("background")).sizeDelta = new Vector2(200, 200);
-            joystick.OnPointerDown(new PointerEventData(EventSystem.current) { position = new Vector2(80, 0) });
+            var at = (Vector2)joystick.transform.position;
+            joystick.OnPointerDown(new PointerEventData(EventSystem.current) { position = at });
+            joystick.OnDrag(new PointerEventData(EventSystem.current) { position = at + new Vector2(40, 0) });
             Assert.True(GameSession.Until(() => GameSession.LastSent("-8") == "42[\"-8\",\"1,2,1,1\"]", 3), GameSession.LastSent("-8"));
             joystick.OnPointerUp(new PointerEventData(EventSystem.current));
             Assert.True(GameSession.Until(() => GameSession.LastSent("-8") == "42[\"-8\",\"1,1,1,1\"]", 3), GameSession.LastSent("-8"));

@@ -31,6 +31,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEntryCopiedFromTheTemplateAnswersAClickOnItsButton()
+        {
+            Start();
+            Entry("casio_text").transform.Find("button").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(GameSession.Find("boxOpengame").activeInHierarchy, "games menu not opened");
+            GameSession.Find("boxOpengame").GetComponent<MenuBoxChooseGame>().CloseButton();
+        }
+
+        [Fact]
         public void TOpensTheLeftMenuAndItsCloseSlidesItAway()
         {
             Start();

@@ -82,30 +82,36 @@ namespace Game.Tests
 
         private static T Panel<T>(string name) where T : Component => GameSession.Find(name).GetComponent<T>();
 
+        // A tab opened from the settings entry, which was pressed (and so selected) to get there.
+        private static void OpenSetting(string tab)
+        {
+            GameSession.Find("btnCaiDat").GetComponent<UnityEngine.UI.Button>().Select();
+            CallUI.Setting(tab);
+        }
+
+        // As the host's "set": the control is pressed (selected), then changed; its change event runs the tab's handler.
+        private static void Set(string tab, string control, float value)
+        {
+            var slider = GameSession.Find(tab).transform.Find(control).GetComponent<UnityEngine.UI.Slider>();
+            slider.Select();
+            slider.value = value;
+        }
+
         [Fact]
         public void SoundFpsCameraAndGameSettingsAreReadBackByTheStartAfterPlayerPrefsReload()
         {
             GameSession.Instance.EnterMap();
             var before = (Setting.Float("Music"), Setting.Int("Fps"), Setting.Float("cameraSize"), Setting.String("percent"));
 
-            CallUI.Setting("amthanh");
-            var music = Panel<Script.Main.SettingUI.UI.AmThanh>("amthanh").transform.Find("Music");
-            music.GetComponent<UnityEngine.UI.Slider>().value = 0.4f;
-            UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(music.gameObject);
-            Panel<Script.Main.SettingUI.UI.AmThanh>("amthanh").Change();
-
-            CallUI.Setting("FPS");
-            GameSession.Find("FPS").GetComponentsInChildren<Script.Main.SettingUI.UI.ChildConponent.FPSChildConponent>()
-                .Single(b => b.GetFPS() == 60).ButtonClick();
+            OpenSetting("amthanh");
+            Set("amthanh", "Music", 0.4f);
+            OpenSetting("FPS");
+            Set("FPS", "slider", 60);
             Assert.Equal("60", Text(GameSession.Find("FPS").transform.Find("fpsNow")));
-
-            CallUI.Setting("camera");
-            Panel<Script.Main.SettingUI.UI.CameraSettingUI>("camera").transform.Find("bar").GetComponent<UnityEngine.UI.Slider>().value = 5f;
-            Panel<Script.Main.SettingUI.UI.CameraSettingUI>("camera").UpdateDateSize();
-
-            CallUI.Setting("setgame");
-            Panel<SettingUISetGame>("setgame").transform.Find("percent").GetComponent<UnityEngine.UI.Slider>().value = 1;
-            Panel<SettingUISetGame>("setgame").ChangePercent();
+            OpenSetting("camera");
+            Set("camera", "bar", 5f);
+            OpenSetting("setgame");
+            Set("setgame", "percent", 1);
             CallUI.CloseSetting();
 
             // A restart: the stored values only, read back by the load path the start runs.
@@ -116,7 +122,7 @@ namespace Game.Tests
             Assert.Equal(0.4f, Setting.Music);
             Assert.Equal(60, Application.targetFrameRate);
             Assert.Equal(5f, GameSession.Find("Main Camera").GetComponent<CameraGame>().GetCameraSize(0));
-            CallUI.Setting("setgame");
+            OpenSetting("setgame");
             Assert.Equal(1f, Panel<SettingUISetGame>("setgame").transform.Find("percent").GetComponent<UnityEngine.UI.Slider>().value);
             CallUI.CloseSetting();
 
@@ -131,17 +137,14 @@ namespace Game.Tests
         public void HidingOwnGearGoesToTheServerAndLocalHidingIsStored()
         {
             GameSession.Instance.EnterMap();
-            CallUI.Setting("hideObject");
+            OpenSetting("hideObject");
             var panel = Panel<SettingHideObjectGraphics>("hideObject");
             panel.transform.Find("nonMy").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
-            panel.ChangeMy();
             Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[37,[1,0,0]]]"));
 
             panel.transform.Find("tocLocal").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
-            panel.ChangeLocal();
             Assert.Equal(1, Setting.Int("hideToc"));
             panel.transform.Find("tocLocal").GetComponent<UnityEngine.UI.Toggle>().isOn = false;
-            panel.ChangeLocal();
             CallUI.CloseSetting();
         }
 
@@ -212,6 +215,7 @@ namespace Game.Tests
         {
             GameSession.Instance.EnterMap();
             GameSession.ClosePanels();
+            GameSession.Find("btnCaiDat").GetComponent<UnityEngine.UI.Button>().Select();
             CacheGameObject.SettingController.Open("amthanh");
             int before = GameServer.GameLink.Received.Count(m => m.StartsWith("42[\"-8\""));
             StandInInput.Press(KeyCode.RightArrow);

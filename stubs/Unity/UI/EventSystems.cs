@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.EventSystems: UIBehaviour, EventSystem (the current one and its selected object),
 // event data, EventTrigger and the pointer handler interfaces. No input is read and no raycasts are made:
-// tests call the handlers themselves.
+// the host and the tests call the handlers themselves.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -65,9 +65,9 @@ namespace UnityEngine.EventSystems
             public TriggerEvent callback = new TriggerEvent();
         }
 
-        // Not copied by Instantiate: a copy starts with no entries (none are set in an editor here).
-        [NonSerialized] private List<Entry> _triggers;
-        public List<Entry> triggers { get => _triggers ??= new List<Entry>(); set => _triggers = value; }
+        // Saved with the object: Instantiate copies the entries, with their persistent calls re-pointed at the copy.
+        [SerializeField] private List<Entry> m_Delegates = new List<Entry>();
+        public List<Entry> triggers { get => m_Delegates; set => m_Delegates = value; }
 
         private void Execute(EventTriggerType id, BaseEventData data)
         {

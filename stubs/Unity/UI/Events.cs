@@ -1,21 +1,49 @@
-// Stand-in for UnityEngine.Events (UnityAction, UnityEvent, UnityEvent<T0>): listeners kept in order and called by Invoke.
-// No persistent (editor-set) listeners exist here.
+// Stand-in for UnityEngine.Events (UnityAction, UnityEvent, UnityEvent<T0>): persistent calls (the listeners saved with
+// a scene or prefab, set in Unity's editor; here the host's scene table adds them) run first, then the listeners added
+// by code, in order. Persistent calls are saved data: Instantiate copies them and points them at the copy's own
+// objects; listeners added by code are not copied.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
+    [Serializable]
     public abstract class UnityEventBase
     {
-        private readonly List<Delegate> _calls = new List<Delegate>();
+        // A method of an object, called by name; one taking a parameter is given the saved object argument.
+        [Serializable]
+        private sealed class PersistentCall
+        {
+            public Object target;
+            public string methodName;
+            public Object argument;
+
+            public void Invoke()
+            {
+                if (target == null) return; // a destroyed target is skipped, as in the engine
+                var m = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public);
+                m.Invoke(target, m.GetParameters().Length == 1 ? new object[] { argument } : null);
+            }
+        }
+
+        [SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+        [NonSerialized] private readonly List<Delegate> _calls = new List<Delegate>();
+
+        /// <summary>Stand-in only: adds a persistent call, as Unity's editor does when a scene is made (the host's scene table
+        /// stands for the scene file).</summary>
+        public void StandInAddPersistentCall(Object target, string methodName, Object argument = null) =>
+            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
 
         protected void Add(Delegate call) { if (call != null) _calls.Add(call); }
         protected void Remove(Delegate call) => _calls.RemoveAll(c => c.Equals(call));
+        protected void InvokePersistent() { foreach (var p in m_PersistentCalls.ToArray()) p.Invoke(); }
         // A copy, so a listener may add or remove listeners while the event runs.
         protected Delegate[] Calls => _calls.ToArray();
+        // As in the engine, only the listeners added by code go; persistent calls stay.
         public void RemoveAllListeners() => _calls.Clear();
     }
 
@@ -24,7 +52,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) => Add(call);
         public void RemoveListener(UnityAction call) => Remove(call);
-        public void Invoke() { foreach (UnityAction c in Calls) c(); }
+        public void Invoke() { InvokePersistent(); foreach (UnityAction c in Calls) c(); }
     }
 
     [Serializable]
@@ -32,6 +60,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
         public void RemoveListener(UnityAction<T0> call) => Remove(call);
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in Calls) c(arg0); }
+        public void Invoke(T0 arg0) { InvokePersistent(); foreach (UnityAction<T0> c in Calls) c(arg0); }
     }
 }

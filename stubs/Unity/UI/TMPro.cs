@@ -1,4 +1,4 @@
-// Stand-in for TextMesh Pro (TMPro): text components and an input field holding what the scripts set; nothing is drawn.
+// Stand-in for TextMesh Pro (TMPro): text components, an input field and a dropdown holding what the scripts set; nothing is drawn.
 // Preferred sizes are estimated from the character count and font size, not measured from a font.
 using System;
 using System.Text.RegularExpressions;
@@ -77,6 +77,21 @@ namespace TMPro
 
     public class TMP_Dropdown : Selectable
     {
-        public int value { get; set; }
+        [Serializable] public class DropdownEvent : UnityEvent<int> { }
+
+        [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
+        public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+
+        // The options are set in the editor, which is not here, so the index is held as set.
+        private int _value;
+        public int value { get => _value; set => Set(value, true); }
+        public void SetValueWithoutNotify(int input) => Set(input, false);
+
+        private void Set(int input, bool notify)
+        {
+            if (_value == input) return;
+            _value = input;
+            if (notify) onValueChanged.Invoke(input);
+        }
     }
 }

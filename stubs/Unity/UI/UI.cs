@@ -51,17 +51,17 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
 
-        // Each copy gets its own event (Instantiate would otherwise share the object).
-        [NonSerialized] private ButtonClickedEvent _onClick;
-        public ButtonClickedEvent onClick { get => _onClick ??= new ButtonClickedEvent(); set => _onClick = value; }
+        // Saved with the object: Instantiate gives a copy its own event, with the persistent calls re-pointed.
+        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
     }
 
     public class Toggle : Selectable
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
-        [NonSerialized] private ToggleEvent _onValueChanged;
-        public ToggleEvent onValueChanged { get => _onValueChanged ??= new ToggleEvent(); set => _onValueChanged = value; }
+        [SerializeField] private ToggleEvent m_OnValueChanged = new ToggleEvent();
+        public ToggleEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
         private bool _isOn;
         public bool isOn { get => _isOn; set => Set(value, true); }
@@ -80,8 +80,8 @@ namespace UnityEngine.UI
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
 
-        [NonSerialized] private SliderEvent _onValueChanged;
-        public SliderEvent onValueChanged { get => _onValueChanged ??= new SliderEvent(); set => _onValueChanged = value; }
+        [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
+        public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
         // The range is set in the editor, which is not here, so the value is held as set, not clamped.
         private float _value;

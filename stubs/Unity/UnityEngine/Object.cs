@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Object: the base of every engine object, with Unity's "destroyed equals null" rule,
-// Instantiate as a deep copy of a hierarchy, and Destroy at the end of the frame. Not the engine.
+// Instantiate as a deep copy of a hierarchy (the engine's saved data in it, such as events with their persistent
+// calls, copied too, pointing at the copies), and Destroy at the end of the frame. Not the engine.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -165,6 +166,14 @@ namespace UnityEngine
                     var nl = (IList)Activator.CreateInstance(value.GetType());
                     foreach (var item in list) nl.Add(Remap(item, map));
                     return nl;
+                // The engine's own saved data (an event and its persistent calls, a trigger entry): a copy of its own.
+                case var _ when value.GetType().IsClass && !(value is Delegate) && value.GetType().IsSerializable &&
+                                value.GetType().Assembly == typeof(Object).Assembly:
+                    var copy = Activator.CreateInstance(value.GetType(), true);
+                    for (var type = value.GetType(); type != typeof(object); type = type.BaseType)
+                        foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                            if (!f.IsNotSerialized && !f.IsInitOnly) f.SetValue(copy, Remap(f.GetValue(value), map));
+                    return copy;
                 default: return value;
             }
         }
