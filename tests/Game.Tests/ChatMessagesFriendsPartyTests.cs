@@ -134,7 +134,7 @@ namespace Game.Tests
             var rows = GameSession.Find("friends").transform.Find("listfriend/content/content");
             Assert.True(GameSession.Until(() => rows.GetComponentsInChildren<FriendsChildControllers>().Any(r =>
                 r.transform.Find("nameText").GetComponent<TMP_Text>().text == "Fay")));
-            rows.GetComponentsInChildren<FriendsChildControllers>().First(r => r.transform.Find("nameText").GetComponent<TMP_Text>().text == "Fay").Click();
+            GameSession.ClickOn(rows.GetComponentsInChildren<FriendsChildControllers>().First(r => r.transform.Find("nameText").GetComponent<TMP_Text>().text == "Fay"));
             var entry = GameSession.Find("menuUI").GetComponentsInChildren<MenuBoxChildrenUI>().First(m => m.name == "menu_0");
             entry.ClickBtnChildMenu();
             Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[32,\"u60\"]]"));
@@ -168,7 +168,7 @@ namespace Game.Tests
             var gus = party.GetComponentsInChildren<GroupInfoPlayers>(true).Single(r => r.transform.Find("namePlayers").GetComponent<TMP_Text>().text == "Gus");
             Assert.True(party.IsPc());
 
-            gus.ClickData();
+            GameSession.ClickOn(gus);
             var kick = GameSession.Find("menuUI").GetComponentsInChildren<MenuBoxChildrenUI>().Single(m => m.transform.Find("nameString").GetComponent<TMP_Text>().text == Msg.Sub("btn_kick_p"));
             kick.ClickBtnChildMenu();
             Assert.True(GameSession.Until(() => GameSession.LastSent("-9") == "42[\"-9\",[6,\"u70\"]]"));
@@ -193,7 +193,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "Hal", "me" }, PartyShown());
 
             // The row's click, as the scene wires it on the rows' template.
-            GroupPlayers.Instance.GetComponentsInChildren<GroupInfoPlayers>().Last().ClickData();
+            GameSession.ClickOn(GroupPlayers.Instance.GetComponentsInChildren<GroupInfoPlayers>().Last());
             GameSession.Find("menuUI").GetComponentsInChildren<MenuBoxChildrenUI>()
                 .Single(m => m.transform.Find("nameString").GetComponent<TMP_Text>().text == Msg.Sub("btn_roi")).ClickBtnChildMenu();
             Assert.True(GameSession.Until(() => GameSession.LastSent("-9") == "42[\"-9\",[4]]"), "leave not sent");

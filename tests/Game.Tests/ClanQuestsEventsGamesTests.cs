@@ -61,7 +61,7 @@ namespace Game.Tests
         {
             var row = GameSession.Find("menuUI").transform.Find("list/content/menu_" + i);
             Assert.NotNull(row);
-            row.GetComponent<MenuBoxChildrenUI>().ClickBtnChildMenu();
+            GameSession.ClickOn(row);
         }
 
         private static string ClanData(int role, string joinName = null) =>
@@ -82,7 +82,7 @@ namespace Game.Tests
             Cache.My.My.tien.ruby = 50;
             CallUI.OpenBox("clanpanel", "clancreate");
             var icon = GameSession.Find("clancreate").transform.Find("content/content").GetComponentsInChildren<ClanIconChildControllers>().Single();
-            icon.Click();
+            GameSession.ClickOn(icon);
             Type("clancreate", "inputName", "Pirates");
             var before = GameSession.LastSent("-7");
             Click("btnCreateClan");
@@ -108,7 +108,7 @@ namespace Game.Tests
             Assert.Equal("Pirates", Field(row, "textName"));
             Assert.Equal("5/20", Field(row, "textMember"));
             before = GameSession.LastSent("-7");
-            row.Click();
+            GameSession.ClickOn(row);
             PickMenu(0);
             AssertSent("-7", before, "42[\"-7\",[5,7,");
         }
@@ -128,7 +128,7 @@ namespace Game.Tests
             var request = Rows<ClanIndexMenberXinChild>("clanmen_xin").Single();
             Assert.Equal("Newbie", Field(request, "textName"));
             var before = GameSession.LastSent("-7");
-            request.ButtonAcp();
+            GameSession.ClickOn(request, "btnAcp");
             AssertSent("-7", before, "42[\"-7\",[7,41,1,");
             Answer("42[\"clan_duyet_del\",[41]]", () => Rows<ClanIndexMenberXinChild>("clanmen_xin").Length == 0);
             Assert.Empty(Clan.GetData().join);
@@ -159,7 +159,7 @@ namespace Game.Tests
             var row = Rows<ClanTiemNangChild>("clantiemnang").Single();
             Assert.Equal("0", Field(row, "textLevel"));
             var before = GameSession.LastSent("-7");
-            row.ClickUse();
+            GameSession.ClickOn(row);
             PickMenu(1);
             AssertSent("-7", before, "42[\"-7\",[14,\"hp\",2,");
             Answer("42[\"clan_up_tn\",[\"hp\",2,\"" + Me + "\",1]]", () => Field(row, "textLevel") == "2");
@@ -191,7 +191,7 @@ namespace Game.Tests
             var row = Rows<EventButtonDoiQua>("EventUI", "rows")[0];
             Assert.Equal("(0/2)", Field(row, "textDadoi"));
             var before = GameSession.LastSent("-27");
-            row.ButtonClickData();
+            GameSession.ClickOn(row, "buttonNe");
             AssertSent("-27", before, "42[\"-27\",[4,[0,0,0]]]");
             Answer("42[\"res_evt\",[{\"data\":{\"hoa\":15},\"gift\":{\"hoa\":[1]}}]]", () => Field(row, "textDadoi") == "(1/2)");
             EventMainControllers.Static.CloseMenu();

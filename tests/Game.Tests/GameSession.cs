@@ -94,16 +94,25 @@ namespace Game.Tests
 
         public static void Click(string name) => Find(name).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 
+        /// <summary>Clicks the button of a row copied from a template (or of its named child), as the scene wired it.</summary>
+        public static void ClickOn(Component row, string child = null) =>
+            (child == null ? row.transform : row.transform.Find(child)).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+
         /// <summary>Clicks a tab of the box's tab bar.</summary>
         public static void ClickTab(string box, string tab) => Find(box).transform.Find("tab/" + tab).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 
         /// <summary>Opens the left menu with its letter, as a player does, and clicks its entry once the slide is over.</summary>
         public static void MenuRow(string name)
         {
+            OpenLeftMenu();
+            Click(name);
+        }
+
+        public static void OpenLeftMenu()
+        {
             ClosePanels();
             Press(KeyCode.T);
             Until(() => Resources.FindObjectsOfTypeAll<Script.Main.Screen.TabMenuLeft.ParentMenu>().All(m => m.CheckClick()));
-            Click(name);
         }
 
         /// <summary>Opens a side-menu entry with its letter, with nothing else open.</summary>

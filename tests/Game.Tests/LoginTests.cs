@@ -56,7 +56,7 @@ namespace Game.Tests
         public void EnteringTheMapOpensTheEventsScreenWithoutAnException()
         {
             GameSession.Instance.EnterMap();
-            GameSession.Click("exitGame");
+            GameSession.MenuRow("exitGame");
             Assert.True(GameSession.Until(() => Cache.My == null), "still in the map");
             int before = StandInLoop.Exceptions.Count;
             GameSession.Instance.EnterMap();

@@ -33,7 +33,7 @@ namespace Game.Tests
             Assert.Equal(new[] { true, true, false, false }, steps.Select(b => b.gameObject.activeSelf));
             Assert.True(GameSession.Until(() => Text(box.Find("renluyen")) == "50"));
 
-            steps[0].BtnClick();
+            GameSession.ClickOn(steps[0]);
             Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[38,0,1]]"));
         }
 
@@ -52,7 +52,7 @@ namespace Game.Tests
             var row = Assert.Single(SkillRows()); // s1 is known already, s2 is for another class
             Assert.Equal("s3", Text(row.transform.Find("nameSkill")));
 
-            row.ButtonLearn();
+            GameSession.ClickOn(row, "btnLearn");
             Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[44,\"s3\"]]"));
             GameSession.ServerSends("42[\"lernt_skill\",[[[\"s1\",1,0,\"0\",0],[\"s3\",1,0,\"0\",0]]," + ChiSo + "]]");
             Assert.True(GameSession.Until(() => !GameSession.Find("BoxUI").activeSelf && MyAction.HaveSkill("s3")));
@@ -173,7 +173,7 @@ namespace Game.Tests
         {
             GameSession.Instance.EnterMap();
             var bar = GameSession.Find("NoticeRun");
-            bar.GetComponent<Script.Main.Loading.NoticeBar>().ClickHere(); // whatever the start left on it
+            GameSession.Click("NoticeRun"); // whatever the start left on it
             GameSession.ServerSends("42[\"n_t_B\",[\"first news\"]]");
             GameSession.ServerSends("42[\"n_t_B\",[\"second news\"]]");
             Assert.True(GameSession.Until(() => bar.activeSelf && Text(bar.transform.Find("text")) == "first news, second news"));
@@ -189,8 +189,9 @@ namespace Game.Tests
         public void LeavingTheGameTellsTheServerAndShowsTheLoginScreenWithoutTheGameUi()
         {
             GameSession.Instance.EnterMap();
+            GameSession.OpenLeftMenu();
             GameSession.Find("LoadingUI").SetActive(true); // a screen the leaving hides
-            GameSession.Find("exitGame").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            GameSession.Click("exitGame");
             Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[5]]"));
             Assert.Null(Cache.Id);
             Assert.True(GameSession.Find("loginUI").activeSelf);
@@ -207,7 +208,7 @@ namespace Game.Tests
             Assert.True(GameSession.Until(() => CacheGameObject.Players.ContainsKey("p11")), "player not shown");
             var layer = CallUI.FindObjectByName("player").transform; // the layer the leaving clears
             Assert.Same(CacheGameObject.LopNhanVat.transform, layer);
-            GameSession.Find("exitGame").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            GameSession.MenuRow("exitGame");
             BackIn();
             Assert.DoesNotContain(layer.Cast<Transform>(), t => t.name == "p11");
         }
