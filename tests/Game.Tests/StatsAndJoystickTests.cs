@@ -78,8 +78,12 @@ namespace Game.Tests
             Assert.True(GameSession.Until(() => Text(row, "level") == level, 3), Text(row, "level"));
             Assert.Null(content.Find("skill_1"));
 
+            int errors = StandInLoop.Exceptions.Count;
             GameSession.Press(KeyCode.Return);
             Assert.True(GameSession.Find("preview").activeSelf && GameSession.Find("skillPreview").activeSelf, "skill preview not shown");
+            // Its twelve hotkey buttons and the close one, made from the template button, with no error.
+            Assert.Equal(13, GameSession.Find("skillPreview").GetComponentsInChildren<Script.Main.BoxUI.Preview.ItemButtonClickController>().Length);
+            Assert.Equal(errors, StandInLoop.Exceptions.Count);
         }
 
         // Dynamic and Floating hide their background until a press, put it under the touch, and hide it on release;
