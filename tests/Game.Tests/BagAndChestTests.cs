@@ -193,7 +193,7 @@ namespace Game.Tests
             OpenChestWith("p5", 2);
             int sent = Sent("-1");
             ClickCell("khohanhtrang", 0); // the cell takes the focus, and shows a first preview
-            GameSession.Press(KeyCode.LeftArrow);
+            CallUI.ClosePreView(); // not by an arrow, which the grid would also take (the engine sets no order between the two)
             GameSession.Press(KeyCode.Return);
             Assert.True(GameSession.Find("preview").activeSelf, "preview not shown");
             Assert.Equal(sent, Sent("-1"));
