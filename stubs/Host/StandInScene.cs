@@ -828,6 +828,8 @@ namespace Host
             ("thuyenbuom", new[] { typeof(ThuyenPlayerSea) }),
             ("thuyenmove", new[] { typeof(SpriteRenderer), typeof(ThuyenDataMoveSea) }),
         };
+        // The maps' bounds, the "size" box a map prefab holds for the map code to read (its art is missing): map name, size.
+        private static readonly (string name, Vector2 size)[] MapSizes = { ("map01", new Vector2(40, 20)) };
         // Fields the prefabs left empty for the code to fill ("Script.field").
         private static readonly string[] LeftEmpty = { "PlayerBase.caiBong" };
 
@@ -913,6 +915,12 @@ namespace Host
             UnityEngine.Object.DontDestroyOnLoad(shelf);
             Placeholder.Dress = prefab =>
             {
+                foreach (var (_, size) in MapSizes.Where(m => m.name == prefab.name))
+                {
+                    var box = new GameObject("size");
+                    box.transform.SetParent(prefab.transform, false);
+                    box.AddComponent<BoxCollider2D>().size = size;
+                }
                 if (BundlePrefabs.All(p => p.name != prefab.name)) return;
                 prefab.transform.SetParent(shelf.transform, false);
                 foreach (var c in BundlePrefabs.First(p => p.name == prefab.name).scripts.Select(prefab.AddComponent).ToList()) Fill(c, 0, true);

@@ -104,9 +104,11 @@ namespace Game.Tests
             StandInInput.MoveMouse(new Vector3(300, 300));
             drag.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null));
             Assert.NotSame(Cache.My.transform, camera.Follow);
-            // The stand-in map has no size box (its edges are all 0), so Drag keeps the camera where it is.
+            // 100 pixels to the left take what the camera follows 1 unit to the right, inside the map's size box.
+            var from = camera.Follow.position;
             StandInInput.MoveMouse(new Vector3(200, 300));
             drag.OnDrag(new UnityEngine.EventSystems.PointerEventData(null));
+            Assert.Equal(from.x + 1, camera.Follow.position.x, 3);
             drag.OnPointerUp(new UnityEngine.EventSystems.PointerEventData(null));
             Assert.Same(Cache.My.transform, camera.Follow);
         }
