@@ -613,6 +613,12 @@ namespace Host
             ("settingUI/settingList/hideObject/nonLocal", null, true, new[] { typeof(Toggle) }),
             ("settingUI/settingList/hideObject/tocLocal", null, true, new[] { typeof(Toggle) }),
             ("settingUI/settingList/hideObject/vukhiLocal", null, true, new[] { typeof(Toggle) }),
+            ("settingUI/settingList/auto/autoMove", null, true, new[] { typeof(Toggle) }),
+            ("settingUI/settingList/auto/autoPick", null, true, new[] { typeof(Toggle) }),
+            ("settingUI/settingList/auto/pickTrang", null, true, new[] { typeof(Toggle) }),
+            ("settingUI/settingList/auto/pickXanh", null, true, new[] { typeof(Toggle) }),
+            ("settingUI/settingList/auto/pickTim", null, true, new[] { typeof(Toggle) }),
+            ("settingUI/settingList/auto/pickCam", null, true, new[] { typeof(Toggle) }),
             ("keoManHinh", null, true, new[] { typeof(EventTrigger) }),
 
             ("Main", null, true, new[] { typeof(MainController) }),
@@ -791,6 +797,12 @@ namespace Host
             ("settingUI/settingList/hideObject/nonLocal", typeof(SettingHideObjectGraphics), "ChangeLocal"),
             ("settingUI/settingList/hideObject/tocLocal", typeof(SettingHideObjectGraphics), "ChangeLocal"),
             ("settingUI/settingList/hideObject/vukhiLocal", typeof(SettingHideObjectGraphics), "ChangeLocal"),
+            ("settingUI/settingList/auto/autoMove", typeof(SettingAutoScript), "UpdateAutoMove"),
+            ("settingUI/settingList/auto/autoPick", typeof(SettingAutoScript), "UpdateAutoPick"),
+            ("settingUI/settingList/auto/pickTrang", typeof(SettingAutoScript), "PickTrang"),
+            ("settingUI/settingList/auto/pickXanh", typeof(SettingAutoScript), "PickXanh"),
+            ("settingUI/settingList/auto/pickTim", typeof(SettingAutoScript), "PickTim"),
+            ("settingUI/settingList/auto/pickCam", typeof(SettingAutoScript), "PickCam"),
         };
 
         // The pointer entries of EventTriggers (the screen's drag area), as the scene wired them.

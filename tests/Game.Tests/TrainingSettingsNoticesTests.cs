@@ -152,6 +152,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheAutoPlayTabStoresItsToggles()
+        {
+            GameSession.Instance.EnterMap();
+            OpenSetting("auto");
+            var panel = Panel<SettingAutoScript>("auto").transform;
+            int move = Setting.Int("autoMove"), pick = Setting.Int("pickTim");
+            panel.Find("autoMove").GetComponent<UnityEngine.UI.Toggle>().isOn = move != 1; // a handler given the toggle's value
+            panel.Find("pickTim").GetComponent<UnityEngine.UI.Toggle>().isOn = pick != 1;
+            Assert.Equal(move == 1 ? 0 : 1, Setting.Int("autoMove"));
+            Assert.Equal(pick == 1 ? 0 : 1, Setting.Int("pickTim"));
+            Setting.Int("autoMove", move);
+            Setting.Int("pickTim", pick);
+            CallUI.CloseSetting();
+        }
+
+        [Fact]
         public void PetExpFromTheServerFeedsThePetAndUsesUpTheFood()
         {
             GameSession.Instance.EnterMap();

@@ -14,7 +14,8 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        // A method of an object, called by name; one taking a parameter is given the saved object argument.
+        // A method of an object, called by name; one taking a parameter is given the saved object argument, or else the
+        // event's own value (a dynamic call, as a toggle's bool handler is).
         [Serializable]
         private sealed class PersistentCall
         {
@@ -22,11 +23,12 @@ namespace UnityEngine.Events
             public string methodName;
             public Object argument;
 
-            public void Invoke()
+            public void Invoke(object value)
             {
                 if (target == null) return; // a destroyed target is skipped, as in the engine
                 var m = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public);
-                m.Invoke(target, m.GetParameters().Length == 1 ? new object[] { argument } : null);
+                var p = m.GetParameters();
+                m.Invoke(target, p.Length == 1 ? new[] { p[0].ParameterType.IsInstanceOfType(argument) ? argument : value } : null);
             }
         }
 
@@ -40,7 +42,7 @@ namespace UnityEngine.Events
 
         protected void Add(Delegate call) { if (call != null) _calls.Add(call); }
         protected void Remove(Delegate call) => _calls.RemoveAll(c => c.Equals(call));
-        protected void InvokePersistent() { foreach (var p in m_PersistentCalls.ToArray()) p.Invoke(); }
+        protected void InvokePersistent(object value = null) { foreach (var p in m_PersistentCalls.ToArray()) p.Invoke(value); }
         // A copy, so a listener may add or remove listeners while the event runs.
         protected Delegate[] Calls => _calls.ToArray();
         // As in the engine, only the listeners added by code go; persistent calls stay.
@@ -60,6 +62,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
         public void RemoveListener(UnityAction<T0> call) => Remove(call);
-        public void Invoke(T0 arg0) { InvokePersistent(); foreach (UnityAction<T0> c in Calls) c(arg0); }
+        public void Invoke(T0 arg0) { InvokePersistent(arg0); foreach (UnityAction<T0> c in Calls) c(arg0); }
     }
 }
