@@ -57,7 +57,7 @@ namespace Host
             return 0;
         }
 
-        // "key Return" presses a key for one frame; "type NAME text" fills the input field on the object NAME;
+        // "key Return" presses a key for one frame; "type NAME text" fills the input field on the object NAME and ends the edit;
         // "click NAME" clicks the button on the object NAME, or else the button showing the text NAME (rows copied from one
         // template share a name); "touch NAME" clicks the collider of the object NAME (a character); "set NAME VALUE" sets
         // the slider, toggle (on/off) or dropdown on the object NAME; "drag NAME DX DY" drags a pointer on the object NAME.
@@ -72,8 +72,11 @@ namespace Host
                 StandInInput.Press(key);
                 released.Add(key);
             }
-            else if (words[0] == "type" && target != null && target.GetComponent<TMP_InputField>() != null)
-                target.GetComponent<TMP_InputField>().text = words.Length > 2 ? words[2] : "";
+            else if (words[0] == "type" && target?.GetComponent<TMP_InputField>() is TMP_InputField field)
+            {
+                field.text = words.Length > 2 ? words[2] : "";
+                field.onEndEdit.Invoke(field.text); // the typing ends, as leaving the field does
+            }
             else if (words[0] == "click" && target != null && target.GetComponent<Button>() != null)
             {
                 target.GetComponent<Button>().Select(); // a click selects the button first, as in the engine

@@ -621,6 +621,45 @@ namespace Host
             ("settingUI/settingList/auto/pickCam", null, true, new[] { typeof(Toggle) }),
             ("keoManHinh", null, true, new[] { typeof(EventTrigger) }),
 
+            // objects for the jobs: the dice bet, rows and presets clicked, the preview's buttons, top-up's pickers, typed settings
+            ("parent/taixiu/btnCuocTai", null, true, new[] { typeof(Button) }),
+            ("parent/taixiu/btnCuocXiu", null, true, new[] { typeof(Button) }),
+            ("parent/taixiu/modalButtonCuoc", null, false, new Type[0]),
+            ("parent/taixiu/modalButtonCuoc/cuoc1", null, true, new[] { typeof(Button) }),
+            ("parent/taixiu/modalButtonCuoc/cuoc5", null, true, new[] { typeof(Button) }),
+            ("parent/taixiu/modalButtonCuoc/cuoc10", null, true, new[] { typeof(Button) }),
+            ("parent/taixiu/modalButtonCuoc/cuoc50", null, true, new[] { typeof(Button) }),
+            ("parent/taixiu/modalButtonCuoc/cuoc100", null, true, new[] { typeof(Button) }),
+            ("parent/taixiu/modalButtonCuoc/cuocAll", null, true, new[] { typeof(Button) }),
+            ("parent/taixiu/btnNan", null, true, new[] { typeof(Button) }),
+            ("parent/taixiu/btnHuongDan", null, true, new[] { typeof(Button) }),
+            ("parent/taixiu/menuLichsu/closeLichSu", null, true, new[] { typeof(Button) }),
+            ("parent/gameObHuongdan", null, false, new Type[0]),
+            ("parent/gameObHuongdan/textHd", null, true, new[] { typeof(TextMeshProUGUI) }),
+            ("preview/ItemPreview/dataListButton/Button", null, false, new[] { typeof(Button) }),
+            ("playerUI/listChar/content/demo", null, false, new[] { typeof(Button) }),
+            ("newPlayerUI/listNhanVat", null, true, new Type[0]),
+            ("newPlayerUI/listNhanVat/1", null, true, new[] { typeof(Button) }),
+            ("newPlayerUI/listNhanVat/1/click", null, false, new Type[0]),
+            ("newPlayerUI/listNhanVat/2", null, true, new[] { typeof(Button) }),
+            ("newPlayerUI/listNhanVat/2/click", null, false, new Type[0]),
+            ("newPlayerUI/listNhanVat/3", null, true, new[] { typeof(Button) }),
+            ("newPlayerUI/listNhanVat/3/click", null, false, new Type[0]),
+            ("newPlayerUI/listNhanVat/4", null, true, new[] { typeof(Button) }),
+            ("newPlayerUI/listNhanVat/4/click", null, false, new Type[0]),
+            ("newPlayerUI/listNhanVat/5", null, true, new[] { typeof(Button) }),
+            ("newPlayerUI/listNhanVat/5/click", null, false, new Type[0]),
+            ("BoxUI/body/hanhtrang/skill/skillDemo", null, true, new[] { typeof(Button) }),
+            ("BoxUI/body/players/skill/skillDemo", null, true, new[] { typeof(Button) }),
+            ("inputUI/inputList/napthe/btnType", null, true, new[] { typeof(Button) }),
+            ("inputUI/inputList/napthe/btnType/textType", null, true, new[] { typeof(TextMeshProUGUI) }),
+            ("inputUI/inputList/napthe/btnValue", null, true, new[] { typeof(Button) }),
+            ("inputUI/inputList/napthe/btnValue/textValue", null, true, new[] { typeof(TextMeshProUGUI) }),
+            ("boxLuckyUI/toggleAnimation", null, true, new[] { typeof(Toggle) }),
+            ("settingUI/settingList/auto/inHp", null, true, new[] { typeof(TMP_InputField) }),
+            ("settingUI/settingList/auto/inMp", null, true, new[] { typeof(TMP_InputField) }),
+            ("settingUI/settingList/FPS/inputFps", null, true, new[] { typeof(TMP_InputField) }),
+
             ("Main", null, true, new[] { typeof(MainController) }),
         };
 
@@ -776,6 +815,30 @@ namespace Host
 
             // clicks for the jobs: settings by hand
             ("settingUI/buttonSave", typeof(SettingController), "Close"),
+
+            // clicks for the jobs: the dice bet, rows and presets clicked, the preview's buttons, top-up's pickers
+            ("parent/taixiu/btnCuocTai", typeof(TaiXiuGameControllers), "ClickCuocCaiGi(true)"),
+            ("parent/taixiu/btnCuocXiu", typeof(TaiXiuGameControllers), "ClickCuocCaiGi(false)"),
+            ("parent/taixiu/modalButtonCuoc/cuoc1", typeof(TaiXiuGameControllers), "SetCuocButton(1)"),
+            ("parent/taixiu/modalButtonCuoc/cuoc5", typeof(TaiXiuGameControllers), "SetCuocButton(5)"),
+            ("parent/taixiu/modalButtonCuoc/cuoc10", typeof(TaiXiuGameControllers), "SetCuocButton(10)"),
+            ("parent/taixiu/modalButtonCuoc/cuoc50", typeof(TaiXiuGameControllers), "SetCuocButton(50)"),
+            ("parent/taixiu/modalButtonCuoc/cuoc100", typeof(TaiXiuGameControllers), "SetCuocButton(100)"),
+            ("parent/taixiu/modalButtonCuoc/cuocAll", typeof(TaiXiuGameControllers), "SetCuocButton(276)"),
+            ("parent/taixiu/btnNan", typeof(TaiXiuGameControllers), "ClickNan"),
+            ("parent/taixiu/btnHuongDan", typeof(TaiXiuGameControllers), "GetHuongDan"),
+            ("parent/taixiu/menuLichsu/closeLichSu", typeof(TaiXiuGameControllers), "CloseMenuLichSu"),
+            ("preview/ItemPreview/dataListButton/Button", typeof(ItemButtonClickController), "ClickBtn"),
+            ("playerUI/listChar/content/demo", typeof(MainLoginPlayerController), "ChonNhanVat"),
+            ("newPlayerUI/listNhanVat/1", typeof(TaoNhanVatMoi), "ChonNhanVat"),
+            ("newPlayerUI/listNhanVat/2", typeof(TaoNhanVatMoi), "ChonNhanVat"),
+            ("newPlayerUI/listNhanVat/3", typeof(TaoNhanVatMoi), "ChonNhanVat"),
+            ("newPlayerUI/listNhanVat/4", typeof(TaoNhanVatMoi), "ChonNhanVat"),
+            ("newPlayerUI/listNhanVat/5", typeof(TaoNhanVatMoi), "ChonNhanVat"),
+            ("BoxUI/body/hanhtrang/skill/skillDemo", typeof(ItemInfoView), "ClickBtn"),
+            ("BoxUI/body/players/skill/skillDemo", typeof(ItemInfoView), "ClickBtn"),
+            ("inputUI/inputList/napthe/btnType", typeof(NapTheInput), "ButtonType"),
+            ("inputUI/inputList/napthe/btnValue", typeof(NapTheInput), "ButtonValue"),
         };
 
         // The sliders', toggles' and dropdowns' change handlers, as the scene wired them.
@@ -803,6 +866,21 @@ namespace Host
             ("settingUI/settingList/auto/pickXanh", typeof(SettingAutoScript), "PickXanh"),
             ("settingUI/settingList/auto/pickTim", typeof(SettingAutoScript), "PickTim"),
             ("settingUI/settingList/auto/pickCam", typeof(SettingAutoScript), "PickCam"),
+            ("boxLuckyUI/toggleAnimation", typeof(RuongLuckyScript), "UpdateAnimation"),
+        };
+
+        // The input fields' end-of-edit handlers, as the scene wired them.
+        private static readonly (string path, Type script, string method)[] EndEdits =
+        {
+            ("settingUI/settingList/auto/inHp", typeof(SettingAutoScript), "UpdateHp"),
+            ("settingUI/settingList/auto/inMp", typeof(SettingAutoScript), "UpdateMp"),
+            ("settingUI/settingList/FPS/inputFps", typeof(Script.Main.SettingUI.UI.FPS), "ChangeElementInput"),
+        };
+
+        // The events that end an animator's state clips (the clips are not in the repo): object, state, clip length, method.
+        private static readonly (string path, string state, float length, string method)[] ClipEnds =
+        {
+            ("parent/taixiu/diceAnimation", "disce", 2f, "StopAnimation"),
         };
 
         // The pointer entries of EventTriggers (the screen's drag area), as the scene wired them.
@@ -864,12 +942,17 @@ namespace Host
             { "SkillPreViewController.demoCenter", "demo_center" },
             { "KeoManHinh.virtualCamera", "camera" },
             { "InsertToCacheGameObject.FPS", "textFPS" },
+            { "RuongLuckyScript.toggle", "toggleAnimation" },
+            { "FPS.inputField", "inputFps" },
         };
+        // Fields the scene pointed at a piece on the owner's own object ("Script.field").
+        private static readonly string[] OnOwner = { "DiceAnimation.animator" };
         // Fields the scene pointed at an object of its own elsewhere, not under the field's owner ("Script.field").
         private static readonly string[] Elsewhere =
         {
             "InsertToCacheGameObject.textQuest", "InsertToCacheGameObject.pingPong", "InsertToCacheGameObject.FPS",
             "InsertToCacheGameObject.Other", "InsertToCacheGameObject.posminiMap",
+            "MenuBoxChooseGame.gameObHuongdan", "MenuBoxChooseGame.textHd",
         };
 
         private const int MaxDepth = 4;
@@ -941,8 +1024,24 @@ namespace Host
             // row's button), else the scene's; a handler taking an object is given the control's.
             Component Handler(string path, Type script) =>
                 byPath[path].GetComponentsInParent<Component>(true).FirstOrDefault(script.IsInstanceOfType) ?? Shared[script];
+            // A handler written with a value ("SetCuocButton(5)") is given that constant, as the scene saved it.
             foreach (var (path, script, method) in Clicks.Concat(ValueChanges))
-                Event(byPath[path]).StandInAddPersistentCall(Handler(path, script), method, byPath[path]);
+            {
+                var target = Handler(path, script);
+                int open = method.IndexOf('(');
+                if (open < 0) Event(byPath[path]).StandInAddPersistentCall(target, method, byPath[path]);
+                else
+                {
+                    string name = method.Substring(0, open);
+                    var type = target.GetType().GetMethod(name).GetParameters()[0].ParameterType;
+                    object value = Convert.ChangeType(method.Substring(open + 1).TrimEnd(')'), type, System.Globalization.CultureInfo.InvariantCulture);
+                    Event(byPath[path]).StandInAddPersistentCall(target, name, value);
+                }
+            }
+            foreach (var (path, script, method) in EndEdits)
+                byPath[path].GetComponent<TMP_InputField>().onEndEdit.StandInAddPersistentCall(Handler(path, script), method);
+            foreach (var (path, state, length, method) in ClipEnds)
+                byPath[path].GetComponent<Animator>().StandInAddClipEnd(state, length, method);
             foreach (var (path, id, script, method) in Triggers)
             {
                 var entry = new EventTrigger.Entry { eventID = id };
@@ -977,6 +1076,7 @@ namespace Host
         private static object Blank(Type type, string name, Component owner, int depth, bool own)
         {
             if (Concrete.TryGetValue(type, out var concrete)) type = concrete;
+            if (OnOwner.Contains(owner.GetType().Name + "." + name)) return owner.GetComponent(type);
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
             if (typeof(IList).IsAssignableFrom(type) && !type.IsAbstract)
             {

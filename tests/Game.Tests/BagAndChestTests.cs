@@ -112,6 +112,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APreviewButtonsClickRunsItsActionAndTheCloseEntryOnlyCloses()
+        {
+            Start();
+            ServerBag("{\"id\":\"p5\",\"item\":\"1\",\"soluong\":7,\"active\":\"hanhtrang\"}");
+            GameSession.Click("btnBag");
+            Assert.True(GameSession.Until(() => Shows("bag", "7")), "bag not shown");
+            int used = Sent("-3");
+            ClickCell("bag", 0);
+            GameSession.ClickOn(PreviewButton(3).transform); // the close entry
+            Assert.False(GameSession.Find("preview").activeSelf);
+            Assert.Equal(used, Sent("-3"));
+            ClickCell("bag", 0);
+            GameSession.ClickOn(PreviewButton(0).transform);
+            Assert.True(GameSession.Until(() => GameSession.LastSent("-3") == "42[\"-3\",[1,\"p5\"]]"), "use not sent");
+            Assert.False(GameSession.Find("preview").activeSelf);
+        }
+
+        [Fact]
         public void EquippingShowsTheItemInItsSlotAndTakingItOffSendsUse()
         {
             Start();

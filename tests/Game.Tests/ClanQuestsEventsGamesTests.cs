@@ -253,8 +253,9 @@ namespace Game.Tests
             open.onClick.Invoke();
             AssertSent("game", before, "42[\"game\",[1,[1]]]");
 
-            game.ClickCuocCaiGi(true);
-            game.SetCuocButton(5);
+            Click("btnCuocTai");
+            Assert.True(GameSession.Find("inPutCuocTai").activeSelf);
+            Click("cuoc5");
             before = GameSession.LastSent("game");
             Click("btnDatCuoc");
             AssertSent("game", before, "42[\"game\",[1,[3,5000,true]]]");
@@ -263,9 +264,10 @@ namespace Game.Tests
             Assert.Equal(Cover.NumberFormat(2000), Field(game, "CuocXiu"));
             Assert.Equal("#.12", Field(game, "idPhien"));
 
-            Answer("42[\"game:tx\",[{\"status\":\"result\",\"time\":10,\"x1\":1,\"x2\":2,\"x3\":3}]]", () => GameSession.Find("diceAnimation").activeSelf);
-            int xiu = Markers("nutXiu"), tai = Markers("nutTai");
-            GameSession.Find("diceAnimation").GetComponent<DiceAnimation>().StopAnimation();
+            // The dice clip's end event reveals the result.
+            var dice = GameSession.Find("diceAnimation");
+            Answer("42[\"game:tx\",[{\"status\":\"result\",\"time\":10,\"x1\":1,\"x2\":2,\"x3\":3}]]", () => dice.activeSelf);
+            Assert.True(GameSession.Until(() => !dice.activeSelf, 5), "the dice animation did not end");
             Assert.True(GameSession.Find("xiuWin").activeSelf);
             Assert.False(GameSession.Find("taiWin").activeSelf);
 

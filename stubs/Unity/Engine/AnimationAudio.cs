@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Animator, AnimatorStateInfo, AudioSource and AudioClip: the animator holds its parameters
-// and the last state played (there are no clips, so nothing moves); the audio source holds its settings and whether it
+// and the last state played (there are no clips, so nothing moves), and calls the event that ends a state's clip, as the
+// scene saved it, once the clip's length has played; the audio source holds its settings and whether it
 // was told to play. No sound. Not the engine.
 using System.Collections.Generic;
 using System.Text;
@@ -17,6 +18,35 @@ namespace UnityEngine
     {
         [System.NonSerialized] private readonly Dictionary<int, object> _parameters = new Dictionary<int, object>();
         [System.NonSerialized] private AnimatorStateInfo _state;
+        [System.NonSerialized] private float _played;
+
+        // The event at the end of a state's clip: the method called on the animator's object, as an animation event is.
+        [System.Serializable]
+        private sealed class ClipEnd
+        {
+            public string state;
+            public float length;
+            public string method;
+        }
+
+        [SerializeField] private List<ClipEnd> m_ClipEnds = new List<ClipEnd>();
+
+        /// <summary>Stand-in only: the event that ends a state's clip of that length (the scene's clips are not in the repo;
+        /// the host's scene table stands for them).</summary>
+        public void StandInAddClipEnd(string state, float length, string method) =>
+            m_ClipEnds.Add(new ClipEnd { state = state, length = length, method = method });
+
+        // The clip plays while the object is on; at its end its event runs once.
+        private void PlayClip()
+        {
+            var end = m_ClipEnds.Find(e => e.state == _state.stateName);
+            if (destroyed || end == null) { StandInLoop.Tick -= PlayClip; return; }
+            if (!isActiveAndEnabled) return;
+            _played += Time.deltaTime;
+            if (_played < end.length) return;
+            StandInLoop.Tick -= PlayClip;
+            SendMessage(end.method);
+        }
 
         // A CRC-32 of the name, as Unity hashes names.
         public static int StringToHash(string name)
@@ -30,8 +60,13 @@ namespace UnityEngine
             return (int)~crc;
         }
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) =>
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        {
             _state = new AnimatorStateInfo { stateName = stateName, fullPathHash = StringToHash(stateName) };
+            _played = 0f;
+            StandInLoop.Tick -= PlayClip;
+            if (m_ClipEnds.Exists(e => e.state == stateName)) StandInLoop.Tick += PlayClip;
+        }
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) =>
             _state = new AnimatorStateInfo { stateName = stateNameHash == _state.fullPathHash ? _state.stateName : null, fullPathHash = stateNameHash };
 

@@ -14,14 +14,14 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        // A method of an object, called by name; one taking a parameter is given the saved object argument, or else the
-        // event's own value (a dynamic call, as a toggle's bool handler is).
+        // A method of an object, called by name; one taking a parameter is given the saved argument (an object, or a constant
+        // such as a number or a bool), or else the event's own value (a dynamic call, as a toggle's bool handler is).
         [Serializable]
         private sealed class PersistentCall
         {
             public Object target;
             public string methodName;
-            public Object argument;
+            public object argument;
 
             public void Invoke(object value)
             {
@@ -37,7 +37,7 @@ namespace UnityEngine.Events
 
         /// <summary>Stand-in only: adds a persistent call, as Unity's editor does when a scene is made (the host's scene table
         /// stands for the scene file).</summary>
-        public void StandInAddPersistentCall(Object target, string methodName, Object argument = null) =>
+        public void StandInAddPersistentCall(Object target, string methodName, object argument = null) =>
             m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
 
         protected void Add(Delegate call) { if (call != null) _calls.Add(call); }

@@ -55,6 +55,9 @@ namespace TMPro
         // Each copy gets its own event (Instantiate would otherwise share the object).
         [NonSerialized] private OnChangeEvent _onValueChanged;
         public OnChangeEvent onValueChanged { get => _onValueChanged ??= new OnChangeEvent(); set => _onValueChanged = value; }
+        [Serializable] public class SubmitEvent : UnityEvent<string> { }
+        [NonSerialized] private SubmitEvent _onEndEdit;
+        public SubmitEvent onEndEdit { get => _onEndEdit ??= new SubmitEvent(); set => _onEndEdit = value; }
 
         private string _text = "";
         public string text { get => _text; set => SetText(value, true); }
