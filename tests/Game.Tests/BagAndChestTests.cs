@@ -79,8 +79,8 @@ namespace Game.Tests
 
             ClickCell("bag", 0);
             Assert.True(GameSession.Find("preview").activeSelf);
-            Assert.Equal("item_potion", Text(GameSession.Find("ItemPreview"), "nameItem"));
-            Assert.Contains("item_potion_mota", PreviewLines());
+            Assert.Equal(Msg.Sub("item_potion"), Text(GameSession.Find("ItemPreview"), "nameItem"));
+            Assert.Contains(Msg.Sub("item_potion_mota"), PreviewLines());
 
             GameSession.Press(KeyCode.Return);
             Assert.True(GameSession.Until(() => GameSession.LastSent("-3") == "42[\"-3\",[1,\"p1\"]]"), "use not sent");
@@ -122,7 +122,7 @@ namespace Game.Tests
 
             GameSession.Click("vukhi");
             StandInLoop.RunFrame();
-            Assert.Equal("item_out", Text(PreviewButton(0), "textShow"));
+            Assert.Equal(Msg.Sub("item_out"), Text(PreviewButton(0), "textShow"));
             GameSession.Press(KeyCode.Return);
             Assert.True(GameSession.Until(() => GameSession.LastSent("-3") == "42[\"-3\",[1,\"s1\"]]"), "take-off not sent");
 
@@ -172,7 +172,7 @@ namespace Game.Tests
         {
             OpenChestWith("p3", 4);
             ClickCell("khohanhtrang", 0);
-            Assert.Equal("kho_catvao", Text(PreviewButton(0), "textShow"));
+            Assert.Equal(Msg.Sub("kho_catvao"), Text(PreviewButton(0), "textShow"));
             GameSession.Press(KeyCode.Return);
             Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[36,[\"p3\",1]]]"), "store not sent");
 
@@ -182,7 +182,7 @@ namespace Game.Tests
 
             Tab("khodo").GetComponent<Button>().onClick.Invoke();
             ClickCell("khodo", 0);
-            Assert.Equal("kho_layra", Text(PreviewButton(0), "textShow"));
+            Assert.Equal(Msg.Sub("kho_layra"), Text(PreviewButton(0), "textShow"));
             GameSession.Press(KeyCode.Return);
             Assert.True(GameSession.Until(() => GameSession.LastSent("-1") == "42[\"-1\",[36,[\"p3\",2]]]"), "take-out not sent");
         }

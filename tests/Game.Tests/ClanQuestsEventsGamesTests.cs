@@ -171,12 +171,12 @@ namespace Game.Tests
         {
             GameSession.Instance.EnterMap();
             Answer("42[\"questNext\",[\"" + Me + "\",{\"index\":0,\"index2\":1,\"have\":0}]]",
-                () => CacheGameObject.Question.text == "- q_1_kill (0/10)");
+                () => CacheGameObject.Question.text == "- " + Msg.Sub("q_1_kill") + " (0/10)");
             Assert.True(CacheGameObject.Question.gameObject.activeInHierarchy, "quest line not on screen");
-            Answer("42[\"up_questHave\",[3]]", () => CacheGameObject.Question.text == "- q_1_kill (3/10)");
+            Answer("42[\"up_questHave\",[3]]", () => CacheGameObject.Question.text == "- " + Msg.Sub("q_1_kill") + " (3/10)");
             GameSession.Letter(KeyCode.B);
             GameSession.ClickTab("hanhtrang", "quest");
-            Assert.Contains(Rows<TMP_Text>("quest"), t => t.text == "- q_1_kill (3/10)");
+            Assert.Contains(Rows<TMP_Text>("quest"), t => t.text == "- " + Msg.Sub("q_1_kill") + " (3/10)");
             Answer("42[\"finishQuest\",[\"" + Me + "\"]]",
                 () => Cache.My.GetComponentsInChildren<TMP_Text>(true).Any(t => t.text == Msg.Sub("finishQuest")));
         }
