@@ -65,7 +65,7 @@ namespace Host
         {
             var words = line.Split(' ', 3);
             var target = words.Length > 1 ? FindAny(words[1]) : null;
-            if (words[0] == "click" && target == null) target = FindButtonShowing(words[1]);
+            if (words[0] == "click" && target == null && words.Length > 1) target = FindButtonShowing(line.Substring(6)); // a text may hold spaces
             var by = words.Length > 2 ? words[2].Split(' ') : new string[0];
             if (words[0] == "key" && words.Length > 1 && Enum.TryParse(words[1], true, out KeyCode key))
             {

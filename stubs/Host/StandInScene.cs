@@ -621,6 +621,90 @@ namespace Host
             ("settingUI/settingList/auto/pickCam", null, true, new[] { typeof(Toggle) }),
             ("keoManHinh", null, true, new[] { typeof(EventTrigger) }),
 
+            // objects for the jobs: event editor
+            // (the editor's list, _ListEditorGameObject, holds ListEditorGameObject's children: its tools and its forms)
+            ("EventUI/btnEventEditor", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject", null, true, new Type[0]),
+            ("EventUI/ListEditorGameObject/tools", null, false, new Type[0]),
+            ("EventUI/ListEditorGameObject/tools/btnAddPanel", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/tools/btnEditPanel", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/tools/btnDeletePanel", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/tools/btnPanelUp", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/tools/btnPanelDown", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/tools/btnAddEvent", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/tools/btnDeleteEvent", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/tools/btnEventUp", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/tools/btnEventDown", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/tools/btnEditTitle", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/tools/btnEditHuongDan", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/tools/btnTenDiem", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/tools/btnCanDiem", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/tools/btnDoiQua", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/tools/btnTenBien", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/tools/btnAddReward", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/tools/btnShowX", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/tools/btnExport", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/forms", null, false, new Type[0]),
+            ("EventUI/ListEditorGameObject/forms/formEditor", null, false, new Type[0]),
+            ("EventUI/ListEditorGameObject/forms/formEditor/inputI", null, true, new[] { typeof(TMP_InputField) }),
+            ("EventUI/ListEditorGameObject/forms/formEditor/inputJ", null, true, new[] { typeof(TMP_InputField) }),
+            ("EventUI/ListEditorGameObject/forms/formEditor/inputK", null, true, new[] { typeof(TMP_InputField) }),
+            ("EventUI/ListEditorGameObject/forms/formEditor/inputSoLuong", null, true, new[] { typeof(TMP_InputField) }),
+            ("EventUI/ListEditorGameObject/forms/formEditor/inputHSD", null, true, new[] { typeof(TMP_InputField) }),
+            ("EventUI/ListEditorGameObject/forms/formEditor/inputPhamChat", null, true, new[] { typeof(TMP_InputField) }),
+            ("EventUI/ListEditorGameObject/forms/formEditor/inputCuongHoa", null, true, new[] { typeof(TMP_InputField) }),
+            ("EventUI/ListEditorGameObject/forms/formEditor/btnSaveItem", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/forms/formEditor/closeItemForm", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/forms/gameObAdd", null, false, new[] { typeof(EventAdminListItem) }),
+            ("EventUI/ListEditorGameObject/forms/gameObAdd/textSearch", null, true, new[] { typeof(TMP_InputField) }),
+            ("EventUI/ListEditorGameObject/forms/gameObAdd/btnSearchItem", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/forms/gameObAdd/list", null, true, new Type[0]),
+            ("EventUI/ListEditorGameObject/forms/gameObAdd/list/prefabDemo", null, false, new[] { typeof(BoxItemShowPre), typeof(Button) }),
+            ("EventUI/ListEditorGameObject/forms/gameObAdd/list/prefabDemo/boxItemShow", null, true, new[] { typeof(BoxItemShow) }),
+            ("EventUI/ListEditorGameObject/forms/gameObAdd/list/prefabDemo/boxItemShow/avatar", null, false, new[] { typeof(Image) }),
+            ("EventUI/ListEditorGameObject/forms/gameObAdd/closeSearch", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/forms/formSuaList", null, false, new Type[0]),
+            ("EventUI/ListEditorGameObject/forms/formSuaList/canItem", null, true, new[] { typeof(TMP_InputField) }),
+            ("EventUI/ListEditorGameObject/forms/formSuaList/maxItem", null, true, new[] { typeof(TMP_InputField) }),
+            ("EventUI/ListEditorGameObject/forms/formSuaList/truItem", null, true, new[] { typeof(TMP_InputField) }),
+            ("EventUI/ListEditorGameObject/forms/formSuaList/hienThiList", null, true, new[] { typeof(Toggle) }),
+            ("EventUI/ListEditorGameObject/forms/formSuaList/btnSaveReward", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/forms/formSuaList/btnDeleteReward", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/forms/formSuaList/closeRewardForm", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorExport", null, false, new Type[0]),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorExport/inputExportLang", null, true, new[] { typeof(TMP_InputField) }),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorExport/ImportJSON", null, true, new[] { typeof(TMP_InputField) }),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorExport/closeExport", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorPanelTitle", null, false, new Type[0]),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorPanelTitle/titlePanelEditor", null, true, new[] { typeof(TMP_InputField) }),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorPanelTitle/closePanelTitle", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorTitle", null, false, new Type[0]),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorTitle/titleEditor", null, true, new[] { typeof(TMP_InputField) }),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorTitle/closeTitle", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorHuongdan", null, false, new Type[0]),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorHuongdan/titleHuongDanEditor", null, true, new[] { typeof(TMP_InputField) }),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorHuongdan/closeHuongDan", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorSodiemco", null, false, new Type[0]),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorSodiemco/titleSodiemcoEditor", null, true, new[] { typeof(TMP_InputField) }),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorSodiemco/closeTenDiem", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorCanDiem", null, false, new Type[0]),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorCanDiem/titleCanDiemEditor", null, true, new[] { typeof(TMP_InputField) }),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorCanDiem/closeCanDiem", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorDoiQua", null, false, new Type[0]),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorDoiQua/titleDoiQuaEditor", null, true, new[] { typeof(TMP_InputField) }),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorDoiQua/closeDoiQua", null, true, new[] { typeof(Button) }),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorTenBien", null, false, new Type[0]),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorTenBien/titleTenBienEditor", null, true, new[] { typeof(TMP_InputField) }),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorTenBien/closeTenBien", null, true, new[] { typeof(Button) }),
+            ("EventUI/rows/eventButtonDoiQua/btnThemMoi", null, true, new[] { typeof(Button) }),
+            ("EventUI/rows/eventButtonDoiQua/btnEditor", null, true, new[] { typeof(Button) }),
+            ("EventUI/rows/eventButtonDoiQua/btnHide", null, false, new Type[0]),
+            ("EventUI/rows/eventButtonDoiQua/boxItemShow", null, true, new[] { typeof(Button) }),
+            ("EventUI/rows/EventDoiQuaFollowX/btnThemMoi", null, true, new[] { typeof(Button) }),
+            ("EventUI/rows/EventDoiQuaFollowX/btnEditor", null, true, new[] { typeof(Button) }),
+            ("EventUI/rows/EventDoiQuaFollowX/btnHide", null, false, new Type[0]),
+            ("EventUI/rows/EventDoiQuaFollowX/boxItemShow", null, true, new[] { typeof(Button) }),
+
             ("Main", null, true, new[] { typeof(MainController) }),
         };
 
@@ -776,9 +860,52 @@ namespace Host
 
             // clicks for the jobs: settings by hand
             ("settingUI/buttonSave", typeof(SettingController), "Close"),
+
+            // clicks for the jobs: event editor
+            ("EventUI/btnEventEditor", typeof(EventMainControllers), "Debug"),
+            ("EventUI/ListEditorGameObject/tools/btnAddPanel", typeof(EventMainControllers), "AddNewPanel"),
+            ("EventUI/ListEditorGameObject/tools/btnEditPanel", typeof(EventMainControllers), "ButtonEditPanel"),
+            ("EventUI/ListEditorGameObject/tools/btnDeletePanel", typeof(EventMainControllers), "DeletePanelData"),
+            ("EventUI/ListEditorGameObject/tools/btnPanelUp", typeof(EventMainControllers), "MovePanel(true)"),
+            ("EventUI/ListEditorGameObject/tools/btnPanelDown", typeof(EventMainControllers), "MovePanel(false)"),
+            ("EventUI/ListEditorGameObject/tools/btnAddEvent", typeof(EventMainControllers), "ButtonThemMoiSuKien"),
+            ("EventUI/ListEditorGameObject/tools/btnDeleteEvent", typeof(EventMainControllers), "ButtonXoaSuKien"),
+            ("EventUI/ListEditorGameObject/tools/btnEventUp", typeof(EventMainControllers), "MoveChild(true)"),
+            ("EventUI/ListEditorGameObject/tools/btnEventDown", typeof(EventMainControllers), "MoveChild(false)"),
+            ("EventUI/ListEditorGameObject/tools/btnEditTitle", typeof(EventMainControllers), "ButtonEditTitle"),
+            ("EventUI/ListEditorGameObject/tools/btnEditHuongDan", typeof(EventMainControllers), "ButtonEditHuongDan"),
+            ("EventUI/ListEditorGameObject/tools/btnTenDiem", typeof(EventMainControllers), "ButtonTenDiem"),
+            ("EventUI/ListEditorGameObject/tools/btnCanDiem", typeof(EventMainControllers), "ButtonCanDiem"),
+            ("EventUI/ListEditorGameObject/tools/btnDoiQua", typeof(EventMainControllers), "ButtonDoiQua"),
+            ("EventUI/ListEditorGameObject/tools/btnTenBien", typeof(EventMainControllers), "ButtonTenBien"),
+            ("EventUI/ListEditorGameObject/tools/btnAddReward", typeof(EventMainControllers), "ThemMoiJ"),
+            ("EventUI/ListEditorGameObject/tools/btnShowX", typeof(EventMainControllers), "UpdateX"),
+            ("EventUI/ListEditorGameObject/tools/btnExport", typeof(EventMainControllers), "CreateData"),
+            ("EventUI/ListEditorGameObject/forms/formEditor/btnSaveItem", typeof(EventMainControllers), "UpdateEditorForm"),
+            ("EventUI/ListEditorGameObject/forms/formEditor/closeItemForm", typeof(GameObject), "SetActive(false)"),
+            ("EventUI/ListEditorGameObject/forms/gameObAdd/btnSearchItem", typeof(EventAdminListItem), "ButtonSearchItem"),
+            ("EventUI/ListEditorGameObject/forms/gameObAdd/list/prefabDemo", typeof(BoxItemShowPre), "Click"),
+            ("EventUI/ListEditorGameObject/forms/gameObAdd/closeSearch", typeof(GameObject), "SetActive(false)"),
+            ("EventUI/ListEditorGameObject/forms/formSuaList/btnSaveReward", typeof(EventMainControllers), "SaveButtonItem"),
+            ("EventUI/ListEditorGameObject/forms/formSuaList/btnDeleteReward", typeof(EventMainControllers), "XoaJ"),
+            ("EventUI/ListEditorGameObject/forms/formSuaList/closeRewardForm", typeof(GameObject), "SetActive(false)"),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorExport/closeExport", typeof(GameObject), "SetActive(false)"),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorPanelTitle/closePanelTitle", typeof(GameObject), "SetActive(false)"),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorTitle/closeTitle", typeof(GameObject), "SetActive(false)"),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorHuongdan/closeHuongDan", typeof(GameObject), "SetActive(false)"),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorSodiemco/closeTenDiem", typeof(GameObject), "SetActive(false)"),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorCanDiem/closeCanDiem", typeof(GameObject), "SetActive(false)"),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorDoiQua/closeDoiQua", typeof(GameObject), "SetActive(false)"),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorTenBien/closeTenBien", typeof(GameObject), "SetActive(false)"),
+            ("EventUI/rows/eventButtonDoiQua/btnThemMoi", typeof(EventButtonDoiQua), "ButtonThemMoi"),
+            ("EventUI/rows/eventButtonDoiQua/btnEditor", typeof(EventButtonDoiQua), "ButtonClickEdit"),
+            ("EventUI/rows/eventButtonDoiQua/boxItemShow", typeof(BoxItemShow), "ClickBtn"),
+            ("EventUI/rows/EventDoiQuaFollowX/btnThemMoi", typeof(EventButtonDoiQua), "ButtonThemMoi"),
+            ("EventUI/rows/EventDoiQuaFollowX/btnEditor", typeof(EventButtonDoiQua), "ButtonClickEdit"),
+            ("EventUI/rows/EventDoiQuaFollowX/boxItemShow", typeof(BoxItemShow), "ClickBtn"),
         };
 
-        // The sliders', toggles' and dropdowns' change handlers, as the scene wired them.
+        // The sliders', toggles', dropdowns' and input fields' change handlers, as the scene wired them.
         private static readonly (string path, Type script, string method)[] ValueChanges =
         {
             ("settingUI/settingList/amthanh/MusicBackground", typeof(Script.Main.SettingUI.UI.AmThanh), "Change"),
@@ -803,6 +930,15 @@ namespace Host
             ("settingUI/settingList/auto/pickXanh", typeof(SettingAutoScript), "PickXanh"),
             ("settingUI/settingList/auto/pickTim", typeof(SettingAutoScript), "PickTim"),
             ("settingUI/settingList/auto/pickCam", typeof(SettingAutoScript), "PickCam"),
+
+            // value changes for the jobs: event editor
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorPanelTitle/titlePanelEditor", typeof(EventMainControllers), "UpdateContentEditorPanel"),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorTitle/titleEditor", typeof(EventMainControllers), "UpdateRealTimeEdit"),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorHuongdan/titleHuongDanEditor", typeof(EventMainControllers), "UpdateReadTimeHuongDanEdit"),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorSodiemco/titleSodiemcoEditor", typeof(EventMainControllers), "UpdateButtonTenDiem"),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorCanDiem/titleCanDiemEditor", typeof(EventMainControllers), "UpdateButtonCanDiem"),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorDoiQua/titleDoiQuaEditor", typeof(EventMainControllers), "UpdateButtonDoiQua"),
+            ("EventUI/ListEditorGameObject/forms/gameObjectEditorTenBien/titleTenBienEditor", typeof(EventMainControllers), "UpdateButtonTenBien"),
         };
 
         // The pointer entries of EventTriggers (the screen's drag area), as the scene wired them.
@@ -938,11 +1074,14 @@ namespace Host
                 foreach (var c in BundlePrefabs.First(p => p.name == prefab.name).scripts.Select(prefab.AddComponent).ToList()) Fill(c, 0, true);
             };
             // Saved with the scene, so copies of a template keep them: the control's own script, else its nearest parent's (a
-            // row's button), else the scene's; a handler taking an object is given the control's.
-            Component Handler(string path, Type script) =>
+            // row's button), else the scene's; a handler taking an object is given the control's. A GameObject's own method
+            // (SetActive) is called on the object the control sits in (a form's close button); a constant bool set in the
+            // editor is written "Method(true)".
+            UnityEngine.Object Handler(string path, Type script) => script == typeof(GameObject) ? byPath[path].transform.parent.gameObject :
                 byPath[path].GetComponentsInParent<Component>(true).FirstOrDefault(script.IsInstanceOfType) ?? Shared[script];
             foreach (var (path, script, method) in Clicks.Concat(ValueChanges))
-                Event(byPath[path]).StandInAddPersistentCall(Handler(path, script), method, byPath[path]);
+                Event(byPath[path]).StandInAddPersistentCall(Handler(path, script), method.Split('(')[0], byPath[path],
+                    method.EndsWith(")") ? method.EndsWith("(true)") : null);
             foreach (var (path, id, script, method) in Triggers)
             {
                 var entry = new EventTrigger.Entry { eventID = id };
@@ -957,7 +1096,8 @@ namespace Host
 
         private static UnityEngine.Events.UnityEventBase Event(GameObject control) =>
             control.GetComponent<Button>()?.onClick ?? control.GetComponent<Slider>()?.onValueChanged ??
-            control.GetComponent<Toggle>()?.onValueChanged ?? (UnityEngine.Events.UnityEventBase)control.GetComponent<TMP_Dropdown>()?.onValueChanged;
+            control.GetComponent<Toggle>()?.onValueChanged ?? (UnityEngine.Events.UnityEventBase)control.GetComponent<TMP_Dropdown>()?.onValueChanged ??
+            control.GetComponent<TMP_InputField>()?.onValueChanged;
 
         // Every serialized field still empty gets what the scene would have held: a shared script of the game's
         // own type, or a child object of its own, or a blank asset.
@@ -970,6 +1110,10 @@ namespace Host
                     if (f.IsNotSerialized || f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
                     if (own && LeftEmpty.Contains(type.Name + "." + f.Name)) continue;
                     if (f.GetValue(owner) == null) f.SetValue(owner, Blank(f.FieldType, f.Name, owner, depth, own));
+                    // A list of the scene's objects, started empty by the code: the children of the object of its name.
+                    else if (f.GetValue(owner) is List<GameObject> { Count: 0 } objects)
+                        objects.AddRange(owner.GetComponentsInChildren<Transform>(true).Where(t => t.name == f.Name.TrimStart('_') && t != owner.transform)
+                            .Take(1).SelectMany(t => t.Cast<Transform>()).Select(t => t.gameObject));
                 }
             }
         }

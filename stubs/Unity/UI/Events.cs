@@ -14,21 +14,22 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        // A method of an object, called by name; one taking a parameter is given the saved object argument, or else the
-        // event's own value (a dynamic call, as a toggle's bool handler is).
+        // A method of an object, called by name; one taking a parameter is given the saved constant bool, or else the
+        // saved object argument, or else the event's own value (a dynamic call, as a toggle's bool handler is).
         [Serializable]
         private sealed class PersistentCall
         {
             public Object target;
             public string methodName;
             public Object argument;
+            public bool? boolArgument;
 
             public void Invoke(object value)
             {
                 if (target == null) return; // a destroyed target is skipped, as in the engine
                 var m = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public);
                 var p = m.GetParameters();
-                m.Invoke(target, p.Length == 1 ? new[] { p[0].ParameterType.IsInstanceOfType(argument) ? argument : value } : null);
+                m.Invoke(target, p.Length == 1 ? new[] { boolArgument ?? (p[0].ParameterType.IsInstanceOfType(argument) ? argument : value) } : null);
             }
         }
 
@@ -36,9 +37,9 @@ namespace UnityEngine.Events
         [NonSerialized] private readonly List<Delegate> _calls = new List<Delegate>();
 
         /// <summary>Stand-in only: adds a persistent call, as Unity's editor does when a scene is made (the host's scene table
-        /// stands for the scene file).</summary>
-        public void StandInAddPersistentCall(Object target, string methodName, Object argument = null) =>
-            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
+        /// stands for the scene file); boolArgument is a constant bool set in the editor (SetActive(false), MovePanel(true)).</summary>
+        public void StandInAddPersistentCall(Object target, string methodName, Object argument = null, bool? boolArgument = null) =>
+            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument, boolArgument = boolArgument });
 
         protected void Add(Delegate call) { if (call != null) _calls.Add(call); }
         protected void Remove(Delegate call) => _calls.RemoveAll(c => c.Equals(call));
