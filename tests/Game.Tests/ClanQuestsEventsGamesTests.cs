@@ -198,6 +198,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EventEditorAddsAnEventWithAnItemAndExportsThemAsJson()
+        {
+            GameSession.Instance.EnterMap();
+            GameSession.Letter(KeyCode.E);
+            Assert.False(GameSession.Find("btnAddEvent").activeInHierarchy);
+            Click("btnEventEditor");
+            Click("btnAddEvent");
+            Assert.True(GameSession.Until(() => Rows<ButtonEventMainLeft>("EventUI", "tabButton/content").Length == 2));
+            GameSession.ClickOn(Rows<ButtonEventMainLeft>("EventUI", "tabButton/content")[1]);
+            Click("btnEditTitle");
+            Type("gameObjectEditorTitle", "titleEditor", "Roses");
+            Assert.Equal("Roses", Text("EventUI", "title"));
+            Click("btnAddReward");
+            Assert.True(GameSession.Until(() => Rows<EventButtonDoiQua>("EventUI", "rows").Length == 1));
+            GameSession.ClickOn(Rows<EventButtonDoiQua>("EventUI", "rows")[0], "btnThemMoi");
+            Type("gameObAdd", "textSearch", "hp");
+            Click("btnSearchItem");
+            GameSession.ClickOn(Rows<BoxItemShowPre>("gameObAdd", "list").Single(r => Field(r, "idItem") == "hp01"));
+            Type("formEditor", "inputSoLuong", "5");
+            Click("btnSaveItem");
+            Click("btnExport");
+            var json = Newtonsoft.Json.Linq.JArray.Parse(GameSession.Find("ImportJSON").GetComponent<TMP_InputField>().text.Substring("module.exports =".Length));
+            Assert.Equal("[\"hp01\",5,0,1,0]", json[0]["list"][1]["list"][0]["items"][0].ToString(Newtonsoft.Json.Formatting.None));
+            Assert.Contains("\"Roses\"", GameSession.Find("inputExportLang").GetComponent<TMP_InputField>().text);
+            Click("btnDeleteEvent");
+            Click("button1");
+            Assert.True(GameSession.Until(() => Rows<ButtonEventMainLeft>("EventUI", "tabButton/content").Length == 1));
+            EventMainControllers.Static.CloseMenu();
+        }
+
+        [Fact]
         public void WheelTicketOpensTheWheelAndASpinAnswerUpdatesTheTicketCount()
         {
             GameSession.Instance.EnterMap();
