@@ -155,8 +155,8 @@ public class EventMainControllers : EventMainButtonSelect
         }
 
         // Passing false rebuilds the list without selecting the first event, so callers can
-        // reselect _i themselves.
-        if (_listButtonLeft.Count > 0 & updatet) ClickLeftBtn(0);
+        // reselect _i themselves; a group with no event selects none (-1).
+        if (updatet) ClickLeftBtn(_listButtonLeft.Count > 0 ? 0 : -1);
     }
 
     public void ClickLeftBtn(int index)

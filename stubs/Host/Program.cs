@@ -63,6 +63,13 @@ namespace Host
         // the slider, toggle (on/off) or dropdown on the object NAME; "drag NAME DX DY" drags a pointer on the object NAME.
         private static void Act(string line, List<KeyCode> released)
         {
+            // As the engine's event system does, a handler's exception is logged and the game goes on.
+            try { Perform(line, released); }
+            catch (Exception e) { Debug.LogException(e is System.Reflection.TargetInvocationException { InnerException: { } inner } ? inner : e); }
+        }
+
+        private static void Perform(string line, List<KeyCode> released)
+        {
             var words = line.Split(' ', 3);
             var target = words.Length > 1 ? FindAny(words[1]) : null;
             if (words[0] == "click" && target == null && words.Length > 1) target = FindButtonShowing(line.Substring(6)); // a text may hold spaces
