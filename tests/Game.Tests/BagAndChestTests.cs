@@ -72,10 +72,7 @@ namespace Game.Tests
         [Fact]
         public void TheBagShowsTheServersBagAndUsingAnItemSendsUseAndShowsTheNewCount()
         {
-            Start();
-            ServerBag("{\"id\":\"p1\",\"item\":\"1\",\"soluong\":3,\"active\":\"hanhtrang\"}");
-            GameSession.Click("btnBag");
-            Assert.True(GameSession.Until(() => Shows("bag", "3")), "bag not shown");
+            OpenBagWith("p1", 3);
 
             ClickCell("bag", 0);
             Assert.True(GameSession.Find("preview").activeSelf);
@@ -95,10 +92,7 @@ namespace Game.Tests
         [Fact]
         public void ReturnOnACellShowsThePreviewEveryTimeAndSendsNothingUntilAButtonIsChosen()
         {
-            Start();
-            ServerBag("{\"id\":\"p4\",\"item\":\"1\",\"soluong\":6,\"active\":\"hanhtrang\"}");
-            GameSession.Click("btnBag");
-            Assert.True(GameSession.Until(() => Shows("bag", "6")), "bag not shown");
+            OpenBagWith("p4", 6);
             int used = Sent("-3");
             ClickCell("bag", 0); // the cell takes the focus, and shows a first preview
             for (int i = 0; i < 3; i++)
@@ -114,10 +108,7 @@ namespace Game.Tests
         [Fact]
         public void APreviewButtonsClickRunsItsActionAndTheCloseEntryOnlyCloses()
         {
-            Start();
-            ServerBag("{\"id\":\"p5\",\"item\":\"1\",\"soluong\":7,\"active\":\"hanhtrang\"}");
-            GameSession.Click("btnBag");
-            Assert.True(GameSession.Until(() => Shows("bag", "7")), "bag not shown");
+            OpenBagWith("p5", 7);
             int used = Sent("-3");
             ClickCell("bag", 0);
             GameSession.ClickOn(PreviewButton(3).transform); // the close entry
@@ -161,16 +152,22 @@ namespace Game.Tests
         [Fact]
         public void AHotkeyChosenForAnItemIsSentAndKept()
         {
-            Start();
-            ServerBag("{\"id\":\"p2\",\"item\":\"1\",\"soluong\":5,\"active\":\"hanhtrang\"}");
-            GameSession.Click("btnBag");
-            Assert.True(GameSession.Until(() => Shows("bag", "5")), "bag not shown");
+            OpenBagWith("p2", 5);
             ClickCell("bag", 0);
             PreviewButton(1).GetComponent<ItemButtonClickController>().ClickBtn();
             Assert.True(GameSession.Find("menuUI").activeSelf, "slot menu not shown");
             GameSession.Find("menuUI").GetComponentsInChildren<MenuBoxChildrenUI>().First(m => m.name == "menu_2").GetComponent<MenuBoxChildrenUI>().ClickBtnChildMenu();
             Assert.True(GameSession.Until(() => GameSession.LastSent("-4") == "42[\"-4\",[1,[\"p2\",2,\"item\"]]]"), "hotkey not sent");
             Assert.Equal("[\"p2\",\"item\"]", Cache.My.My.oskill[2].ToString(Formatting.None));
+        }
+
+        // The bag, showing one item of the count given.
+        private static void OpenBagWith(string id, int count)
+        {
+            Start();
+            ServerBag("{\"id\":\"" + id + "\",\"item\":\"1\",\"soluong\":" + count + ",\"active\":\"hanhtrang\"}");
+            GameSession.Click("btnBag");
+            Assert.True(GameSession.Until(() => Shows("bag", count.ToString())), "bag not shown");
         }
 
         // The chest's bag side, showing one item of the count given.
