@@ -128,25 +128,33 @@ namespace Host
             else ((TMP_Dropdown)control).value = (int)Number(value);
         }
 
-        // A pointer pressed on the object, moved by (dx, dy) and held there for half a second, then lifted; each step goes
-        // to the object's pointer handlers (its EventTrigger's entries among them), as the engine's event system sends them.
+        // A pointer pressed on the object, moved by (dx, dy) over a few frames as a hand moves it, held there for half a
+        // second, then lifted; each step goes to the object's pointer handlers (its EventTrigger's entries among them), as
+        // the engine's event system sends them: a drag for each frame the pointer moved in.
         private static void Drag(GameObject target, Vector2 by)
         {
             var at = (Vector2)target.transform.position;
             Pointer<IPointerDownHandler>(target, at, (h, e) => h.OnPointerDown(e));
-            Pointer<IDragHandler>(target, at + by, (h, e) => h.OnDrag(e));
-            EventSystem.current.StartCoroutine(Lift(target, at + by));
+            EventSystem.current.StartCoroutine(Move(target, at, by));
         }
 
-        private static IEnumerator Lift(GameObject target, Vector2 at)
+        private const int DragFrames = 10;
+
+        private static IEnumerator Move(GameObject target, Vector2 at, Vector2 by)
         {
+            for (int frame = 1; frame <= DragFrames; frame++)
+            {
+                Pointer<IDragHandler>(target, at + by * frame / DragFrames, (h, e) => h.OnDrag(e));
+                yield return null;
+            }
             yield return new WaitForSeconds(0.5f);
-            Pointer<IPointerUpHandler>(target, at, (h, e) => h.OnPointerUp(e));
+            Pointer<IPointerUpHandler>(target, at + by, (h, e) => h.OnPointerUp(e));
         }
 
         private static void Pointer<T>(GameObject target, Vector2 at, Action<T, PointerEventData> send)
         {
             StandInInput.MoveMouse(at);
+            if (!target.activeInHierarchy) return; // a hidden object gets no more events (a cup that closed mid-drag)
             var data = new PointerEventData(EventSystem.current) { position = at };
             foreach (var handler in target.GetComponents<T>()) send(handler, data);
         }

@@ -744,6 +744,25 @@ namespace Host
             ("EventUI/rows/EventDoiQuaFollowX/btnHide", null, false, new Type[0]),
             ("EventUI/rows/EventDoiQuaFollowX/boxItemShow", null, true, new[] { typeof(Button) }),
 
+            // objects for the jobs: the dice cup and table drags, the guide's close, the skill preview's buttons, the beginner tip, the notice poll
+            ("parent", null, true, new[] { typeof(Canvas) }),
+            ("parent/taixiu", null, false, new[] { typeof(DraBan) }),
+            ("parent/taixiu/draDia", null, false, new[] { typeof(EventTrigger) }),
+            ("parent/gameObHuongdan/closeHd", null, true, new[] { typeof(Button) }),
+            ("preview/skillPreview/buttons/content/dataListButton/Button", null, false, new[] { typeof(Button) }),
+            ("Tipt/pages", null, true, new Type[0]),
+            ("Tipt/pages/page1", null, true, new Type[0]),
+            ("Tipt/pages/page1/tip_1_sub", null, true, new[] { typeof(TextMeshProUGUI) }),
+            ("Tipt/pages/page2", null, true, new Type[0]),
+            ("Tipt/pages/page2/tip_2_sub", null, true, new[] { typeof(TextMeshProUGUI) }),
+            ("Tipt/pages/page3", null, true, new Type[0]),
+            ("Tipt/pages/page3/tip_3_sub", null, true, new[] { typeof(TextMeshProUGUI) }),
+            ("Tipt/textPage", null, true, new[] { typeof(TextMeshProUGUI) }),
+            ("Tipt/nextTip", null, true, new[] { typeof(Button) }),
+            ("Tipt/preTip", null, true, new[] { typeof(Button) }),
+            ("Tipt/closeTip", null, true, new[] { typeof(Button) }),
+            ("NoticeServer", null, true, new[] { typeof(NoticeServer) }),
+
             ("Main", null, true, new[] { typeof(MainController) }),
         };
 
@@ -966,6 +985,13 @@ namespace Host
             ("EventUI/rows/EventDoiQuaFollowX/btnThemMoi", typeof(EventButtonDoiQua), "ButtonThemMoi"),
             ("EventUI/rows/EventDoiQuaFollowX/btnEditor", typeof(EventButtonDoiQua), "ButtonClickEdit"),
             ("EventUI/rows/EventDoiQuaFollowX/boxItemShow", typeof(BoxItemShow), "ClickBtn"),
+
+            // clicks for the jobs: the guide's close, the skill preview's buttons, the beginner tip
+            ("parent/gameObHuongdan/closeHd", typeof(MenuBoxChooseGame), "CloseButtonHuongDan"),
+            ("preview/skillPreview/buttons/content/dataListButton/Button", typeof(ItemButtonClickController), "ClickBtn"),
+            ("Tipt/nextTip", typeof(Tipt), "Next"),
+            ("Tipt/preTip", typeof(Tipt), "Pre"),
+            ("Tipt/closeTip", typeof(Tipt), "Close"),
         };
 
         // The sliders', toggles', dropdowns' and input fields' change handlers, as the scene wired them.
@@ -1019,12 +1045,14 @@ namespace Host
             ("parent/taixiu/diceAnimation", "disce", 2f, "StopAnimation"),
         };
 
-        // The pointer entries of EventTriggers (the screen's drag area), as the scene wired them.
+        // The pointer entries of EventTriggers (the screen's drag area, the dice cup), as the scene wired them.
         private static readonly (string path, EventTriggerType id, Type script, string method)[] Triggers =
         {
             ("keoManHinh", EventTriggerType.PointerDown, typeof(KeoManHinh), "EventTriggerDown"),
             ("keoManHinh", EventTriggerType.Drag, typeof(KeoManHinh), "Drag"),
             ("keoManHinh", EventTriggerType.PointerUp, typeof(KeoManHinh), "Up"),
+            ("parent/taixiu/draDia", EventTriggerType.PointerDown, typeof(Script.Main.MiniGame.TaiXiu.DRAG.DraDia), "OnPointerDown"),
+            ("parent/taixiu/draDia", EventTriggerType.Drag, typeof(Script.Main.MiniGame.TaiXiu.DRAG.DraDia), "OnDrag"),
         };
 
         // Prefabs the game loads from Resources by path: the repo has none, so the blank ones are dressed with their
@@ -1082,7 +1110,7 @@ namespace Host
             { "FPS.inputField", "inputFps" },
         };
         // Fields the scene pointed at a piece on the owner's own object ("Script.field").
-        private static readonly string[] OnOwner = { "DiceAnimation.animator" };
+        private static readonly string[] OnOwner = { "DiceAnimation.animator", "DraDia._rectTransform" };
         // Fields the scene pointed at an object of its own elsewhere, not under the field's owner ("Script.field").
         private static readonly string[] Elsewhere =
         {

@@ -6,6 +6,7 @@ using Script.Main.Message;
 using Script.Main.Screen;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -268,6 +269,19 @@ namespace Game.Tests
 
         private static Transform DiceGame => GameSession.Find("boxOpengame").transform.parent.Find("taixiu");
 
+        // A pointer pressed on the object and moved by `by` in steps, one drag event a frame, as the event system sends them.
+        private static void Drag(GameObject target, Vector2 by, int steps)
+        {
+            var at = (Vector2)target.transform.position;
+            var trigger = target.GetComponent<EventTrigger>();
+            trigger.OnPointerDown(new PointerEventData(EventSystem.current) { position = at });
+            for (int i = 1; i <= steps && target.activeInHierarchy; i++)
+            {
+                trigger.OnDrag(new PointerEventData(EventSystem.current) { position = at + by * i / steps });
+                StandInLoop.RunFrame();
+            }
+        }
+
         private static int Markers(string name) =>
             DiceGame.Cast<Transform>().Count(t => t.name == name + "(Clone)" && t.gameObject.activeSelf);
 
@@ -283,6 +297,12 @@ namespace Game.Tests
             open.Select();
             open.onClick.Invoke();
             AssertSent("game", before, "42[\"game\",[1,[1]]]");
+
+            // The table moves with the pointer, and the game goes on where it was put.
+            var table = (RectTransform)DiceGame;
+            var from = table.anchoredPosition;
+            Drag(DiceGame.gameObject, new Vector2(50, 0), 5);
+            Assert.Equal(from + new Vector2(50, 0), table.anchoredPosition);
 
             Click("btnCuocTai");
             Assert.True(GameSession.Find("inPutCuocTai").activeSelf);
@@ -319,9 +339,17 @@ namespace Game.Tests
             game.OpenGame();
             Answer("42[\"game:tx\",[{\"log\":[true,true,false]}]]", () => Markers("nutTai") == 2);
             Assert.Equal(1, Markers("nutXiu"));
-            Answer("42[\"game:tx\",[{\"status\":\"wait\",\"x1\":1,\"x2\":2,\"x3\":3}]]", () => GameSession.Find("xiuWin").activeSelf);
-            game.Insert();
+            // With peek on, the result waits under the cup: a short drag leaves it covered, one past its bounds lifts it.
+            Click("btnNan");
+            var cup = GameSession.Find("draDia");
+            Answer("42[\"game:tx\",[{\"status\":\"result\",\"time\":20,\"x1\":1,\"x2\":2,\"x3\":3}]]", () => cup.activeSelf);
+            Drag(cup, new Vector2(20, 0), 5);
+            Assert.True(cup.activeSelf);
+            Drag(cup, new Vector2(0, 300), 10);
+            Assert.False(cup.activeSelf);
+            Assert.True(GameSession.Find("xiuWin").activeSelf);
             Assert.True(GameSession.Until(() => Markers("nutXiu") == 2, 2), "a roll of 6 is not marked as xiu");
+            Click("btnNan");
             game.CloseGame();
         }
     }

@@ -18,6 +18,8 @@ namespace Game.Tests
     {
         public static readonly GameSession Instance = new GameSession();
         public readonly string Home;
+        /// <summary>The server stand-in's data folder, for a test that plays a frame the server builds from it.</summary>
+        public readonly string ServerData;
         private bool _started;
 
         private GameSession()
@@ -28,7 +30,7 @@ namespace Game.Tests
             probe.Stop();
             string root = AppContext.BaseDirectory;
             while (!Directory.Exists(Path.Combine(root, "stubs", "GameServer", "data"))) root = Path.GetDirectoryName(root);
-            string data = Path.Combine(root, "stubs", "GameServer", "data");
+            string data = ServerData = Path.Combine(root, "stubs", "GameServer", "data");
             new Thread(() => GameServer.Program.Main(new[] { port.ToString(), "--data", data }).Wait()) { IsBackground = true }.Start();
             Home = $"http://127.0.0.1:{port}/";
         }

@@ -64,5 +64,44 @@ namespace Game.Tests
             Assert.True(GameSession.Find("EventUI").activeSelf);
             Assert.Empty(StandInLoop.Exceptions.Skip(before));
         }
+
+        // The server's PLAY answer for the account's first character at that level, built as the server stand-in builds it.
+        private static void PlayAtLevel(int level)
+        {
+            var data = new GameServer.GameData(System.IO.Path.Combine(GameSession.Instance.ServerData, "socket"));
+            var character = data.Characters("player")[0];
+            character["level"] = level;
+            GameSession.ServerSends("42[\"PLAY\"," + Newtonsoft.Json.JsonConvert.ToString(GameServer.LinkAes.Encode(data.Play(character).ToJsonString(), data.Key)) + "]");
+            var loading = GameSession.Find("LoadingUI");
+            Assert.True(GameSession.Until(() => loading.activeSelf) && GameSession.Until(() => !loading.activeSelf), "map not entered");
+        }
+
+        [Fact]
+        public void TheBeginnerTipShowsOnEnteringAtLevelTwoOrBelowAndPagesUntilClosed()
+        {
+            GameSession.Instance.InMap();
+            var tip = GameSession.Find("Tipt");
+            string Page() => GameSession.Find("textPage").GetComponent<TMP_Text>().text;
+            PlayAtLevel(1);
+            Assert.True(tip.activeSelf);
+            Assert.Equal("1/3", Page());
+            Assert.Equal(Msg.Sub("tip_1"), GameSession.Find("tip_1_sub").GetComponent<TMP_Text>().text);
+            GameSession.Click("nextTip");
+            Assert.Equal("2/3", Page());
+            Assert.True(GameSession.Find("page2").activeSelf);
+            Assert.False(GameSession.Find("page1").activeSelf);
+            GameSession.Click("preTip");
+            Assert.Equal("1/3", Page());
+            GameSession.Click("closeTip");
+            Assert.False(tip.activeSelf);
+
+            PlayAtLevel(3);
+            Assert.False(tip.activeSelf);
+
+            PlayAtLevel(2);
+            Assert.True(tip.activeSelf);
+            for (int i = 0; i < 3; i++) GameSession.Click("nextTip");
+            Assert.False(tip.activeSelf);
+        }
     }
 }
