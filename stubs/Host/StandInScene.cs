@@ -1068,7 +1068,8 @@ namespace Host
             ("res/clone/spriteSheet", "body/dau", new[] { typeof(SpriteRenderer), typeof(SheetPlayerObject) }),
             ("res/clone/spriteSheet", "body/toc", new[] { typeof(SpriteRenderer), typeof(SheetPlayerObject) }),
             ("res/clone/spriteSheet", "body/non", new[] { typeof(SpriteRenderer), typeof(SheetPlayerObject) }),
-            ("res/clone/spriteAnimation", "", new[] { typeof(PlayerAnimation) }),
+            ("res/clone/spriteAnimation", "", new[] { typeof(BoxCollider2D), typeof(PlayerAnimation) }),
+            ("res/clone/spriteAnimation", "Body", new[] { typeof(SpriteRenderer) }),
             ("res/clone/caibong", "", new[] { typeof(SpriteRenderer), typeof(CaiBongController) }),
         };
 

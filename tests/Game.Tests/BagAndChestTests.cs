@@ -141,6 +141,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEquippedPetShowsFollowsItsOwnerWhenFarAndGoesWhenTakenOff()
+        {
+            Start();
+            const string pet = "{\"id\":\"p9\",\"item\":\"pet01\",\"level\":1,\"exp\":50,\"active\":\"hanhtrang\"}";
+            Server("used_updated", Equip("{\"pet\":\"p9\"}", pet));
+            GameObject figure = null;
+            Assert.True(GameSession.Until(() => (figure = GameSession.Find("player_pet_" + Cache.Id)) != null), "pet not made");
+            Assert.Equal(Msg.Sub("item_pet01"), Text(figure, "namePlayer"));
+
+            // Only a loaded pet follows: it comes back beside its owner once that is more than 5 away.
+            var owner = CallUI.GetMy(Cache.Id).transform;
+            owner.position = figure.transform.position + new Vector3(8, 0);
+            Assert.True(GameSession.Until(() => Vector2.Distance(owner.position, figure.transform.position) < 5), "pet did not follow");
+
+            Server("used_updated", Equip("{\"pet\":\"\"}", pet));
+            Assert.True(GameSession.Until(() => !figure), "pet not removed");
+        }
+
+        [Fact]
         public void AUseTheServerRefusesShowsItsReason()
         {
             Start();
