@@ -338,7 +338,7 @@ public class Clan
         }
 
         var p = CallUI.GetMy(id);
-        if (p.My.info.clan.id >= 1)
+        if (p && p.My.info.clan.id >= 1)
         {
             Notice("clan_duyet_hasClan");
             return;
