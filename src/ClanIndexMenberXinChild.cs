@@ -20,13 +20,9 @@ public class ClanIndexMenberXinChild : MonoBehaviour
         return _id;
     }
 
-    /// <summary>
-    /// The panel clones the hidden template without showing it, so the row shows itself here.
-    /// </summary>
     public void UpdateData(ClanDataXinVao t)
     {
         _id = t.id;
-        gameObject.SetActive(true);
         sprite.UpdateSkin(t.skin);
         sprite.UpdateAction("dungyen");
         textName.text = t.name;

@@ -64,6 +64,7 @@ public class ClanIndexMenberXinControllers : BoxBase
     private void Add(ClanDataXinVao t)
     {
         var data = Instantiate(demo, content.content);
+        data.gameObject.SetActive(true);
         data.UpdateData(t);
         
         _list.Add(data);
