@@ -442,7 +442,7 @@ public  class EventMainButtonSelect : MonoBehaviour
     public void ButtonEditTitle()
     {
         gameObjectEditorTitle.SetActive(true);
-        titleEditor.text = GetEvent(_i).name;
+        titleEditor.text = Msg.Sub(GetEvent(_i).name);
     }
 
     public void ButtonEditHuongDan()
