@@ -12,15 +12,11 @@ public class ButtonEventMainLeft : MonoBehaviour
 
     private int _index = -1;
 
-    /// <summary>
-    /// The template is kept hidden, so the clone shows itself here.
-    /// </summary>
     public void UpdateContent(int index, string nameEvent)
     {
         _index = index;
         textName.text = Msg.Sub(nameEvent);
         Active(false);
-        gameObject.SetActive(true);
     }
 
     public void Active(bool status)

@@ -149,6 +149,7 @@ public class EventMainControllers : EventMainButtonSelect
         foreach (var eventItem in GetEvents())
         {
             var buttonMain = Instantiate(buttonEventMainLeftClone, tabButton.content);
+            buttonMain.gameObject.SetActive(true);
             buttonMain.UpdateContent(i, eventItem.name);
             _listButtonLeft.Add(buttonMain);
             i++;
