@@ -73,6 +73,7 @@ public static class Msg
 
     public static string SubAndChangeText(string t, List<ArrayList> p)
     {
+        t = Sub(t);
         foreach (var b in p)
         {
             t = ChangeText(t, b[0].ToString(), b[1].ToString());
