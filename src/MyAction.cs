@@ -295,9 +295,8 @@ public class MyAction
 
         if (Cover.String(itemHanhTrang["type"]) == "trangbi")
         {
-            // Equipment uses one slot each and is refused when the bag would reach or pass
-            // capacity, so the last slot is never filled by equipment.
-            if (boxHanhTrang + soluong >= boxHanhTrangMax)
+            // Equipment uses one slot each and is refused when the bag would pass capacity.
+            if (boxHanhTrang + soluong > boxHanhTrangMax)
             {
                 return 0;
             }
