@@ -361,9 +361,6 @@ public class RenLuyenBoxMenu : BoxBase
         }
 
         player.My.info = data;
-        // Adds one to mp and hp after the server info replaces the local copy.
-        player.My.info.chiso["mp"] += 1;
-        player.My.info.chiso["hp"] += 1;
         player.UpdateSpeed();
 
         // Other players' updates only refresh their own data. The panel is for the local player.
