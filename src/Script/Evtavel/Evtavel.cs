@@ -76,7 +76,7 @@ namespace Script.Evtavel
 
             
 
-            return new DateTimeOffset(dateTimeOffsetInTimeZone).ToUnixTimeMilliseconds();
+            return new DateTimeOffset(dateTimeOffsetInTimeZone, TimeSpan.Zero).ToUnixTimeMilliseconds();
         }
         public static long GetTimeLocal()
         {
@@ -637,7 +637,7 @@ namespace Script.Evtavel
 
             LogData($"Saved to {path}");
 
-            return await GetBundles(package, folder);
+            return GetBundleFromDevice(package, folder);
 
         }
 
