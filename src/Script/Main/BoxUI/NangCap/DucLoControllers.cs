@@ -119,7 +119,7 @@ namespace Script.Main.BoxUI.NangCap
                             var dataClone = Cover.Clone(datBag);
                             if (dataClone["lo"] == null)
                             {
-                                dataClone["lo"] = "[]";
+                                dataClone["lo"] = new JArray();
                             }
                             List<string> listU = dataClone["lo"].ToObject<List<string>>();
                             if (listU.Count < Cache.NangCap.duclo.Count)
@@ -148,7 +148,7 @@ namespace Script.Main.BoxUI.NangCap
             if (itemNangCap != "")
             {
                 var bagItemUp = Cache.My.GetItem(itemNangCap, "hanhtrang");
-                var vt = bagItemUp["lo"].ToObject<List<string>>().Count;
+                var vt = bagItemUp["lo"]?.ToObject<List<string>>()?.Count ?? 0;
                 // vt is the number of slots the item already has, so it indexes the table entry
                 // for the next slot. When every table entry is used, the selection is dropped and
                 // UpdateItem runs again; that second pass stops at the empty-list return.
@@ -240,7 +240,7 @@ namespace Script.Main.BoxUI.NangCap
                 return;
             }
             var bagItemUp = Cache.My.GetItem(itemNangCap, "hanhtrang");
-            var vt = bagItemUp["lo"].ToObject<List<string>>().Count;
+            var vt = bagItemUp["lo"]?.ToObject<List<string>>()?.Count ?? 0;
             // This repeats the slot-limit check from UpdateItem in case the item changed after the
             // panel was last drawn.
             if (vt >= Cache.NangCap.duclo.Count)
