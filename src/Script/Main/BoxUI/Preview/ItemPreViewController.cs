@@ -311,10 +311,10 @@ namespace Script.Main.BoxUI.Preview {
             bonusLevel = bonusLevel < 1 ? 1 : bonusLevel;
             
             // For example, bonusLevel 2, phamchat 2 and mayman 10 give 4 + ceil(0.4) = 5. Then
-            // level 3 gives (6 + 5) / 100 = 0.11, which rounds up to 1, so 5 more is added, for a
-            // total of 10.
+            // level 3 gives ceil(5 * (6 + 5) / 100) = ceil(0.55) = 1, so 1 more is added, for a
+            // total of 6.
             int tenthem = bonusLevel * phamchat + (int) Math.Ceiling(bonusLevel * phamchat * (mayman / 100f));
-            tenthem += (int) (tenthem * Math.Ceiling((level * phamchat + 5) / 100f));
+            tenthem += (int) Math.Ceiling(tenthem * ((level * phamchat + 5) / 100f));
             
             // + thêm level và phẩm chất
             
