@@ -177,7 +177,7 @@ namespace Script.Main.BoxUI.hanhtrang
             {
                 _isBag = true;
                 _index = 0;
-                KeyBoardIsBag();
+                Active(_index);
                 return;
             }
 
