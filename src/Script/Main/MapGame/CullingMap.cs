@@ -94,7 +94,7 @@ namespace Script.Main.MapGame
                 var data = keyValuePair.Value;
                 // Dead mobs are hidden whatever their position and are never removed from the
                 // list.
-                if (data.My.type == "mob")
+                if (data && data.My.type == "mob")
                 {
                     var hp = Cover.Int(data.My.info.chiso["hp"]);
                     if (hp <= 0)
