@@ -112,8 +112,8 @@ namespace Script.Main.MapGame {
         }
 
         /// <summary>
-        /// Loads every tileset referenced by the map in parallel, then assigns each tile a global
-        /// id counting up from that tileset's firstgid.
+        /// Loads every tileset referenced by the map in parallel, then gives each tile the global
+        /// id firstgid plus its own id in the set.
         /// </summary>
         protected async Task<List<JObject>> GetTile(JArray data)
         {
@@ -146,15 +146,20 @@ namespace Script.Main.MapGame {
             int key = 0;
             foreach (Task<JObject> task in tasks)
             {
-                // firstgid is the id of the set's first tile; with firstgid 41 the tiles become
-                // ids 41, 42, 43 and so on.
+                // firstgid is the id of the set's first tile; each tile gets firstgid plus its own
+                // id, so with firstgid 41 the tile ids 0, 1, 2 become 41, 42, 43.
                 var firstgid = (int)((JObject)data[key])["firstgid"];
-                JArray so = task.Result["tiles"] as JArray;
+                JArray so = task.Result?["tiles"] as JArray;
+                if (so == null)
+                {
+                    key++;
+                    continue;
+                }
                 int j = 0;
                 foreach (JObject kk in so)
                 {
                     var jx = new JObject();
-                    jx["id"] = firstgid;
+                    jx["id"] = firstgid + (int)kk["id"];
                     jx["baseID"] = j;
 
                     jx["src"] = kk["image"].ToString();
@@ -183,7 +188,6 @@ namespace Script.Main.MapGame {
                     }
 
                     sprite.Add(jx);
-                    firstgid++;
                     j++;
                 }
                 key++;
@@ -288,9 +292,9 @@ namespace Script.Main.MapGame {
                             jx["base_width"] = value["width"].ToString();
                             jx["base_height"] = value["height"].ToString();
                             // Position inside the chunk comes from the flat index: column is i %
-                            // width, row uses i / height.
+                            // width, row uses i / width.
                             jx["x"] = x + i % width;
-                            jx["y"] = y + i / height;
+                            jx["y"] = y + i / width;
                             jx["animation"] = value["animation"];
                             jx["parent_properties"] = layer["properties"];
                             output.Add(jx);
