@@ -120,9 +120,9 @@ namespace Script.Main.Player
                         var width = val.Width;
                         var height = val.Height;
                         var x = org.X;
-                        // Flips the CSS-style background offset, which is negative, into a
-                        // positive texture coordinate.
-                        var y = org.Y * -1;
+                        // Flips the CSS-style background offset, which is negative and measured
+                        // from the top, into a positive texture coordinate measured from the bottom.
+                        var y = textureTemp.height - org.Y * -1 - height;
                         Sprite sprite = Sprite.Create(textureTemp, new Rect(x, y, width, height),
                             new Vector2(0.5f, 0.5f), 100);
                         listSpriteNew.Add(sprite);
