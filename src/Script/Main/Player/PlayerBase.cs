@@ -1551,7 +1551,7 @@ namespace Script.Main.Player
                 petAni.IsPet = true;
                 _idPet = _myPet;
             }
-            else if (this._pet != null && _idPet!=My.trangbi["pet"].ToString())
+            else if (this._pet != null && _idPet!=My.trangbi["pet"]?.ToString())
             {
                 Destroy(this._pet.gameObject);
                 Destroy(this._pet);
