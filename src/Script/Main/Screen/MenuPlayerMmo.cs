@@ -109,12 +109,13 @@ namespace Script.Main.Screen
                 return;
             }
 
-            // _first is set when a target was just auto-picked, so its bar jumps to the true value
+            // _first is set when a target was just picked, so its bar jumps to the true value
             // instead of tweening from the previous target's fill.
             if (_first || Setting.Bool("graphicsLow"))
             {
                 _textHpPlayer.text = hp.NumberFormat() + "/" + hpMax.NumberFormat();
                 _hpPlayer.size = (float)hp / hpMax;
+                _hpOld = hp;
                 _first = false;
             }
             else
@@ -240,6 +241,7 @@ namespace Script.Main.Screen
                 Cache.ClickId = p.My.id;
                 _logPlayerClick.Add(p.My.id);
                 _player = p;
+                _first = true;
                 break;
             }
 
@@ -275,6 +277,7 @@ namespace Script.Main.Screen
             {
                 Cache.ClickId = SetIdClick;
                 _player = CallUI.GetPlayer(SetIdClick);
+                _first = true;
                 SetIdClick = "";
             }
 
