@@ -26,13 +26,13 @@ namespace Script.Main.SkillScript.Eff
 
         public void DeletePlayer()
         {
-            // Finish runs before the player is looked up; Destroy(pl) removes only the PlayerBase
-            // component, not its GameObject.
+            // Finish runs before the player is looked up; the player's whole GameObject is
+            // destroyed.
             Finish();
             PlayerBase pl = CallUI.GetPlayer(FromID());
             if (pl)
             {
-                Destroy(pl);
+                Destroy(pl.gameObject);
             }
         }
 
