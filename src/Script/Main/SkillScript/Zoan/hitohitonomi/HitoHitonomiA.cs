@@ -41,6 +41,7 @@ namespace Script.Main.SkillScript.Zoan.hitohitonomi
                 .SetEase(Ease.InOutQuart).OnComplete(() =>
                 {
                     print("any");
+                    Finish();
                 });
         }
 
