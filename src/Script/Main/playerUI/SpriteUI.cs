@@ -266,7 +266,7 @@ namespace Script.Main.playerUI
             ActionName = stringActionName;
             ActionImagesName = stringActionImagesName;
             ActionId = 0;
-            ActionList = new List<ArrayList>();
+            var frames = ActionList = new List<ArrayList>();
             var list = Cache.GetImagesActionName(ActionImagesName, ActionName);
             if (list.Count <= 0) return;
             // Entries are in the order frames, xy, size; every frame shares the same xy and size.
@@ -276,6 +276,7 @@ namespace Script.Main.playerUI
             foreach (object item in action)
             {
                 Sprite sprite = await Evtavel.Evtavel.GetSprite((string)item);
+                if (ActionList != frames) return;
                 if (sprite == null) continue;
                 ArrayList spritelist = new ArrayList();
                 spritelist.Add(sprite);
