@@ -247,7 +247,13 @@ namespace Script
             UpdateText("loading_GetBundles");
             List<string> listNeed = new List<string>();
             List<string> listUpdate = new List<string>();
-            var list = JsonConvert.DeserializeObject<JArray>(await Evtavel.Evtavel.GetHttp(Cache.Home + "bundle/data.json"));
+            var listStr = await Evtavel.Evtavel.GetHttp(Cache.Home + "bundle/data.json");
+            if (listStr == null)
+            {
+                UpdateText("loading_error");
+                return;
+            }
+            var list = JsonConvert.DeserializeObject<JArray>(listStr);
             foreach (JToken layer in list)
             {
                 JObject info = layer as JObject;
