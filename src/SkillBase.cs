@@ -94,13 +94,18 @@ public abstract class SkillBase : MonoBehaviour
         // This position does not last: Play keeps x and y but forces z to 33.
         newOb.transform.position = new Vector3(0, 0, 1);
         var s = newOb.GetComponent<SkillBase>();
-        var data = new JObject
+        var data = new JObject();
+        if (from != null)
         {
-            ["from"] = from != null ? from : null,
-            ["to"] = to != null ? to : null
-        };
+            data["from"] = from;
+        }
 
-        if (from != null && from == From.My.id)
+        if (to != null)
+        {
+            data["to"] = to;
+        }
+
+        if (from != null && From && from == From.My.id)
         {
             s.From = From;
         }
@@ -152,8 +157,11 @@ public abstract class SkillBase : MonoBehaviour
         if (skill != null)
         {
             var gameOb = (GameObject)skill[1];
-            gameOb.SetActive(false);
-            SkillCaching.Add(gameOb, Function.RandomInt(1, 4));
+            if (gameOb)
+            {
+                gameOb.SetActive(false);
+                SkillCaching.Add(gameOb, Function.RandomInt(1, 4));
+            }
             ListSkill.Remove(skill);
         }
     }
@@ -187,6 +195,7 @@ public abstract class SkillBase : MonoBehaviour
             if (From == null)
             {
                 Destroy(gameObject);
+                return;
             }
         }
 
@@ -196,6 +205,7 @@ public abstract class SkillBase : MonoBehaviour
             if (To == null)
             {
                 Destroy(gameObject);
+                return;
             }
         }
 
@@ -260,9 +270,16 @@ public abstract class SkillBase : MonoBehaviour
         foreach (ArrayList skillName in ListSkill)
         {
             var obj = (GameObject)skillName[1];
+            if (!obj)
+            {
+                continue;
+            }
+
             obj.SetActive(false);
             SkillCaching.Add(obj, Function.RandomInt(1, 4));
         }
+
+        ListSkill.Clear();
 
         // Must run while Element is still set, because _sendToken compares the caster id read from
         // Element.
