@@ -407,12 +407,12 @@ public abstract class SkillParent : SkillAnimation
     }
 
     /// <summary>
-    /// The item's x is replaced, not offset: x becomes the caster-relative offset congThem,
-    /// mirrored by facing. A non-zero x adds width / x, e.g. width 2 and x 4 adds 0.5.
+    /// The item's x is shifted by the offset congThem, mirrored by facing. A non-zero x adds
+    /// width / x, e.g. width 2 and x 4 adds 0.5.
     /// </summary>
     public void SetAnimation(string nameob, float congThem = 0, float x = 0) {
         Pos pos = LayViTriTrangBi(nameob);
-        pos.x = this.CongThemX(congThem);
+        pos.x += this.CongThemX(congThem);
         if (x != 0) {
             pos.x += (pos.width / x);
         }
@@ -877,11 +877,14 @@ public abstract class SkillParent : SkillAnimation
     }
 
     /// <summary>
-    /// The facing update looks up idGet as passed, so an empty idGet sets the caster's x but then
-    /// searches for the id "".
+    /// An empty idGet sets both the x and the facing of the caster.
     /// </summary>
     protected void SetXChoNhanVatVaHuong(float x, string huong = "", string idGet = "")
     {
+        if (idGet == "")
+        {
+            idGet = this._uid;
+        }
         this.SetXChoNhanVat(x, idGet);
         if (huong == "")
         {
