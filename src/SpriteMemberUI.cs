@@ -62,6 +62,7 @@ public class SpriteMemberUI : MonoBehaviour
         // set.
         if (!_isOk)
         {
+            _updated = true;
             return;
         }
 
@@ -132,6 +133,8 @@ public class SpriteMemberUI : MonoBehaviour
         float p = Cover.ToFloat(dataSize[1]);
         // Size is the sprite's pixel size times per-axis scale factors, e.g. 64 px × 1.5 gives 96.
         rectTransform.sizeDelta = new Vector2(sprite.rect.width * o, sprite.rect.height * p);
+
+        ActionId++;
     }
 
    
