@@ -60,6 +60,11 @@ public class D03F3QAAAA : SkillParent
             SetAction(a);
             // Re-placed at every step so it tracks the caster.
             var pos = LayViTriTrangBi("ao");
+            if (Level >= 5 && Level < 10)
+            {
+                pos.x += pos.width / 2;
+                pos.x += CongThemX(0.5f);
+            }
             CapNhatViTriKiNangTheoTrangBi(pos);
             await Sleep(0.1f);
         }
