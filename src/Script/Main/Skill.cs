@@ -229,9 +229,10 @@ namespace Script.Main
                 return false;
             }
 
+            // a zoan skill is not used again while in zoan form; its icon shows it blocked
             if (skillServer["zoan"] != null && Cover.Bool(skillServer["zoan"]) && Cache.My.Zoan)
             {
-                return true;
+                return false;
             }
 
             if (skillServer["zoanUse"] != null)
