@@ -106,6 +106,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheRightArrowFromTheTabsEntersTheGridAtItsFirstCell()
+        {
+            OpenBagWith("p6", 2);
+            ClickCell("bag", 0);
+            CallUI.ClosePreView();
+            GameSession.Press(KeyCode.LeftArrow); // before the first cell: the tabs
+            GameSession.Press(KeyCode.RightArrow);
+            GameSession.Press(KeyCode.Return);
+            Assert.True(GameSession.Find("preview").activeSelf, "first cell not chosen");
+        }
+
+        [Fact]
         public void APreviewButtonsClickRunsItsActionAndTheCloseEntryOnlyCloses()
         {
             OpenBagWith("p5", 7);
@@ -138,6 +150,18 @@ namespace Game.Tests
             Server("used_updated", Equip("{\"vukhi\":\"\"}", sword));
             Server("m-i-o", "[]");
             Assert.True(GameSession.Until(() => !Shown(GameSession.Find("vukhi"))), "slot not emptied");
+        }
+
+        [Fact]
+        public void ARandomStatLineAddsItsLevelAndQualityShareOfTheBase()
+        {
+            Start();
+            // quality 5 gives a base of 5; at level 0 the share is 5%, so ceil(0.25) = 1 more
+            ServerBag("{\"id\":\"s7\",\"item\":\"2\",\"level\":0,\"phamchat\":5,\"dong\":[\"sucmanh\"],\"active\":\"hanhtrang\"}");
+            GameSession.Click("btnBag");
+            Assert.True(GameSession.Until(() => Shown(Cell("bag", 0)) && !Cell("bag", 0).transform.Find("soLuong").gameObject.activeSelf), "bag not shown");
+            ClickCell("bag", 0);
+            Assert.Contains(Msg.Sub("up") + " 6 0 " + Msg.Sub("rl_sucmanh"), PreviewLines());
         }
 
         [Fact]

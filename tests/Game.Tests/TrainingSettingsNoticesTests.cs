@@ -26,10 +26,12 @@ namespace Game.Tests
             Assert.Equal(4, steps.Length);
             Assert.All(steps, b => Assert.False(b.gameObject.activeSelf));
 
+            string chiso = ChiSo;
             GameSession.ServerSends("42[\"m_r_l_u\",[{\"coban\":{\"he\":1,\"level\":1,\"renluyen\":50,\"renLuyenAll\":50}," +
-                "\"chiso\":" + ChiSo + "," +
+                "\"chiso\":" + chiso + "," +
                 "\"renluyen\":{\"sucmanh\":3}},\"" + Cache.Id + "\"]]");
             Assert.True(GameSession.Until(() => Cache.My.My.info.coban.renluyen == 50));
+            Assert.Equal(chiso, ChiSo); // the server's hp and mp as sent
             Assert.Equal(new[] { true, true, false, false }, steps.Select(b => b.gameObject.activeSelf));
             Assert.True(GameSession.Until(() => Text(box.Find("renluyen")) == "50"));
 
