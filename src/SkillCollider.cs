@@ -39,7 +39,7 @@ public class SkillCollider : MonoBehaviour
         if (Application.isEditor)
         {
             var res = FindInResources(name);
-            if (!(bool)res) return null;
+            if (!res) return null;
             return res;
         }
 
@@ -50,7 +50,7 @@ public class SkillCollider : MonoBehaviour
 
         // Returns null until the requested bundle is available, so callers must try again later.
         var bundle = Cache.GetBundle(path);
-        if (!(bool)bundle)
+        if (!bundle)
         {
           if (!_loading.Contains(path))
           {
@@ -62,7 +62,7 @@ public class SkillCollider : MonoBehaviour
         }
 
         var skill = bundle.LoadAsset<GameObject>(name);
-        if ((bool)skill)
+        if (skill)
         {
             // Unload(false) keeps the loaded prefab alive, so the cached reference stays valid.
             bundle.Unload(false);

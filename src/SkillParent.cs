@@ -232,7 +232,7 @@ public abstract class SkillParent : SkillAnimation
             idGet = this._uid;
         }
         PlayerBase x = this.Player(idGet);
-        if (!(bool)x) {
+        if (!x) {
             return;
         }
         Vector3 pos = x.transform.position;
@@ -246,7 +246,7 @@ public abstract class SkillParent : SkillAnimation
             idGet = this._uid;
         }
         PlayerBase x = this.Player(idGet);
-        if (!(bool)x) {
+        if (!x) {
             return;
         }
         Vector3 pos = x.transform.position;
@@ -293,7 +293,7 @@ public abstract class SkillParent : SkillAnimation
 
     // hien thi doi tuong neu dang ton tai
     protected void ShowSpriteRender() {
-        if (!(bool)_spriteRenderer) {
+        if (!_spriteRenderer) {
             return;
         }
         _spriteRenderer.enabled = true;
@@ -321,7 +321,7 @@ public abstract class SkillParent : SkillAnimation
     private void Awake() {
         this._spriteRenderer = this.gameObject.GetComponent<SpriteRenderer>();
         this._rigidbody = this.gameObject.GetComponent<Rigidbody2D>();
-        if ((bool)_rigidbody)
+        if (_rigidbody)
         {
             this._rigidbody.constraints = RigidbodyConstraints2D.FreezeAll;
             this._rigidbody.bodyType = RigidbodyType2D.Dynamic;
@@ -342,7 +342,7 @@ public abstract class SkillParent : SkillAnimation
         // Falls back to GetComponent if Awake has not cached the renderer yet; throws if there is
         // none at all.
         SpriteRenderer p1 = this._spriteRenderer != null ? this._spriteRenderer : this.gameObject.GetComponent<SpriteRenderer>();
-        if ((bool)p1)
+        if (p1)
         {
             p1.ResetBounds();
         }
@@ -366,7 +366,7 @@ public abstract class SkillParent : SkillAnimation
             uid = this._uid;
         }
         PlayerBase x = this.Player(uid);
-        if (!(bool)x) {
+        if (!x) {
             return;
         }
         this.Player(uid).camDiChuyen = true;
@@ -541,7 +541,7 @@ public abstract class SkillParent : SkillAnimation
         // The child is created with run = false, so its Run happens only through RunParent below,
         // after Parent has been set.
         SkillParent skill = SkillCollider.Play(data, false);
-        if (!(bool)skill)
+        if (!skill)
         {
             return null;
         }
@@ -602,7 +602,7 @@ public abstract class SkillParent : SkillAnimation
             return;
         }
         PlayerBase myUID = Player(this._uid);
-        if (!(bool)myUID) {
+        if (!myUID) {
             return;
         }
         PlayerBase myTo = Player(targetId);
@@ -637,7 +637,7 @@ public abstract class SkillParent : SkillAnimation
     }
 
     public void VaCham(bool simulated = true) {
-        if ((bool)_rigidbody)
+        if (_rigidbody)
         {
             if (simulated)
             {
@@ -741,7 +741,7 @@ public abstract class SkillParent : SkillAnimation
 
     protected void PlaySound(string nameSound, GameObject p, bool lop = false, string bundles = "")
     {
-        if (!(bool)Cache.My)
+        if (!Cache.My)
         {
             return;
         }
@@ -787,7 +787,7 @@ public abstract class SkillParent : SkillAnimation
 
     protected void PlaySound(string nameSound, Vector2 pos = default, string bundles = "")
     {
-        if (!(bool)Cache.My)
+        if (!Cache.My)
         {
             return;
         }
@@ -832,7 +832,7 @@ public abstract class SkillParent : SkillAnimation
             idGet = this._uid;
         }
         PlayerBase from = this.Player(idGet);
-        if (!(bool)from)
+        if (!from)
         {
             return;
         }
@@ -849,7 +849,7 @@ public abstract class SkillParent : SkillAnimation
             idGet = this._uid;
         }
         PlayerBase from = this.Player(idGet);
-        if (!(bool)from)
+        if (!from)
         {
             return;
         }
@@ -866,7 +866,7 @@ public abstract class SkillParent : SkillAnimation
             idGet = this._uid;
         }
         PlayerBase from = this.Player(idGet);
-        if (!(bool)from)
+        if (!from)
         {
             return;
         }
@@ -905,7 +905,7 @@ public abstract class SkillParent : SkillAnimation
             idPlayer = this._uid;
         }
         PlayerBase from = this.Player(idPlayer);
-        if (!(bool)from)
+        if (!from)
         {
             return;
         }
@@ -919,7 +919,7 @@ public abstract class SkillParent : SkillAnimation
             idGet = this._uid;
         }
         PlayerBase from = this.Player(idGet);
-        if (!(bool)from)
+        if (!from)
         {
             return;
         }
