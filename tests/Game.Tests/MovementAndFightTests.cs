@@ -83,5 +83,20 @@ namespace Game.Tests
             Assert.False(MenuAutoAttackController.AutoAttack);
             Assert.False(animator.GetBool("play"));
         }
+
+        [Fact]
+        public void APlayersLayerKeepsItsFrameWhenTheSameActionIsAskedAgainAndTheUncachedVariantShowsItsFirstFrame()
+        {
+            GameSession.Instance.InMap();
+            var quan = System.Linq.Enumerable.First(Cache.My.GetComponentsInChildren<Script.Main.Player.SheetPlayerObject>(true), l => l.name == "quan");
+            var sprite = quan.GetComponent<SpriteRenderer>();
+            quan.UpdateAction("dungyen", "standin_quan");
+            quan.UpdateFrame(); // the 0.1 s step: the second frame
+            var second = sprite.sprite;
+            quan.UpdateAction("dungyen", "standin_quan"); // as each update asks for the action it is in
+            Assert.Same(second, sprite.sprite);
+            quan.UpdateAction0("nhay", "standin_quan");
+            Assert.Same(Script.Evtavel.Evtavel.NonGetSprite("standin_quan_nhay_0"), sprite.sprite);
+        }
     }
 }

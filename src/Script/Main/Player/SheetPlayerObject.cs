@@ -103,9 +103,8 @@ namespace Script.Main.Player
 
         public void UpdateAction0(string stringActionName,string stringActionImagesName,float y=0, float x=0)
         {
-            // The early return needs both names equal, so it only fires when the action name and
-            // image name are the same string.
-            if (stringActionImagesName == ActionImagesName && ActionImagesName==stringActionName)
+            // The same action and images asked again change nothing, so the frames keep advancing.
+            if (stringActionImagesName == ActionImagesName && ActionName==stringActionName)
             {
                 return;
             }
@@ -136,12 +135,12 @@ namespace Script.Main.Player
                 ar.Add(scale);
                 _actionList.Add(ar);
             }
-            UpdateFrame();
+            UpdateFrame0();
         }
 
         public void UpdateAction(string stringActionName,string stringActionImagesName,float y=0, float x=0)
         {
-            if (stringActionImagesName == ActionImagesName && ActionImagesName==stringActionName)
+            if (stringActionImagesName == ActionImagesName && ActionName==stringActionName)
             {
                 return;
             }
