@@ -43,7 +43,7 @@ public class ClanIndexMenbersPanelControllers : BoxBase
     }
 
     /// <summary>
-    /// have is lowered only when a matching row existed. The data entry is removed either way.
+    /// have is lowered with the data entry; a row, where the member has one, is removed too.
     /// </summary>
     public void DeleteMemberFromSocket(JArray t)
     {
@@ -52,13 +52,13 @@ public class ClanIndexMenbersPanelControllers : BoxBase
         if (findt != null)
         {
             Clan.GetData().member.Remove(findt);
+            Clan.GetData().bang.have--;
         }
         
         ClanIndexMenberChild isExitinList = list.Find(e => e.GetID() == member);
 
         if(isExitinList != null)
         {
-            Clan.GetData().bang.have--;
             Destroy(isExitinList.gameObject);
             list.Remove(isExitinList);
         }

@@ -124,6 +124,11 @@ namespace Game.Tests
             Assert.Equal(2, Rows<ClanIndexMenberChild>("clanmen").Length);
             var mate = Rows<ClanIndexMenberChild>("clanmen").Single(r => r.GetID() == "m2");
             Answer("42[\"clan_upRole\",[2,\"m2\"]]", () => Field(mate, "textRole") == Msg.Sub("clan_role_2"));
+            // A member who joins and leaves before the list is rebuilt has no row; the count still follows the data.
+            Answer("42[\"clan_newbie\",[{\"id\":\"m3\",\"name\":\"Third\",\"online\":true,\"role\":1,\"level\":1," + Skin + "}]]",
+                () => Clan.GetData().bang.have == 3);
+            Answer("42[\"clan_del_mem\",[\"m3\"]]", () => Clan.GetData().member.Count == 2);
+            Assert.Equal(2, Clan.GetData().bang.have);
 
             GameSession.ClickTab("clanpanel", "clanmen_xin");
             var request = Rows<ClanIndexMenberXinChild>("clanmen_xin").Single();
