@@ -37,10 +37,10 @@ public class Find : MonoBehaviour
             {
                 return index;
             }
+            index++;
             foreach (Transform child in transform)
             {
                 queueTransform.Enqueue(child);
-                index++;
             }
         }
         return -1;
